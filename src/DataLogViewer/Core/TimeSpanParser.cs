@@ -1,0 +1,87 @@
+using System;
+
+namespace com.Lorvabex.DataLogViewer.Core
+{
+    static class TimeSpanParser
+    {
+        /// <summary>
+        /// Builds a clock-style string and matching units label, such as "ss.fff (sec.ms)",
+        /// choosing which fields appear from the span's size or from endTimeVal.
+        /// </summary>
+        public static string GetTimeFormatString(double timeSpanVal, double endTimeVal)
+        {
+            bool neg = false;
+            if (timeSpanVal < 0)
+            {
+                neg = true;
+            }
+            timeSpanVal = Math.Abs(timeSpanVal);
+            TimeSpan tsTimeSpan = TimeSpan.FromMilliseconds(timeSpanVal);
+            TimeSpan tsTime = TimeSpan.FromMilliseconds(endTimeVal);
+            string format = string.Empty;
+            string labelformat = string.Empty;
+            int units = 0;
+            if (tsTimeSpan.TotalMinutes < 1)
+            {
+                format = "{0:fff}";
+                labelformat = "ms";
+                units = 1;
+            }
+            // Fields are added from smallest to largest, each prefixed onto the format. Seconds
+            // appear when the span is between 1 second and 1 hour, or when endTimeVal is at least
+            // 1 second.
+            if ((tsTimeSpan.TotalSeconds > 1 && tsTimeSpan.TotalHours < 1) || tsTime.TotalSeconds >= 1)
+            {
+                if (format != string.Empty)
+                {
+                    format = "." + format;
+                    labelformat = "." + labelformat;
+                }
+                format = "{0:ss}" + format;
+                labelformat = "sec" + labelformat;
+                units++;
+            }
+            if ((tsTimeSpan.TotalMinutes > 1 && tsTimeSpan.TotalDays < 1) || tsTime.TotalMinutes >= 1)
+            {
+                if (format != string.Empty)
+                {
+                    format = ":" + format;
+                    labelformat = ":" + labelformat;
+                }
+                format = "{0:mm}" + format;
+                labelformat = "min" + labelformat;
+                units++;
+            }
+            if (tsTimeSpan.TotalHours > 1 || tsTime.TotalHours >= 1)
+            {
+                if (format != string.Empty)
+                {
+                    format = ":" + format;
+                    labelformat = ":" + labelformat;
+                }
+                format = "{0:hh}" + format;
+                labelformat = "hour" + labelformat;
+                units++;
+            }
+            TimeSpan spn = TimeSpan.FromMilliseconds(timeSpanVal);
+            // The span is placed onto DateTime.MinValue so the custom format fields can display
+            // it. Above 24 hours, whole days are dropped and "hh" shows a 12-hour clock value.
+            DateTime dt = DateTime.MinValue.Add(spn);
+
+            if (neg)
+            {
+                // Only the absolute value is formatted; the sign is written as a literal prefix.
+                return string.Format(String.Format("-{0} ({1})", format, labelformat), dt);
+            }
+            else
+            {
+                return string.Format(String.Format("{0} ({1})", format, labelformat), dt);
+            }
+        }
+
+        public static string GetTimeFormatString(double timeSpanVal)
+        {
+            return GetTimeFormatString(timeSpanVal, timeSpanVal);
+        }
+    }
+}
