@@ -3,6 +3,7 @@
 using System;
 using System.Threading;
 using System.ComponentModel;
+using com.Lorvabex.GenericLibrary.Tools;
 
 #endregion Using Directives
 

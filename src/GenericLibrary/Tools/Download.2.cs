@@ -8,6 +8,7 @@ namespace com.Lorvabex.GenericLibrary.Tools
     public enum ConnectionStatus
     {
         NoConnection = 0,
+        OK = NoConnection,
         TryingConnection = 1,
         Connected = 2,
         ConnectionLost = 3

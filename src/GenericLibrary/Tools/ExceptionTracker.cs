@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
 using System.Collections;
-using com.Lorvabex.GenericLibrary.Forms;
 
 namespace com.Lorvabex.GenericLibrary.Tools
 {

@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using com.Lorvabex.GenericLibrary.Tools.Preferences;
-
 using com.Lorvabex.GenericLibrary.Tools;
 using com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Interfaces;
 using com.Lorvabex.GenericLibrary.DisplaySupport.Themes;
