@@ -113,7 +113,7 @@ namespace com.Lorvabex.DataLogViewer
           string currentVersion = Application.ProductVersion;
           string updateServiceData = ProgramSettings.Default.UpdateServiceData;
 
-          Update newUpdate = Updater.CheckFromServiceData("ECU Manager",
+          Update newUpdate = Updater.CheckFromServiceData("Data Log Viewer",
                                               new Version(currentVersion),
                                               MainWindow.AssemblyConfiguration(),
                                               updateServiceData);

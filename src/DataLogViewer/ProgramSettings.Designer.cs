@@ -88,5 +88,20 @@ namespace com.Lorvabex.DataLogViewer
             this["UpdateServiceData"] = value;
         }
     }
+
+    [global::System.Configuration.UserScopedSettingAttribute()]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Configuration.DefaultSettingValueAttribute("https://updates.example/update_handler.php")]
+    public string UpdateService
+    {
+      get
+      {
+        return ((string)(this["UpdateService"]));
+      }
+      set
+      {
+        this["UpdateService"] = value;
+      }
+    }
   }
 }

@@ -54,9 +54,8 @@ namespace com.Lorvabex.GenericLibrary.Tools
 			#region See if another instance is already running.
 			// The first process acquires the mutex and keeps it; another process holding it makes
 			// this one report false after a one-second wait.
-			if (m_mutex.WaitOne(1000, true))
+			if (m_mutex.WaitOne(1000, true) && CreateInstanceChannel())
 			{
-				CreateInstanceChannel();
 				return true;
 			}
 			else
@@ -68,11 +67,11 @@ namespace com.Lorvabex.GenericLibrary.Tools
 			#endregion
 		}
 
-		private static void CreateInstanceChannel()
+		private static bool CreateInstanceChannel()
 		{
 			bool bValidChannelName = false;
-			// Retries until the channel is created, with no limit, so a name that keeps failing
-			// loops here.
+			// A channel that can't be created has its port served by a running instance (where the
+			// mutex is per process, as under Mono), so this start is not the first.
 			while (!bValidChannelName)
 			{
 				try
@@ -90,6 +89,7 @@ namespace com.Lorvabex.GenericLibrary.Tools
 				catch (Exception ex)
 				{
 					System.Console.WriteLine(ex.Message);
+					return false;
 				}
 			}
 			// A SingleCall type makes a new object per call; Receive only forwards to the static
@@ -100,7 +100,7 @@ namespace com.Lorvabex.GenericLibrary.Tools
 				typeof(ProgramInstance),
 				ObjectUri,
 				WellKnownObjectMode.SingleCall);
-
+			return true;
 		}
 
 		public static void Cleanup()
