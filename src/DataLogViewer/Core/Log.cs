@@ -8,7 +8,7 @@ using com.Lorvabex.GenericLibrary.Events;
 using com.Lorvabex.DataLogViewer.Core.ProjectSettings;
 using com.Lorvabex.DataLogViewer.Util;
 using com.Lorvabex.DataLogViewer.Resources;
-using com.Lorvabex.DataLogViewer.Core.Versioning.LogSettingsConverter;
+using static com.Lorvabex.DataLogViewer.Core.Versioning.LogSettingsConverter;
 
 namespace com.Lorvabex.DataLogViewer.Core
 {

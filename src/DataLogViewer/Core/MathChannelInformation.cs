@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using com.Lorvabex.ECUManager.Core.UnitConversion;
 using com.Lorvabex.DataLogViewer.Core.Equations;
-using com.Lorvabex.GenericLibrary.Equations;
 
 namespace com.Lorvabex.DataLogViewer.Core
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using com.Lorvabex.ECUManager.Core.UnitConversion;
 using com.Lorvabex.DataLogViewer.Core.Equations;
-using com.Lorvabex.DataLogViewer.Core.Filters;
 
 namespace com.Lorvabex.DataLogViewer.Core
 {
@@ -105,7 +104,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 
         /// <summary>
         /// Moves the data-changed subscription from the old variable channels to the new ones, then
-        /// rebuilds the equation. A parse exception leaves an empty equation in place, so the
+        /// rebuilds the equation. A parse failure or exception leaves an empty equation in place, so the
         /// channel still updates instead of failing.
         /// </summary>
         private void m_math_EquationChanged(object sender, EquationEventArgs args)
@@ -124,7 +123,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 
             try
             {
-                m_equation = FromString(m_mathChannelInformation.EquationString, out success);
+                m_equation = FromString(m_mathChannelInformation.EquationString, out success) ?? new MathEquation();
             }
             catch
             {
@@ -649,7 +648,7 @@ namespace com.Lorvabex.DataLogViewer.Core
             bool success = false;
             try
             {
-                m_equation = FromString(m_mathChannelInformation.EquationString, out success);
+                m_equation = FromString(m_mathChannelInformation.EquationString, out success) ?? new MathEquation();
             }
             catch
             {

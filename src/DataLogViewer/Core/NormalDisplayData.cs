@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using com.Lorvabex.DataLogViewer.Core.Filters;
 using System.Diagnostics;
 
 namespace com.Lorvabex.DataLogViewer.Core

@@ -9,7 +9,7 @@ using com.Lorvabex.GenericLibrary.Events;
 using com.Lorvabex.DataLogViewer.Resources;
 using com.Lorvabex.DataLogViewer.SwfUI.Controls;
 using com.Lorvabex.DataLogViewer.SwfUI.Dialogs;
-using com.Lorvabex.DataLogViewer.Core.Versioning.ProjectSettingsConverter;
+using static com.Lorvabex.DataLogViewer.Core.Versioning.ProjectSettingsConverter;
 using com.Lorvabex.DataLogViewer.Core.ProjectSettings;
 using com.Lorvabex.DataLogViewer.Util;
 

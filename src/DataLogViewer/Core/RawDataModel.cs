@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using com.Lorvabex.DataLogViewer.Core.Interfaces;
 using com.Lorvabex.DataLogViewer.Resources;
 
 namespace com.Lorvabex.DataLogViewer.Core
@@ -169,7 +168,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                     // The text after the first six characters of a "Log" line is the section date.
                     // If it cannot be parsed, parsing stops and the model is marked corrupt.
                     // Sections already added are kept.
-                    if ((!DateTime.TryParseExact(line.Substring(6), "yyyyMMdd hh:mm:ss", null, DateTimeStyles.None, out logDate)))
+                    if ((!DateTime.TryParseExact(line.Substring(6), "yyyyMMdd HH:mm:ss", null, DateTimeStyles.None, out logDate)))
                     {
                         m_corrupt = true;
                         return;
@@ -245,7 +244,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                         case "DownloadDateTime":
                             line = line.Substring(18).Trim();
                             DateTime downloadDate;
-                            if (DateTime.TryParseExact(line, "yyyyMMdd hh:mm:ss", null, DateTimeStyles.None, out downloadDate))
+                            if (DateTime.TryParseExact(line, "yyyyMMdd HH:mm:ss", null, DateTimeStyles.None, out downloadDate))
                                 m_downloadDate = downloadDate;
                             break;
                         case "Channel":
@@ -301,7 +300,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                         case "Log":
                             line = line.Substring(5).Trim();
                             DateTime firstDate;
-                            if (DateTime.TryParseExact(line, "yyyyMMdd hh:mm:ss", null, DateTimeStyles.None, out firstDate))
+                            if (DateTime.TryParseExact(line, "yyyyMMdd HH:mm:ss", null, DateTimeStyles.None, out firstDate))
                                 m_firstLogStartDate = firstDate;
                             // The first "Log" line ends the header even if its date fails to
                             // parse; the first log start date then keeps its default value.

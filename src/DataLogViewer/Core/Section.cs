@@ -6,8 +6,6 @@ using System.Drawing.Imaging;
 
 namespace com.Lorvabex.DataLogViewer.Core
 {
-    public delegate void SectionAddEventHandler(object sender, SectionAddEventArgs args);
-
     /// <summary>
     /// Orders sections by start time only; sections with equal starts compare as equal.
     /// </summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 
-using com.Lorvabex.DataLogViewer.Core.Interfaces;
 using com.Lorvabex.DataLogViewer.Resources;
 using com.Lorvabex.GenericLibrary.Events;
 

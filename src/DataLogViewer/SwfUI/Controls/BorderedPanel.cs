@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing;
 using System.Diagnostics;
 using com.Lorvabex.GenericLibrary.Tools;
-using com.Lorvabex.DataLogViewer.SwfUI.InvalidationDemo;
 using com.Lorvabex.DataLogViewer.SwfUI.Models;
 using com.Lorvabex.DataLogViewer.SwfUI.Renderers;
 using com.Lorvabex.GenericLibrary.Events;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using com.Lorvabex.DataLogViewer.Core;
 using com.Lorvabex.GenericLibrary.Events;
 using com.Lorvabex.DataLogViewer;
-using com.Lorvabex.GenericLibrary.Formating;
 using com.Lorvabex.DataLogViewer.Resources;
 
 namespace com.Lorvabex.DataLogViewer.SwfUI.Controls

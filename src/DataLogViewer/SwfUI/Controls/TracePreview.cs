@@ -7,16 +7,10 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
     using System.Windows.Forms;
 
     using Lorvabex.DataLogViewer.Core;
-    using Lorvabex.DataLogViewer.Helpers;
-    using Lorvabex.DataLogViewer.Logging;
-    using com.Lorvabex.DataLogViewer.SwfUI.Helpers;
     using com.Lorvabex.DataLogViewer.SwfUI.Interfaces;
     using com.Lorvabex.DataLogViewer.SwfUI.Models;
     using com.Lorvabex.DataLogViewer.SwfUI.Controls;
-    using com.Lorvabex.DataLogViewer.SwfUI.Controls.Ruler;
     using com.Lorvabex.DataLogViewer.SwfUI.Renderers;
-    using com.Lorvabex.DataLogViewer.SwfUI.Renderers.Axis;
-    using com.Lorvabex.DataLogViewer.SwfUI.Renderers.Canvas2D;
     using Lorvabex.DataLogViewer.Resources;
     using com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas;
 

@@ -7,9 +7,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
     using Lorvabex.DataLogViewer.Core;
     using com.Lorvabex.DataLogViewer.SwfUI.Interfaces;
     using com.Lorvabex.DataLogViewer.SwfUI.Models;
-    using com.Lorvabex.DataLogViewer.SwfUI.Controls.Ruler;
-    using com.Lorvabex.DataLogViewer.SwfUI.Renderers.Canvas2D;
-    using com.Lorvabex.DataLogViewer.SwfUI.Renderers.Axis;
 
     using System.Drawing.Drawing2D;
     using com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas;

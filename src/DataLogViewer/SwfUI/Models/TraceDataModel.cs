@@ -5,8 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using com.Lorvabex.DataLogViewer.Core;
-using com.Lorvabex.DataLogViewer.Core.LogFormats;
-using com.Lorvabex.DataLogViewer.Core.DataList;
 using com.Lorvabex.DataLogViewer.SwfUI.Interfaces;
 using com.Lorvabex.GenericLibrary.Events;
 

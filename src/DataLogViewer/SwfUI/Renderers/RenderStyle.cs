@@ -10,6 +10,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
     {
         /// <summary>Render as if the output device was a paper device.</summary>
         Paper,
+        Hardcopy = Paper,
+        Print = Paper,
         /// <summary>Render as if the output device was the screen.</summary>
         Screen,
         /// <summary>Render as if the output device was to a file (for example as an image).</summary>
