@@ -1,0 +1,185 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using com.Lorvabex.DataLogViewer.Core;
+using com.Lorvabex.DataLogViewer.Resources;
+using com.Lorvabex.DataLogViewer.SwfUI.Controls;
+using com.Lorvabex.DataLogViewer.SwfUI.Dialogs;
+using com.Lorvabex.GenericLibrary.Tools;
+using com.Lorvabex.GenericLibrary.Tools.StoreFile;
+using Xunit;
+
+namespace com.Lorvabex.Tests
+{
+    /// <summary>
+    /// Drives LogPanel's context-menu handlers; each dialog they open is answered as a user would.
+    /// </summary>
+    public class LogPanelTests : IDisposable
+    {
+        private readonly Project m_project = Project.NewProject();
+        private readonly LogPanel m_panel = new LogPanel(new KeystrokeInterceptor());
+        private readonly Log m_log;
+
+        public LogPanelTests()
+        {
+            // A 10 s log of three channels, a row every 500 ms.
+            StringBuilder csv = new StringBuilder("%DataLog%\nDataLogRate : 100\nChannel : EngineSpeed\nType : EngineSpeed\n"
+                + "Channel : CoolantTemp\nType : Temperature\nChannel : Throttle\nLog : 20240115 09:00:00\n");
+            for (int ms = 0; ms <= 10000; ms += 500)
+            {
+                csv.AppendFormat("09:00:{0:00}.{1:000},{2},{3},{4}\n", ms / 1000, ms % 1000, 800 + ms / 10, 80 + ms / 1000, ms / 100);
+            }
+            m_project.ImportFiles(new VirtualStickyFile("run", "CSV File", Encoding.ASCII.GetBytes(csv.ToString()), Encoding.ASCII, false), null);
+            m_log = m_project.Logs["run"];
+        }
+
+        public void Dispose()
+        {
+            m_panel.Dispose();
+        }
+
+        /// <summary>
+        /// Selects the tree node of the log, or of its sub-log, and runs a menu handler; the first
+        /// dialog of type T it opens is handed to answer.
+        /// </summary>
+        private void Run<T>(string handler, SubLog subLog, Action<T> answer) where T : Form
+        {
+            m_panel.ChangeProject(m_project);
+            ProjectTree tree = m_panel.Controls.OfType<ProjectTree>().Single();
+            TreeNode node = tree.GetLogNode(subLog != null ? subLog.Log : m_log);
+            if (subLog != null)
+            {
+                node = node.Nodes.OfType<SubLogNode>().Single(n => n.SubLog == subLog);
+            }
+            Invoke("ChangeSelectedNode", node);
+
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    answer(dialog);
+                }
+            };
+            timer.Start();
+            Invoke(handler, null, EventArgs.Empty);
+            timer.Dispose();
+        }
+
+        private void Invoke(string method, params object[] args)
+        {
+            typeof(LogPanel).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_panel, args);
+        }
+
+        private static void ClickOK(Form dialog)
+        {
+            ((Button)dialog.Controls["m_okButton"]).PerformClick();
+        }
+
+        [Fact]
+        public void RenamesLogAndSubLog()
+        {
+            m_log.Split(new double[] { 5000 });
+            Run<RenameDialog>("m_renameLogMenuItem_Click", null, d => { d.RenameString = "track"; ClickOK(d); });
+            Run<RenameDialog>("m_renameSubLogMenuItem_Click", m_log[1], d => { d.RenameString = "lap 2"; ClickOK(d); });
+
+            Assert.Equal("track", m_log.Name);
+            Assert.Same(m_log, m_project.Logs["track"]);
+            Assert.Equal("lap 2", m_log[1].Name);
+        }
+
+        [Fact]
+        public void SplitMakesSplitLogOfPieces()
+        {
+            Run<SplitLogDialog>("m_splitLogMenuItem_Click", null, d =>
+            {
+                Assert.Empty(d.SplitTimes);
+                Assert.True(d.AddSplitTime(7000));
+                Assert.True(d.AddSplitTime(4000));
+                ClickOK(d);
+            });
+
+            Log split = m_project.Logs["run_Split"];
+            Assert.Equal(new double[] { 0, 4000, 7000 }, split.Select(s => s.StartTime));
+            Assert.Equal(new double[] { 4000, 7000, 10000 }, split.Select(s => s.EndTime));
+            Assert.Equal(1, m_log.Count);
+        }
+
+        [Fact]
+        public void FilterHidesShortSubLogs()
+        {
+            m_log.Split(new double[] { 2000 });
+            Run<SubLogFilterDialog>("m_filterSubLogsLogMenuItem_Click", null, d => { d.SecondsFilter = 3; ClickOK(d); });
+
+            Assert.False(m_log[0].Visible);
+            Assert.True(m_log[1].Visible);
+        }
+
+        [Fact]
+        public void ScatterOfLogAndSubLogHasChosenAxes()
+        {
+            m_log.Split(new double[] { 5000 });
+            ScatterPage page = null;
+            m_panel.CreateNewPage += (s, e) => page = (ScatterPage)e.Page;
+            Action<ScatterDesignDialog> pick = d =>
+            {
+                ((ComboBox)d.Controls["m_xComboBox"]).SelectedIndex = 2;
+                ((ComboBox)d.Controls["m_yComboBox"]).SelectedIndex = 0;
+                ((ComboBox)d.Controls["m_zComboBox"]).SelectedIndex = 1;
+                ClickOK(d);
+            };
+
+            Run("m_scatterLogMenuItem_Click", null, pick);
+            Assert.Same(m_log, page.Log);
+            Assert.Equal(new[] { "Throttle", "EngineSpeed", "CoolantTemp" }, new[] { page.XAxis.Name, page.YAxis.Name, page.ZAxis.Name });
+
+            Run("m_scatterSubLogMenuItem_Click", m_log[1], pick);
+            Assert.Same(m_log[1], page.subLog);
+            Assert.Equal("Throttle", page.XAxis.Name);
+        }
+
+        [Fact]
+        public void ScaleGroupsSetOnChannelsAndMathChannels()
+        {
+            MathChannelInformation math = new MathChannelInformation("Double", m_log.Data.GetThreadInformation(0).UnitType);
+            math.SetEquation("{0}*2", TimeOperation.None, m_log.Data.GetThreadInformation(0));
+            m_log.AddMathThread(math);
+
+            Run<ChannelGroupsDialog>("m_scaleGroupsLogMenuItem_Click", null, d =>
+            {
+                DataGridView grid = (DataGridView)d.Controls["m_groupGrid"];
+                Assert.Equal(new[] { "EngineSpeed", "CoolantTemp", "Throttle", "Double" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value));
+                grid.Rows[1].Cells[2].Value = "Engine";
+                grid.Rows[3].Cells[2].Value = "Engine";
+                ClickOK(d);
+            });
+
+            Assert.Equal("Engine", m_log.Data.GetThreadInformation(1).ScaleGroup);
+            Assert.Equal("Engine", math.ScaleGroup);
+            Assert.Equal("EngineSpeed", m_log.Data.GetThreadInformation(0).ScaleGroup);
+        }
+
+        [Fact]
+        public void RenameRefusesEmptyAndFileNameCharacters()
+        {
+            Assert.Equal(Messages.NameNotEmptyString, RenameDialog.CheckName(string.Empty));
+            Assert.Equal(Messages.NameCannotContain + " /", RenameDialog.CheckName("a/b/c"));
+            Assert.Null(RenameDialog.CheckName("lap 2"));
+        }
+
+        [Fact]
+        public void SplitRefusesTimesOutsideTheLog()
+        {
+            SplitLogDialog dialog = new SplitLogDialog();
+            dialog.Log = m_log;
+
+            Assert.False(dialog.AddSplitTime(-1));
+            Assert.False(dialog.AddSplitTime(m_log.Data.TimeSpan + 1));
+            Assert.Empty(dialog.SplitTimes);
+        }
+    }
+}

@@ -1,0 +1,202 @@
+using System;
+using System.IO;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Resources;
+using System.Windows.Forms;
+using com.Lorvabex.DataLogViewer.Core;
+using com.Lorvabex.DataLogViewer.SwfUI.Controls;
+using com.Lorvabex.ECUManager.Core.UnitConversion;
+using com.Lorvabex.GenericLibrary.Tools.StoreFile;
+using Xunit;
+
+namespace com.Lorvabex.Tests
+{
+    /// <summary>
+    /// The data jobs through Core.Project as the main window drives them: import, save and open,
+    /// export, and the error paths they rest on.
+    /// </summary>
+    public class ProjectTests : IDisposable
+    {
+        // Two sections; the second starts after 13:00 (read with the 24-hour clock).
+        private const string Csv = "%DataLog%\r\nSoftware : ESP\r\nDataLogRate : 100\r\nDownloadDateTime : 20240115 15:30:00\r\n" +
+            "Channel : EngineSpeed\r\nID : 1\r\nType : EngineSpeed\r\nDisplayMaxMin : 8000,0\r\nChannel : CoolantTemp\r\nType : Temperature\r\n" +
+            "Log : 20240115 09:00:00\r\n09:00:00.000,850,80.5\r\n09:00:00.100,900,80.6\r\n09:00:00.200,,80.7\r\n" +
+            "Log : 20240115 14:05:00\r\n14:05:00.000,2000,90\r\n14:05:00.500,2500,91\r\n";
+
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "dlv-project-" + Guid.NewGuid().ToString("N"));
+
+        public ProjectTests()
+        {
+            Directory.CreateDirectory(m_dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_dir, true);
+        }
+
+        private string Write(string name, string text)
+        {
+            string path = Path.Combine(m_dir, name);
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        /// <summary>
+        /// Runs the action; a message box it shows is closed and its text returned (null if none).
+        /// </summary>
+        private static string MessageOf(Action action)
+        {
+            string text = null;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (box != null)
+                {
+                    text = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+                    box.Close();
+                }
+            };
+            timer.Start();
+            action();
+            timer.Dispose();
+            return text;
+        }
+
+        private static string Message(string key)
+        {
+            return new ResourceManager("com.Lorvabex.DataLogViewer.Resources.Messages", typeof(Project).Assembly).GetString(key);
+        }
+
+        private static Project Import(string path)
+        {
+            Project project = Project.NewProject();
+            Assert.Null(MessageOf(() => project.ImportFile(path)));
+            return project;
+        }
+
+        private static string Values(DisplayData data)
+        {
+            return string.Join(" ", Enumerable.Range(0, data.Count).Select(i => data[i].Value + "@" + data[i].Time));
+        }
+
+        [Fact]
+        public void ImportsDatalogWithChannelsValuesAndUnitTypes()
+        {
+            Log log = Import(Write("run.csv", Csv)).Logs["run.csv"];
+
+            Assert.Equal(new[] { "EngineSpeed", "CoolantTemp" }, log.Data.Select(c => c.Name).ToArray());
+            Assert.Equal(new[] { UnitType.EngineSpeed, UnitType.Temperature }, log.Data.Select(c => c.UnitType).ToArray());
+            Assert.Equal(8000, log.Data.GetThreadInformation(0).DisplayMaximum);
+            Assert.Equal(2, log.Data.SectionCount);
+            Assert.Equal(15, log.Data.DownloadDate.Hour);
+            // The second section follows the first after the log rate (100 ms), then runs on real time.
+            Assert.Equal("850@0 900@100 2000@300 2500@800", Values(log[0][0]));
+            Assert.Equal("80.5@0 80.6@100 80.7@200 90@300 91@800", Values(log[0][1]));
+        }
+    
+
+        [Fact]
+        public void SavesAndOpensProjectWithLogSettingsAndPages()
+        {
+            string path = Path.Combine(m_dir, "project.dl");
+            Project project = Import(Write("run.csv", Csv));
+            Log log = project.Logs["run.csv"];
+            log.Split(new double[] { 250 });
+            log[1].Name = "Afternoon";
+            log[1][0].Color = Color.FromArgb(255, 1, 2, 3);
+            log[1][1].FilterLevel = 3;
+            log.Data.GetThreadInformation(1).ScaleGroup = "Temps";
+            TracePage tracePage = new TracePage();
+            tracePage.Text = "Engine";
+            tracePage.NewTrace(log[1][0]);
+            ScatterPage scatterPage = new ScatterPage();
+            scatterPage.Set(log, log.Data.GetThreadInformation(0), log.Data.GetThreadInformation(1), log.Data.GetThreadInformation(0));
+            project.Pages.Add(tracePage);
+            project.Pages.Add(scatterPage);
+            // Closing the unsaved project asks whether to save; closing that question keeps it open.
+            bool closed = true;
+            Assert.Equal(Message("DoYouWantToSave"), MessageOf(() => closed = project.Close()));
+            Assert.False(closed);
+            // File > Save As gives the package its file; Save then writes it with every setting.
+            project.ProjectFile.SaveAs(path);
+            Assert.Equal(DialogResult.OK, project.Save());
+
+            ProjectLoadReport report;
+            Project opened = Project.OpenProject(path, out report);
+            Assert.Equal(ProjectLoadReport.OK, report);
+            Log back = opened.Logs["run.csv"];
+            Assert.Equal(new[] { "EngineSpeed", "CoolantTemp" }, back.Data.Select(c => c.Name).ToArray());
+            Assert.Equal(UnitType.Temperature, back.Data.GetThreadInformation(1).UnitType);
+            Assert.Equal("Temps", back.Data.GetThreadInformation(1).ScaleGroup);
+            Assert.Equal(new[] { 0.0, 250.0 }, back.Select(s => s.StartTime).ToArray());
+            Assert.Equal("Afternoon", back[1].Name);
+            Assert.Equal(Color.FromArgb(255, 1, 2, 3).ToArgb(), back[1][0].Color.ToArgb());
+            Assert.Equal(3, back[1][1].FilterLevel);
+            Assert.Equal(Values(log[1][0]), Values(back[1][0]));
+            Assert.Equal(Values(log[0][1]), Values(back[0][1]));
+
+            TracePage traceBack = opened.Pages.OfType<TracePage>().Single();
+            Assert.Equal("Engine", traceBack.Text);
+            Assert.Same(back[1][0], traceBack[0].Data.Single());
+            ScatterPage scatterBack = opened.Pages.OfType<ScatterPage>().Single();
+            Assert.Same(back, scatterBack.Log);
+            Assert.Equal("CoolantTemp", scatterBack.YAxis.Name);
+        }
+
+        [Fact]
+        public void ExportsLogAsTheImportedCsv()
+        {
+            Project project = Import(Write("run.csv", Csv));
+            string path = Path.Combine(m_dir, "export.csv");
+            project.Export(project.Logs["run.csv"], path);
+            Assert.Equal(Csv, File.ReadAllText(path));
+        }
+
+        [Fact]
+        public void FirstLineOfNeitherFormatReportsFileCorrupt()
+        {
+            Project project = Project.NewProject();
+            string text = MessageOf(() => project.ImportFile(Write("bad.csv", "Time,RPM\r\n0,850\r\n")));
+            Assert.Equal(string.Format(Message("FileCorrupt"), "bad.csv"), text);
+            Assert.Equal(0, project.Logs.Count);
+        }
+
+        [Fact]
+        public void DamagedProjectFileIsNotOpened()
+        {
+            string path = Path.Combine(m_dir, "damaged.dl");
+            Project project = Import(Write("run.csv", Csv));
+            project.ProjectFile.SaveAs(path);
+            byte[] bytes = File.ReadAllBytes(path);
+            File.WriteAllBytes(path, bytes.Take(bytes.Length / 2).ToArray());
+
+            ProjectLoadReport report;
+            Assert.Null(Project.OpenProject(path, out report));
+            Assert.Equal(ProjectLoadReport.FileCorrupt, report);
+        }
+
+        [Fact]
+        public void LogWithNameAlreadyInProjectIsImportedUnderANewName()
+        {
+            string path = Write("run.csv", Csv);
+            Project project = Import(path);
+            Assert.Null(MessageOf(() => project.ImportFile(path)));
+            Assert.Equal(new[] { "run.csv", "run.csv_1" }, project.Logs.Select(l => l.Name).ToArray());
+            Assert.NotNull(project.ProjectFile["run.csv_1"]);
+        }
+
+        [Fact]
+        public void EquationThatDoesNotParseGivesAnEmptyChannel()
+        {
+            Log log = Import(Write("run.csv", Csv)).Logs["run.csv"];
+            MathChannelInformation info = new MathChannelInformation("Bad", UnitType.Raw);
+            info.SetEquation("{0}*x", TimeOperation.None, log.Data.GetThreadInformation(0));
+            log.AddMathThread(info);
+            Assert.Equal("0@0 0@100 0@300 0@800", Values(log[0][info]));
+        }
+    }
+}
