@@ -63,7 +63,7 @@ namespace com.Lorvabex.Tests
                 Func<int, int, Func<Color, bool>, bool> any = (top, bottom, match) =>
                     Enumerable.Range(100, 627).Any(x => Enumerable.Range(top, bottom - top).Any(y => match(bitmap.GetPixel(x, y))));
                 Func<Color, bool> coloured = c => c.R != c.G || c.G != c.B;
-                Assert.True(any(100, 124, c => c.R < 64));
+                Assert.True(any(100, 112, c => c.R < 64));
                 Assert.False(any(0, 130, coloured));
                 Assert.True(any(130, 1069, coloured));
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using com.Lorvabex.DataLogViewer.Resources;
@@ -16,9 +15,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Dialogs
     public partial class PrintScreenDialog : Form
     {
         private IPrintable m_printItem;
-        // In the page's units, hundredths of an inch: a 16 unit em is about 11.5 points.
-        private const float m_headerEmSize = 16f;
-        private const int m_headerHeight = 24;
 
         public PrintScreenDialog()
         {
@@ -60,30 +56,32 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Dialogs
 
         /// <summary>
         /// Draws one page, for the preview and for the printer alike: the header across the top
-        /// of the margins, a rule under it, and the item in the rest.
+        /// of the margins, a rule under it, and the item in the rest. The page is drawn into an
+        /// image at the page's resolution and the image onto the page, so the print is the page
+        /// of the preview: Mono's printer Graphics places text in points rather than in the
+        /// page's units, while it places an image where the preview shows it.
         /// </summary>
         private void m_printDocument_PrintPage(object sender, PrintPageEventArgs e)
         {
-            Graphics g = e.Graphics;
             Rectangle bounds = e.MarginBounds;
-            RectangleF header = new RectangleF(bounds.Left, bounds.Top, bounds.Width, m_headerHeight);
-
-            // The header text is drawn as a path: Mono's printer Graphics places DrawString text in
-            // points rather than in the page's units, while a path lands where the preview shows it.
-            using (GraphicsPath path = new GraphicsPath())
-            using (StringFormat farFormat = new StringFormat())
+            using (Bitmap image = new Bitmap(bounds.Width, bounds.Height))
             {
-                farFormat.Alignment = StringAlignment.Far;
-                path.AddString(string.Format("{0}: {1}", Strings.Project, m_printItem.PrintDescription),
-                    FontFamily.GenericSansSerif, (int)FontStyle.Regular, m_headerEmSize, header, StringFormat.GenericDefault);
-                path.AddString(string.Format("{0}: {1}", Strings.DatePrinted, DateTime.Now.ToString("g")),
-                    FontFamily.GenericSansSerif, (int)FontStyle.Regular, m_headerEmSize, header, farFormat);
-                g.FillPath(Brushes.Black, path);
-            }
-            g.DrawLine(Pens.Black, header.Left, header.Bottom, header.Right, header.Bottom);
+                using (Graphics g = Graphics.FromImage(image))
+                using (Font font = new Font(FontFamily.GenericSansSerif, 10f))
+                {
+                    g.Clear(Color.White);
+                    string date = string.Format("{0}: {1}", Strings.DatePrinted, DateTime.Now.ToString("g"));
+                    SizeF dateSize = g.MeasureString(date, font);
+                    int headerHeight = (int)Math.Ceiling(dateSize.Height) + 2;
+                    g.DrawString(string.Format("{0}: {1}", Strings.Project, m_printItem.PrintDescription), font, Brushes.Black, 0, 0);
+                    g.DrawString(date, font, Brushes.Black, bounds.Width - dateSize.Width, 0);
+                    g.DrawLine(Pens.Black, 0, headerHeight, bounds.Width, headerHeight);
 
-            int top = bounds.Top + m_headerHeight + 10;
-            m_printItem.RenderTo(g, new Rectangle(bounds.Left, top, bounds.Width, bounds.Bottom - top), RenderStyle.Paper);
+                    int top = headerHeight + 10;
+                    m_printItem.RenderTo(g, new Rectangle(0, top, bounds.Width, bounds.Height - top), RenderStyle.Paper);
+                }
+                e.Graphics.DrawImage(image, bounds);
+            }
             e.HasMorePages = false;
         }
     }
