@@ -84,6 +84,7 @@ namespace com.Lorvabex.Tests
         public void LaterVersionIsDownloadedAndOfferedAtStart()
         {
             AddUpdate("2.0.0.0", "new version");
+            Ask(); // an earlier check in the same run leaves no connection taken
             // AutoUpdater keeps this and MainWindow stores it in ProgramSettings.UpdateServiceData.
             string serviceData = Updater.GetServiceData(Ask());
             Update update = Updater.CheckFromServiceData(Name, Running, "Release", serviceData);

@@ -82,6 +82,7 @@ namespace com.Lorvabex.GenericLibrary.Dialogs
 
             StreamReader sr = new StreamReader(resp.GetResponseStream());
             string text = sr.ReadToEnd();
+            resp.Close();
             return text.Trim();
         }
 
