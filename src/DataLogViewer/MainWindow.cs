@@ -288,10 +288,10 @@ namespace com.Lorvabex.DataLogViewer {
 
         private void AddPage(DisplayPage tracePage) {
             tracePage.KeystrokeInterceptor = m_keyInterceptor;
+            // add it to the project first: adding the first tab selects it, which sets the project's page index
+            m_project.Pages.Add(tracePage);
             // add the page
             tabControl.TabPages.Add(tracePage);
-            // add it to the project
-            m_project.Pages.Add(tracePage);
             // name the page
             if (!tracePage.HasBeenNamed) {
                 tracePage.Text = String.Format("{0} {1}", tracePage.Text, tabControl.TabPages.IndexOf(tracePage) + 1);
@@ -539,6 +539,7 @@ namespace com.Lorvabex.DataLogViewer {
 
         private void m_project_PagesCleared(object sender, EventArgs e) {
             tabControl.TabPages.Clear();
+            m_logPanel.SelectedDisplayPage = null;
         }
 
         private void tabControl_Selected(object sender, TabControlEventArgs e) {
@@ -863,7 +864,7 @@ namespace com.Lorvabex.DataLogViewer {
         }
 
         private void HelpSelected(object sender, EventArgs e) {
-            string languageCode = CultureInfo.CurrentCulture.Name.Substring(0, 2);
+            string languageCode = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
             string chmFile = Application.StartupPath + @"\Help\Help-" + languageCode + @".chm";
             if (!File.Exists(chmFile)) { //if your currently set language doesn't have a helpfile, we'll use the default (english)
                 chmFile = Application.StartupPath + @"\Help\Help-" + "en" + @".chm";

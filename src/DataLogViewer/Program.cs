@@ -103,6 +103,8 @@ namespace com.Lorvabex.DataLogViewer
           // These calls must come before any window is created. ThrowException sends UI-thread
           // exceptions out of Application.Run into the catch below.
           Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
+          // Mono ignores the mode and raises ThreadException instead; rethrowing sends it on the same way.
+          Application.ThreadException += (sender, e) => System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.Exception).Throw();
           Application.EnableVisualStyles();
           Application.SetCompatibleTextRenderingDefault(false);
 

@@ -198,5 +198,21 @@ namespace com.Lorvabex.Tests
             log.AddMathThread(info);
             Assert.Equal("0@0 0@100 0@300 0@800", Values(log[0][info]));
         }
+
+        [Fact]
+        public void NewProjectLeavesTheLogPanelNoOldPage()
+        {
+            using (DataLogViewer.MainWindow window = new DataLogViewer.MainWindow())
+            {
+                BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+                LogPanel panel = (LogPanel)typeof(DataLogViewer.MainWindow).GetField("m_logPanel", flags).GetValue(window);
+                Project project = (Project)typeof(DataLogViewer.MainWindow).GetField("m_project", flags).GetValue(window);
+                TracePage page = new TracePage();
+                project.Pages.Add(page);
+                panel.SelectedDisplayPage = page;
+                typeof(DataLogViewer.MainWindow).GetMethod("newProjectMenuItem_Click", flags).Invoke(window, new object[] { null, EventArgs.Empty });
+                Assert.Null(panel.SelectedDisplayPage);
+            }
+        }
     }
 }

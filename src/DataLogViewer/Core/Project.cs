@@ -474,8 +474,9 @@ namespace com.Lorvabex.DataLogViewer.Core
             if (ret == DialogResult.OK)
             {
                 // Every log's settings file is rewritten into the package first, so the saved file
-                // reflects the current view state.
+                // reflects the current view state; so are the pages.
                 UpdateDataSettingsFiles();
+                UpdateProjectSettings();
                 m_hasChanged = false;
                 string path = saveDialog.FileName;
                 // A name typed without the extension gets it appended, for example "run" becomes

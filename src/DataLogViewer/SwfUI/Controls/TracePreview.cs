@@ -14,7 +14,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
     using Lorvabex.DataLogViewer.Resources;
     using com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas;
 
-    public class TracePreview : Canvas, IDataDisplayControl
+    public class TracePreview : Canvas, IDataDisplayControl, IViewSelectionControl
     {
         public bool EnableOffset
         {

@@ -458,6 +458,8 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
                     if (m_graphics != null)
                     {
                         m_graphics.Dispose();
+                        // Mono's disposed buffer throws from Graphics rather than returning null
+                        m_graphics = null;
                     }
                 }
                 if (m_backGround != null)

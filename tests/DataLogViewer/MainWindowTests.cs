@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using com.Lorvabex.DataLogViewer;
+using com.Lorvabex.DataLogViewer.Core;
+using com.Lorvabex.DataLogViewer.SwfUI.Controls;
+using com.Lorvabex.ECUManager.SwfUI;
+using com.Lorvabex.GenericLibrary.Tools;
+using Xunit;
+
+namespace com.Lorvabex.Tests
+{
+    /// <summary>
+    /// The main window as Program builds it: files opened at start, the sample project and the
+    /// key handler.
+    /// </summary>
+    public class MainWindowTests : IDisposable
+    {
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "dlv-main-" + Guid.NewGuid().ToString("N"));
+        private readonly MainWindow m_window = new MainWindow();
+
+        public MainWindowTests()
+        {
+            Directory.CreateDirectory(m_dir);
+        }
+
+        public void Dispose()
+        {
+            m_window.Dispose();
+            Directory.Delete(m_dir, true);
+        }
+
+        private T Field<T>(string name)
+        {
+            return (T)typeof(MainWindow).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_window);
+        }
+
+        /// <summary>
+        /// A 10 s log of one channel, opened the way "ECUDatalog run.csv" opens it at start.
+        /// </summary>
+        private Log OpenRun()
+        {
+            string path = Path.Combine(m_dir, "run.csv");
+            string csv = "%DataLog%\nDataLogRate : 100\nChannel : EngineSpeed\nType : EngineSpeed\nLog : 20240115 09:00:00\n";
+            for (int ms = 0; ms <= 10000; ms += 500)
+            {
+                csv += string.Format("09:00:{0:00}.{1:000},{2}\n", ms / 1000, ms % 1000, 800 + ms / 10);
+            }
+            File.WriteAllText(path, csv);
+            m_window.OpenFile(path, false);
+            return Field<Project>("m_project").Logs["run.csv"];
+        }
+
+        [Fact]
+        public void DatalogOpenedAtStartReachesProjectAndLogPanel()
+        {
+            Log log = OpenRun();
+
+            Assert.Equal("EngineSpeed", log.Data.Single().Name);
+            ProjectTree tree = Field<LogPanel>("m_logPanel").Controls.OfType<ProjectTree>().Single();
+            Assert.NotNull(tree.GetLogNode(log));
+        }
+
+        [Fact]
+        public void SampleProjectWrittenAtStartOpensWithItsLogAndPage()
+        {
+            string path = Path.Combine(PathSettings.GetPath(PathType.DataLogs), "Sample Datalog Project.dl");
+            File.Delete(path);
+            HomeDirSetup.Setup();
+
+            m_window.OpenFile(path, false);
+
+            Project project = Field<Project>("m_project");
+            Assert.Equal("Sample Datalog Project", project.ProjectFile.StickyFile.Name);
+            Assert.Equal(new[] { "CoolantTemp", "EngineSpeed" }, project.Logs["example.csv"].Data.Select(c => c.Name).OrderBy(n => n));
+            TracePage page = Assert.IsType<TracePage>(project.Pages.Single());
+            Assert.Equal("EngineSpeed", page[0].Data.Single().ChannelInformation.Name);
+            Assert.Contains("Sample Datalog Project", m_window.Text);
+        }
+
+        [Fact]
+        public void KeysChangePageAndZoomTheTrace()
+        {
+            Log log = OpenRun();
+            m_window.Show();
+            MethodInfo addPage = typeof(MainWindow).GetMethod("addNewPageMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+            addPage.Invoke(m_window, new object[] { null, EventArgs.Empty });
+            addPage.Invoke(m_window, new object[] { null, EventArgs.Empty });
+            TabControl tabs = Field<TabControl>("tabControl");
+            TracePage page = (TracePage)tabs.TabPages[0];
+            page.NewTrace(log[0].First());
+            KeystrokeInterceptor keys = m_window.Controls.OfType<KeystrokeInterceptor>().Single();
+            keys.Intercepting = true;
+            Action<Keys, int> send = (key, message) =>
+            {
+                Message m = Message.Create(m_window.Handle, message, (IntPtr)key, IntPtr.Zero);
+                keys.PreFilterMessage(ref m);
+            };
+            const int down = 0x0100, up = 0x0101;
+
+            tabs.SelectedIndex = 0;
+            send(Keys.Tab, down);
+            Assert.Equal(1, tabs.SelectedIndex);
+            send(Keys.Tab, down);
+            Assert.Equal(0, tabs.SelectedIndex);
+            send(Keys.ShiftKey, down);
+            send(Keys.Tab, down);
+            send(Keys.ShiftKey, up);
+            Assert.Equal(1, tabs.SelectedIndex);
+
+            send(Keys.Tab, down);
+            ToolStripButton zoomOut = Field<ToolStripButton>("toolStripButton2");
+            Assert.False(zoomOut.Enabled);
+            double span = page.Range.Span;
+            send(Keys.Up, down);
+            Assert.True(page.Zoomed && page.Range.Span < span);
+            Assert.True(zoomOut.Enabled);
+            send(Keys.Down, down);
+            Assert.Equal(span, page.Range.Span, 6);
+            Assert.False(zoomOut.Enabled);
+        }
+    }
+}
