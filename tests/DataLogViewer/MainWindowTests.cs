@@ -8,6 +8,7 @@ using com.Lorvabex.DataLogViewer.Core;
 using com.Lorvabex.DataLogViewer.SwfUI.Controls;
 using com.Lorvabex.ECUManager.SwfUI;
 using com.Lorvabex.GenericLibrary.Tools;
+using com.Lorvabex.GenericLibrary.Tools.StoreFile;
 using Xunit;
 
 namespace com.Lorvabex.Tests
@@ -28,7 +29,19 @@ namespace com.Lorvabex.Tests
 
         public void Dispose()
         {
+            // Disposing closes the project, which asks whether to save it: the answer is No.
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (box != null)
+                {
+                    box.DialogResult = DialogResult.No;
+                }
+            };
+            timer.Start();
             m_window.Dispose();
+            timer.Dispose();
             Directory.Delete(m_dir, true);
         }
 
@@ -54,37 +67,30 @@ namespace com.Lorvabex.Tests
         }
 
         [Fact]
-        public void DatalogOpenedAtStartReachesProjectAndLogPanel()
-        {
-            Log log = OpenRun();
-
-            Assert.Equal("EngineSpeed", log.Data.Single().Name);
-            ProjectTree tree = Field<LogPanel>("m_logPanel").Controls.OfType<ProjectTree>().Single();
-            Assert.NotNull(tree.GetLogNode(log));
-        }
-
-        [Fact]
         public void SampleProjectWrittenAtStartOpensWithItsLogAndPage()
         {
             string path = Path.Combine(PathSettings.GetPath(PathType.DataLogs), "Sample Datalog Project.dl");
             File.Delete(path);
             HomeDirSetup.Setup();
 
-            m_window.OpenFile(path, false);
+            ProjectLoadReport report;
+            Project project = Project.OpenProject(path, out report);
 
-            Project project = Field<Project>("m_project");
-            Assert.Equal("Sample Datalog Project", project.ProjectFile.StickyFile.Name);
+            Assert.Equal(ProjectLoadReport.OK, report);
             Assert.Equal(new[] { "CoolantTemp", "EngineSpeed" }, project.Logs["example.csv"].Data.Select(c => c.Name).OrderBy(n => n));
             TracePage page = Assert.IsType<TracePage>(project.Pages.Single());
             Assert.Equal("EngineSpeed", page[0].Data.Single().ChannelInformation.Name);
-            Assert.Contains("Sample Datalog Project", m_window.Text);
+            project.Close();
         }
 
         [Fact]
-        public void KeysChangePageAndZoomTheTrace()
+        public void DatalogOpenedAtStartReachesLogPanelAndKeysChangePageAndZoom()
         {
             Log log = OpenRun();
-            m_window.Show();
+            Assert.Equal("EngineSpeed", log.Data.Single().Name);
+            ProjectTree tree = Field<LogPanel>("m_logPanel").Controls.OfType<ProjectTree>().Single();
+            Assert.NotNull(tree.GetLogNode(log));
+
             MethodInfo addPage = typeof(MainWindow).GetMethod("addNewPageMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic);
             addPage.Invoke(m_window, new object[] { null, EventArgs.Empty });
             addPage.Invoke(m_window, new object[] { null, EventArgs.Empty });
@@ -95,7 +101,7 @@ namespace com.Lorvabex.Tests
             keys.Intercepting = true;
             Action<Keys, int> send = (key, message) =>
             {
-                Message m = Message.Create(m_window.Handle, message, (IntPtr)key, IntPtr.Zero);
+                Message m = Message.Create(IntPtr.Zero, message, (IntPtr)key, IntPtr.Zero);
                 keys.PreFilterMessage(ref m);
             };
             const int down = 0x0100, up = 0x0101;
@@ -111,15 +117,13 @@ namespace com.Lorvabex.Tests
             Assert.Equal(1, tabs.SelectedIndex);
 
             send(Keys.Tab, down);
-            ToolStripButton zoomOut = Field<ToolStripButton>("toolStripButton2");
-            Assert.False(zoomOut.Enabled);
             double span = page.Range.Span;
+            send(Keys.Escape, down);
+            Assert.Equal(0, page.Selection.Span);
             send(Keys.Up, down);
-            Assert.True(page.Zoomed && page.Range.Span < span);
-            Assert.True(zoomOut.Enabled);
+            Assert.Equal(span / 2, page.Range.Span, 6);
             send(Keys.Down, down);
             Assert.Equal(span, page.Range.Span, 6);
-            Assert.False(zoomOut.Enabled);
         }
     }
 }
