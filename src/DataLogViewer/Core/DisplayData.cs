@@ -317,7 +317,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 
 			int first = 0;
 			int last = m_data.Length - 1;
-			DataValue value = m_data[(last - first)/2];
+			DataValue value = m_data[first];
 
 			while ((last - first > 1) && (value.Time != time))
 			{
@@ -352,7 +352,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 
 			int first = 0;
 			int last = m_data.Length - 1;
-			DataValue value = m_data[(last - first)/2];
+			DataValue value = m_data[first];
 
 			while ((last - first > 1) && (value.Time != time))
 			{

@@ -204,7 +204,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 
 			int bottom = 0;
 			int top = m_data.Length - 1;
-			DataValue v = m_data[(top - bottom) / 2];
+			DataValue v = m_data[bottom];
 			while (((top - bottom) > 1) && (v.Time != time))
 			{
 				int mid = bottom + ((top - bottom) / 2);
@@ -234,7 +234,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 
 			int bottom = 0;
 			int top = m_data.Length - 1;
-			DataValue v = m_data[(top - bottom) / 2];
+			DataValue v = m_data[bottom];
 			while (((top - bottom) > 1) && (v.Time != time))
 			{
 				int mid = bottom + ((top - bottom) / 2);

@@ -43,6 +43,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			// The graph and the preview share this Range, so a selection in the preview refilters
 			// the graph.
 			m_scatterGraph.Range = m_range;
+			m_range.SelectionChanged += new EventHandler(m_range_SelectionChanged);
 
 			Controls.Add(m_scatterGraph);
 
@@ -206,6 +207,11 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				ZoomOut();
 			}
 
+		}
+
+		void m_range_SelectionChanged(object sender, EventArgs e)
+		{
+			m_zoomed = !m_range.IsFull;
 		}
 
 		public void ZoomIn()
