@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using com.Lorvabex.DataLogViewer;
 using com.Lorvabex.DataLogViewer.Core;
@@ -51,23 +50,18 @@ namespace com.Lorvabex.Tests
             return (T)typeof(MainWindow).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_window);
         }
 
-        private static string RunCsv()
-        {
-            string csv = "%DataLog%\nDataLogRate : 100\nChannel : EngineSpeed\nType : EngineSpeed\nLog : 20240115 09:00:00\n";
-            for (int ms = 0; ms <= 10000; ms += 500)
-            {
-                csv += string.Format("09:00:{0:00}.{1:000},{2}\n", ms / 1000, ms % 1000, 800 + ms / 10);
-            }
-            return csv;
-        }
-
         /// <summary>
         /// A 10 s log of one channel, opened the way "ECUDatalog run.csv" opens it at start.
         /// </summary>
         private Log OpenRun()
         {
             string path = Path.Combine(m_dir, "run.csv");
-            File.WriteAllText(path, RunCsv());
+            string csv = "%DataLog%\nDataLogRate : 100\nChannel : EngineSpeed\nType : EngineSpeed\nLog : 20240115 09:00:00\n";
+            for (int ms = 0; ms <= 10000; ms += 500)
+            {
+                csv += string.Format("09:00:{0:00}.{1:000},{2}\n", ms / 1000, ms % 1000, 800 + ms / 10);
+            }
+            File.WriteAllText(path, csv);
             m_window.OpenFile(path, false);
             return Field<Project>("m_project").Logs["run.csv"];
         }
@@ -135,12 +129,7 @@ namespace com.Lorvabex.Tests
         [Fact]
         public void SubLogScatterPageZoomsInAndOutWithTheToolbarButtons()
         {
-            // The log is imported into a project of its own: under Mono, a second import into a
-            // window's tree can wait for ever on the X server while the processing notice's thread
-            // reads the same connection.
-            Project project = Project.NewProject();
-            project.ImportFiles(new VirtualStickyFile("run", "CSV File", Encoding.ASCII.GetBytes(RunCsv()), Encoding.ASCII, false), null);
-            Log log = project.Logs["run"];
+            Log log = OpenRun();
             // 5 s is the time of the middle sample, which the index search must not take for a match.
             log.Split(new[] { 5000.0 });
             Assert.Equal(new[] { 5000.0, 5000.0 }, new[] { log[0].TimeSpan, log[1].TimeSpan });

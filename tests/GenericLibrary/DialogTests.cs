@@ -53,7 +53,7 @@ namespace com.Lorvabex.Tests
         [Fact]
         public void ProcessingMonitor_ShowsHeadingAndMessageThenCloses()
         {
-            ProcessingMonitor monitor = ProcessingMonitor.Default;
+            ProcessingMonitor monitor = (ProcessingMonitor)Activator.CreateInstance(typeof(ProcessingMonitor), true);
             monitor.Heading = "Loading...";
             monitor.Message = "Loading example.dl";
             monitor.Show();
