@@ -148,6 +148,29 @@ namespace com.Lorvabex.Tests
         }
 
         [Fact]
+        public void EverySaveWritesTheLastLogSettingsAlsoAfterALogRename()
+        {
+            string path = Path.Combine(m_dir, "project.dl");
+            Project project = Import(Write("run.csv", Csv));
+            project.ProjectFile.SaveAs(path);
+            ProjectLoadReport report;
+            Project opened = null;
+            foreach (string group in new[] { "Temps", "Heat" })
+            {
+                project.Logs["run.csv"].Data.GetThreadInformation(1).ScaleGroup = group;
+                Assert.Equal(DialogResult.OK, project.Save());
+                opened = Project.OpenProject(path, out report);
+                Assert.Equal(group, opened.Logs["run.csv"].Data.GetThreadInformation(1).ScaleGroup);
+            }
+            // A log of the opened file, renamed: its settings are saved under the new name.
+            Log log = opened.Logs["run.csv"];
+            log.Name = "Morning";
+            log.Data.GetThreadInformation(1).ScaleGroup = "Cold";
+            Assert.Equal(DialogResult.OK, opened.Save());
+            Assert.Equal("Cold", Project.OpenProject(path, out report).Logs["Morning"].Data.GetThreadInformation(1).ScaleGroup);
+        }
+
+        [Fact]
         public void ExportsLogAsTheImportedCsv()
         {
             Project project = Import(Write("run.csv", Csv));

@@ -858,6 +858,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 			    false);
             // The settings entry is replaced in the package and also returned, so Close can save
             // just this file.
+            m_projectFile.VirtualFileManifest.Remove(m_projectFile.VirtualFileManifest[file.Name]);
             m_projectFile.Import(file, false);
             return file;
         }
@@ -981,6 +982,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                 stream.ToArray(),
 			    encoding,
 			    false);
+            m_projectFile.VirtualFileManifest.Remove(m_projectFile.VirtualFileManifest[file.Name]);
             m_projectFile.Import(file, false);
         }
 
