@@ -2,11 +2,14 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using com.Lorvabex.DataLogViewer.Core;
 using com.Lorvabex.DataLogViewer.Resources;
 using com.Lorvabex.DataLogViewer.SwfUI.Controls;
 using com.Lorvabex.DataLogViewer.SwfUI.Dialogs;
+using com.Lorvabex.DataLogViewer.SwfUI.Models;
+using com.Lorvabex.ECUManager.Core.UnitConversion;
 using com.Lorvabex.GenericLibrary.Tools;
 using com.Lorvabex.GenericLibrary.Tools.StoreFile;
 using Xunit;
@@ -161,6 +164,50 @@ namespace com.Lorvabex.Tests
             Assert.Equal("Engine", m_log.Data.GetThreadInformation(1).ScaleGroup);
             Assert.Equal("Engine", math.ScaleGroup);
             Assert.Equal("EngineSpeed", m_log.Data.GetThreadInformation(0).ScaleGroup);
+        }
+
+        [Fact]
+        public void AddMathRefusesEquationsThatDoNotParse()
+        {
+            ChannelInformation[] variables = { m_log.Data.GetThreadInformation(0), m_log.Data.GetThreadInformation(2) };
+            string[] refusals = new string[2];
+            Run<EditMathChannelDialog>("m_addMathLogMenuItem_Click", null, d =>
+            {
+                d.ChannelName = "Sum";
+                for (int i = 0; i < 2; i++)
+                {
+                    // Checked off the UI thread, so an equation that hangs the parser fails here.
+                    d.SetValues(new[] { "{0} * (", "{0} * abc" }[i], variables, false, m_log);
+                    Task<string> check = Task.Run(() => d.ValidateValues());
+                    refusals[i] = check.Wait(5000) ? check.Result : "hangs";
+                }
+                d.SetValues("{0} + {1}", variables, false, m_log);
+                ClickOK(d);
+            });
+
+            Assert.Equal(new[] { Messages.EquationNotValid, Messages.EquationNotValid }, refusals);
+            DisplayData sum = m_log[0][m_log.GetMathChannelList().Single()];
+            Assert.Equal(1800f + 100, sum[20].Value);
+        }
+
+        [Fact]
+        public void TraceOfChannelsWithoutDisplayBoundsSpansTheirData()
+        {
+            m_log.Split(new double[] { 5000 });
+            MathChannelInformation math = new MathChannelInformation("Double", UnitType.Raw);
+            math.SetEquation("{0}*2", TimeOperation.None, m_log.Data.GetThreadInformation(0));
+            m_log.AddMathThread(math);
+            TracePage page = null;
+            m_panel.CreateNewPage += (s, e) => page = (TracePage)e.Page;
+            Run<Form>("m_viewAllSubLogMenuItem_Click", m_log[1], f => { });
+
+            Assert.Equal(4, page[0].Data.Count);
+            foreach (DisplayData data in page[0].Data)
+            {
+                TraceDataModel.ValueMaxMin shown = page[0].Data.GetMaxMins(data.ChannelInformation.ScaleGroup);
+                TraceDataModel.ValueMaxMin range = page[0].Data.GetAbsoluteMaxMins(data.ChannelInformation.ScaleGroup);
+                Assert.Equal(new[] { range.min, range.max }, new[] { shown.min, shown.max });
+            }
         }
 
         [Fact]

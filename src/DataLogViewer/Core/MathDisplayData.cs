@@ -133,6 +133,25 @@ namespace com.Lorvabex.DataLogViewer.Core
         }
 
         /// <summary>
+        /// True when FromString parses the equation over the given number of variable channels.
+        /// </summary>
+        internal static bool CanParse(string equation, int variableCount)
+        {
+            MathDisplayData data = new MathDisplayData(new MathChannelInformation(string.Empty, UnitType.Raw));
+            data.m_dspDataList = Enumerable.Repeat<DisplayData>(data, variableCount).ToArray();
+            bool success = false;
+            try
+            {
+                data.FromString(equation, out success);
+            }
+            catch
+            {
+                success = false;
+            }
+            return success;
+        }
+
+        /// <summary>
         /// Recursive parser. A whole-string sin(, cos(, tan( or abs( wrapper becomes a task on the
         /// result, bracketed groups and products inside sums become sub-equations stored in
         /// m_tempSubMath and referenced as "[n]", and "{n}" names the n-th variable channel.
@@ -222,6 +241,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                     // For example "2*(a+b)" becomes "2*[0]" once the group is stored at index 0.
                     equation = equation.Insert(i, "[" + (m_tempSubMath.Count - 1).ToString() + "]");
                 }
+                else { success = false; return null; }
 
                 i = equation.IndexOf("(");
             }

@@ -107,6 +107,15 @@ namespace com.Lorvabex.DataLogViewer.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Math channel equation cannot be read. Check its brackets, numbers and channels..
+        /// </summary>
+        internal static string EquationNotValid {
+            get {
+                return ResourceManager.GetString("EquationNotValid", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to This file is already in the Opened logs. Please don&apos;t open more than once..
         /// </summary>
         internal static string FileAlreadyOpen {

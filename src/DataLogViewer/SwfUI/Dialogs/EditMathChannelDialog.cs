@@ -162,6 +162,10 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Dialogs
             {
                 return Messages.CircularDependency;
             }
+            if (!MathDisplayData.CanParse(Equation, m_variables.Count))
+            {
+                return Messages.EquationNotValid;
+            }
             return null;
         }
 

@@ -346,7 +346,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 
 		/// <summary>
 		/// The data range uses the raw MinRange and MaxRange. The displayed range is additionally
-		/// narrowed by the channel's DisplayMinimum and DisplayMaximum. An existing group's
+		/// narrowed by the channel's DisplayMinimum and DisplayMaximum when the channel has display
+		/// bounds. An existing group's
 		/// displayed range only follows growth when it was not zoomed, meaning it equalled the full
 		/// range.
 		/// </summary>
@@ -356,8 +357,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 			float dmin = item.MinRange;
 			float dmax = item.MaxRange;
 			//register the scale group if needed
-			float vmin = (float)Math.Max(dmin, item.ChannelInformation.DisplayMinimum);
-			float vmax = (float)Math.Min(dmax, item.ChannelInformation.DisplayMaximum);
+			float vmin = item.ChannelInformation.HasDisplayBounds ? (float)Math.Max(dmin, item.ChannelInformation.DisplayMinimum) : dmin;
+			float vmax = item.ChannelInformation.HasDisplayBounds ? (float)Math.Min(dmax, item.ChannelInformation.DisplayMaximum) : dmax;
 
 			if ((m_minMax.ContainsKey(scaleGroup)) && (m_dspMinMax.ContainsKey(scaleGroup)))
 			{
