@@ -573,6 +573,7 @@ namespace com.Lorvabex.DataLogViewer {
                 m_project.Pages.Remove(page);
                 tabControl.TabPages.Remove(page);
             }
+            m_logPanel.SelectedDisplayPage = tabControl.SelectedTab as DisplayPage;
             UpdatedEnableStates();
         }
 
@@ -613,6 +614,7 @@ namespace com.Lorvabex.DataLogViewer {
                 tabControl.TabPages.Remove(page);
                 m_project.Pages.Remove(page);
                 page.Dispose();
+                m_logPanel.SelectedDisplayPage = tabControl.SelectedTab as DisplayPage;
             }
         }
 

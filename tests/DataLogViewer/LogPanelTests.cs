@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -40,18 +41,22 @@ namespace com.Lorvabex.Tests
             m_panel.Dispose();
         }
 
+        private LogNode Tree
+        {
+            get { return m_panel.Controls.OfType<ProjectTree>().Single().GetLogNode(m_log); }
+        }
+
         /// <summary>
-        /// Selects the tree node of the log, or of its sub-log, and runs a menu handler; the first
-        /// dialog of type T it opens is handed to answer.
+        /// Selects the tree node of the log, or of its sub-log or channel, and runs a menu handler;
+        /// the first dialog of type T it opens is handed to answer.
         /// </summary>
-        private void Run<T>(string handler, SubLog subLog, Action<T> answer) where T : Form
+        private void Run<T>(string handler, object item, Action<T> answer) where T : Form
         {
             m_panel.ChangeProject(m_project);
-            ProjectTree tree = m_panel.Controls.OfType<ProjectTree>().Single();
-            TreeNode node = tree.GetLogNode(subLog != null ? subLog.Log : m_log);
-            if (subLog != null)
+            TreeNode node = Tree;
+            if (item != null)
             {
-                node = node.Nodes.OfType<SubLogNode>().Single(n => n.SubLog == subLog);
+                node = node.Nodes.Cast<TreeNode>().Single(n => (n as SubLogNode)?.SubLog == item || (n as DisplayDataNode)?.DisplayData == item);
             }
             Invoke("ChangeSelectedNode", node);
 
@@ -90,6 +95,36 @@ namespace com.Lorvabex.Tests
             Assert.Equal("track", m_log.Name);
             Assert.Same(m_log, m_project.Logs["track"]);
             Assert.Equal("lap 2", m_log[1].Name);
+        }
+
+        [Fact]
+        public void RenamedSubLogKeepsItsNameInTheTreeAfterFilter()
+        {
+            m_log.Split(new double[] { 5000 });
+            Run<RenameDialog>("m_renameSubLogMenuItem_Click", m_log[1], d => { d.RenameString = "lap 2"; ClickOK(d); });
+            Run<SubLogFilterDialog>("m_filterSubLogsLogMenuItem_Click", null, d => { d.SecondsFilter = 1; ClickOK(d); });
+            Run<RenameDialog>("m_renameSubLogMenuItem_Click", m_log[1], d => { d.RenameString = "lap 3"; ClickOK(d); });
+
+            Assert.Equal("lap 3", Tree.Nodes.OfType<SubLogNode>().Single(n => n.SubLog == m_log[1]).Text);
+        }
+
+        [Fact]
+        public void UnitTypeChangedOnChannelOnTraceThenPagePaints()
+        {
+            DisplayData throttle = m_log[0].Cast<DisplayData>().Single(d => d.ChannelInformation.Name == "Throttle");
+            using (TracePage page = new TracePage())
+            {
+                page.NewTrace(throttle);
+                Run<DisplayDataPropertiesDialog>("traceDataPropteriesMenuItem_Click", throttle, d =>
+                {
+                    ((ComboBox)d.Controls["m_unitTypeComboBox"]).SelectedIndex = 2;
+                    ClickOK(d);
+                });
+
+                Assert.Equal("Percentage", throttle.ChannelInformation.ScaleGroup);
+                page.CreateControl();
+                page[0].DrawToBitmap(new Bitmap(400, 200), new Rectangle(0, 0, 400, 200));
+            }
         }
 
         [Fact]

@@ -127,6 +127,24 @@ namespace com.Lorvabex.Tests
         }
 
         [Fact]
+        public void AfterPageRemovedDoubleClickedChannelLandsOnShownPage()
+        {
+            Log log = OpenRun();
+            MethodInfo addPage = typeof(MainWindow).GetMethod("addNewPageMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+            addPage.Invoke(m_window, new object[] { null, EventArgs.Empty });
+            addPage.Invoke(m_window, new object[] { null, EventArgs.Empty });
+            typeof(MainWindow).GetMethod("removeTabMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_window, new object[] { null, EventArgs.Empty });
+
+            LogPanel panel = Field<LogPanel>("m_logPanel");
+            TreeNode node = panel.Controls.OfType<ProjectTree>().Single().GetLogNode(log).Nodes[0];
+            typeof(LogPanel).GetMethod("ChangeSelectedNode", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { node });
+            typeof(LogPanel).GetMethod("m_treeView_NodeMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { null, null });
+
+            TracePage shown = (TracePage)Field<TabControl>("tabControl").SelectedTab;
+            Assert.Same(log[0].First(), shown[0].Data.Single());
+        }
+
+        [Fact]
         public void SubLogScatterPageZoomsInAndOutWithTheToolbarButtons()
         {
             Log log = OpenRun();

@@ -179,8 +179,15 @@ namespace com.Lorvabex.DataLogViewer.Core
 			{
 				if (m_unitType != value)
 				{
+					// A scale group that follows the unit type changes with it, so ScaleGroupChanged is
+					// raised as well.
+					string old = ScaleGroup;
 					m_unitType = value;
 					m_unitConverter = m_unitConverters.GetSelectedConverter(m_unitType);
+					if (ScaleGroup != old && ScaleGroupChanged != null)
+					{
+						ScaleGroupChanged(this, new StringChangedEventArgs(ScaleGroup, old));
+					}
 					OnUnitsChanged();
 				}
 			}

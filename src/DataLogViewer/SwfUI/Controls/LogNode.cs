@@ -155,7 +155,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
             foreach (TreeNode node in this.Nodes)
             {
                 disposable = node as IDLVTreeNode;
-                if (disposable != null)
+                // Only the single-sublog layout clears its children; the other layout disposes the
+                // nodes it removes and keeps the rest hooked to their sublogs.
+                if (disposable != null && m_log.Count == 1)
                 {
                     disposable.Dispose();
                 }
