@@ -88,7 +88,7 @@ namespace com.Lorvabex.DataLogViewer.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Following dependencies found. Change/Remove them and try again.
+        ///   Looks up a localized string similar to Following dependencies found: {0}. Change/Remove them and try again.
         ///.
         /// </summary>
         internal static string DependenciesFound {
@@ -116,7 +116,7 @@ namespace com.Lorvabex.DataLogViewer.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File seems to be corrupted. Unable to read file..
+        ///   Looks up a localized string similar to File {0} seems to be corrupted. Unable to read file..
         /// </summary>
         internal static string FileCorrupt {
             get {
@@ -145,7 +145,7 @@ namespace com.Lorvabex.DataLogViewer.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Loading.... Please wait..
+        ///   Looks up a localized string similar to Loading {0}.... Please wait..
         /// </summary>
         internal static string Loading {
             get {
@@ -154,7 +154,7 @@ namespace com.Lorvabex.DataLogViewer.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Active log is being modified..
+        ///   Looks up a localized string similar to Active log {0} is being modified..
         /// </summary>
         internal static string LogBeingModified {
             get {
@@ -217,7 +217,7 @@ namespace com.Lorvabex.DataLogViewer.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Processing....Please wait.
+        ///   Looks up a localized string similar to Processing {0}....Please wait.
         /// </summary>
         internal static string Processing {
             get {
@@ -226,7 +226,7 @@ namespace com.Lorvabex.DataLogViewer.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Project is already open..
+        ///   Looks up a localized string similar to Project is already open. Open the file in the running program?.
         /// </summary>
         internal static string ProjectAlreadyOpen {
             get {
@@ -244,7 +244,7 @@ namespace com.Lorvabex.DataLogViewer.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Item(s) permanently removed..
+        ///   Looks up a localized string similar to {0} will be permanently removed. Remove it?.
         /// </summary>
         internal static string RemovedPermanently {
             get {
@@ -253,7 +253,7 @@ namespace com.Lorvabex.DataLogViewer.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Are you sure you want to remove this channel from the opened log file for the project?
+        ///   Looks up a localized string similar to Are you sure you want to remove the channel {0} from the opened log file for the project?
         ///(channel will be re - added if project is closed without saving)
         ///.
         /// </summary>

@@ -573,7 +573,7 @@ namespace com.Lorvabex.DataLogViewer.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Update Found.
+        ///   Looks up a localized string similar to Update found: {0}. Install it now?.
         /// </summary>
         internal static string UpdateFound {
             get {

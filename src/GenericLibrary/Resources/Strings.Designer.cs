@@ -229,7 +229,7 @@ namespace com.Lorvabex.GenericLibrary.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Software must be re-loaded to complete the update cycle.
+        ///   Looks up a localized string similar to {0} must be re-loaded to complete the update cycle.
         /// </summary>
         internal static string RestartToInstall {
             get {
@@ -265,7 +265,7 @@ namespace com.Lorvabex.GenericLibrary.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Trying to connect to the servers..
+        ///   Looks up a localized string similar to Trying to connect to the servers ({0}%)..
         /// </summary>
         internal static string TryingToConnect {
             get {
@@ -301,7 +301,7 @@ namespace com.Lorvabex.GenericLibrary.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Downloading updates..
+        ///   Looks up a localized string similar to Downloading updates ({0}%)..
         /// </summary>
         internal static string UpdateDownloading {
             get {
