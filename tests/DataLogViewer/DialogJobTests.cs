@@ -122,6 +122,7 @@ namespace com.Lorvabex.Tests
             DisplayData data = log[0][speed];
             Assert.Equal(900f, data[1].Value);
             Assert.Equal(500.0, data[1].Time);
+            Assert.Equal(File.GetLastWriteTime(path).Date.AddHours(14), log.Data.DownloadDate);
         }
 
         [Fact]

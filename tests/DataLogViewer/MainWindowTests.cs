@@ -127,6 +127,31 @@ namespace com.Lorvabex.Tests
         }
 
         [Fact]
+        public void SaveOfANewProjectNamesItsFileInTheTitle()
+        {
+            OpenRun();
+            string path = Path.Combine(m_dir, "saved.dl");
+            // File > Save asks for a file; the answer is typed into Mono's dialog.
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Save As");
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    dialog.Controls.OfType<ComboBox>().ElementAt(1).Text = path;
+                    dialog.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+                }
+            };
+            timer.Start();
+            typeof(MainWindow).GetMethod("saveProjectMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_window, new object[] { null, EventArgs.Empty });
+            timer.Dispose();
+
+            Assert.Equal("Data Log Viewer - saved", m_window.Text);
+            Assert.True(Field<ToolStripMenuItem>("saveProjectAsToolStripMenuItem").Enabled);
+        }
+
+        [Fact]
         public void SubLogScatterPageZoomsInAndOutWithTheToolbarButtons()
         {
             Log log = OpenRun();

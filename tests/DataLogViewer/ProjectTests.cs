@@ -166,6 +166,15 @@ namespace com.Lorvabex.Tests
         }
 
         [Fact]
+        public void RefusedDatalogIsNotKeptInTheProject()
+        {
+            Project project = Project.NewProject();
+            string text = MessageOf(() => project.ImportFile(Write("bad.csv", Csv.Replace("Log : 20240115 14:05:00", "Log : 2024-01-15"))));
+            Assert.Equal(string.Format(Message("FileCorrupt"), "bad.csv"), text);
+            Assert.Null(project.ProjectFile["bad.csv"]);
+        }
+
+        [Fact]
         public void DamagedProjectFileIsNotOpened()
         {
             string path = Path.Combine(m_dir, "damaged.dl");

@@ -398,6 +398,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Error);
 
+                        m_projectFile.VirtualFileManifest.Remove(csvFile);
                         ret = false;
                     }
                 }

@@ -288,7 +288,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 		/// </summary>
 		private void UpdateList()
 		{
-			m_treeView.SuspendLayout();
+			m_treeView.BeginUpdate();
 
 			if( m_logOrderChanged )
 				Clear();
@@ -307,7 +307,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				}
 			}
 
-			m_treeView.ResumeLayout();
+			m_treeView.EndUpdate();
 			m_logOrderChanged = false;
 		}
 
@@ -924,6 +924,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			TreeNode tn = m_treeView.GetNodeAt( e.Location );
 			if( tn == null ) m_treeView.ContextMenuStrip = null;
 			this.m_treeView.SelectedNode = tn;
+			if( tn != null && e.Button == MouseButtons.Right ) ChangeSelectedNode( tn );
 
 			if( e.Button == MouseButtons.Left )
 			{

@@ -98,6 +98,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Converter
                 ReadGrid();
                 StringBuilder text = new StringBuilder();
                 text.AppendLine("%DataLog%");
+                text.AppendLine("DownloadDateTime : " + m_startDate.ToString("yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture));
                 foreach (ConvertedChannelSettings channel in m_channelSettings)
                 {
                     text.AppendLine("Channel : " + channel.ChannelName);

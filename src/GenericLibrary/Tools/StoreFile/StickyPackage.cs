@@ -399,10 +399,6 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
                 File.Delete(tempPath);
             }
 
-            if (PackageSaved != null)
-            {
-                PackageSaved(this, EventArgs.Empty);
-            }
             // Deletions apply only to the save just made.
             m_deleted.Clear();
         }
@@ -448,6 +444,10 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
                 StickyFile file = new StickyFile(fi, Path.GetFileNameWithoutExtension(path), "StickyPackage",
                     0, (int)fi.Length, Encoding.ASCII, false);
                 Load(file);
+            }
+            if (PackageSaved != null)
+            {
+                PackageSaved(this, EventArgs.Empty);
             }
         }
 
