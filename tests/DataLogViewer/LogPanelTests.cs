@@ -249,8 +249,8 @@ namespace com.Lorvabex.Tests
         public void RightClickOnANodeOpensThatNodesMenu()
         {
             m_panel.ChangeProject(m_project);
-            ProjectTree tree = m_panel.Controls.OfType<ProjectTree>().Single();
-            TreeNode node = tree.GetLogNode(m_log);
+            TreeNode node = Tree;
+            TreeView tree = node.TreeView;
             MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, node.Bounds.X + 2, node.Bounds.Y + 2, 0);
             typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { click });
             Assert.Same(typeof(LogPanel).GetField("m_logMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_panel), tree.ContextMenuStrip);
