@@ -130,26 +130,20 @@ namespace com.Lorvabex.DataLogViewer {
         }
 
         private void LoadProject(string path) {
-            ProcessingMonitor.Default.Show(this);
-            ProcessingMonitor.Default.Heading = Strings.Loading + "...";
-            ProcessingMonitor.Default.Message = string.Format(Messages.Loading, Path.GetFileName(path));
-
             bool b = true;
             if (!m_project.IsClosed) {
                 b = m_project.Close();
             }
 
+            ProcessingMonitor.Default.Show(this);
+            ProcessingMonitor.Default.Heading = Strings.Loading + "...";
+            ProcessingMonitor.Default.Message = string.Format(Messages.Loading, Path.GetFileName(path));
+
+            GenericLibrary.Tools.StoreFile.ProjectLoadReport report = GenericLibrary.Tools.StoreFile.ProjectLoadReport.OK;
             if (b) {
                 Unregister(m_project);
 
-                GenericLibrary.Tools.StoreFile.ProjectLoadReport report = GenericLibrary.Tools.StoreFile.ProjectLoadReport.OK;
                 Project project = Project.OpenProject(path, out report);
-                if (report == GenericLibrary.Tools.StoreFile.ProjectLoadReport.FileCorrupt) {
-                    MessageBox.Show(string.Format(Messages.FileCorrupt, path), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
-                else if (report == GenericLibrary.Tools.StoreFile.ProjectLoadReport.FileAlreadyOpen) {
-                    MessageBox.Show(Messages.FileAlreadyOpen, Strings.AlreadyOpen, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
 
                 if (project == null) {
                     project = Project.NewProject();
@@ -164,6 +158,12 @@ namespace com.Lorvabex.DataLogViewer {
             }
 
             ProcessingMonitor.Default.Hide();
+            if (report == GenericLibrary.Tools.StoreFile.ProjectLoadReport.FileCorrupt) {
+                MessageBox.Show(string.Format(Messages.FileCorrupt, path), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            else if (report == GenericLibrary.Tools.StoreFile.ProjectLoadReport.FileAlreadyOpen) {
+                MessageBox.Show(Messages.FileAlreadyOpen, Strings.AlreadyOpen, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private void SetupForProject(Project project) {

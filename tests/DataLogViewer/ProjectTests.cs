@@ -171,6 +171,20 @@ namespace com.Lorvabex.Tests
         }
 
         [Fact]
+        public void LogRenamedAfterASaveIsSavedUnderItsNewNameOnly()
+        {
+            string path = Path.Combine(m_dir, "project.dl");
+            Project project = Import(Write("logA.csv", Csv));
+            project.ProjectFile.SaveAs(path);
+            Assert.Null(MessageOf(() => project.ImportFile(Write("logB.csv", Csv))));
+            Assert.Equal(DialogResult.OK, project.Save());
+            project.Logs["logB.csv"].Name = "RunB";
+            Assert.Equal(DialogResult.OK, project.Save());
+            ProjectLoadReport report;
+            Assert.Equal(new[] { "logA.csv", "RunB" }, Project.OpenProject(path, out report).Logs.Select(l => l.Name).ToArray());
+        }
+
+        [Fact]
         public void ExportsLogAsTheImportedCsv()
         {
             Project project = Import(Write("run.csv", Csv));
@@ -195,6 +209,8 @@ namespace com.Lorvabex.Tests
             string text = MessageOf(() => project.ImportFile(Write("bad.csv", Csv.Replace("Log : 20240115 14:05:00", "Log : 2024-01-15"))));
             Assert.Equal(string.Format(Message("FileCorrupt"), "bad.csv"), text);
             Assert.Null(project.ProjectFile["bad.csv"]);
+            // The project is as it was, so closing it asks nothing.
+            Assert.Null(MessageOf(() => Assert.True(project.Close())));
         }
 
         [Fact]

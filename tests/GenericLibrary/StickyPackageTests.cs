@@ -86,6 +86,10 @@ namespace com.Lorvabex.Tests
             File.WriteAllBytes(path, whole);
             Assert.Null(Load(path, out report));
             Assert.Equal(ProjectLoadReport.FileCorrupt, report);
+            // So is a text file shorter than its first length prefix.
+            File.WriteAllText(path, "this is not a project file\n");
+            Assert.Null(Load(path, out report));
+            Assert.Equal(ProjectLoadReport.FileCorrupt, report);
         }
     }
 }

@@ -359,6 +359,7 @@ namespace com.Lorvabex.DataLogViewer.Core
             // ignored and the method returns false.
             if (csvFile.Header == "CSV File")
             {
+                bool packageChanged = m_projectFile.HasChanged;
                 ManifestAddReport report = m_projectFile.Import(csvFile, true);
 
                 if (settingFile != null)
@@ -399,6 +400,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                             MessageBoxIcon.Error);
 
                         m_projectFile.VirtualFileManifest.Remove(csvFile);
+                        m_projectFile.HasChanged = packageChanged;
                         ret = false;
                     }
                 }

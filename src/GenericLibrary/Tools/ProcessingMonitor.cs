@@ -227,11 +227,10 @@ namespace com.Lorvabex.GenericLibrary.Tools
 						{
 							if (parent.InvokeRequired && parent.IsHandleCreated && !parent.IsDisposed)
 							{
-								parent.Invoke(invoker != null ? invoker : invoker = delegate { parent.BringToFront(); parent.Focus(); });
+								parent.Invoke(invoker != null ? invoker : invoker = delegate { parent.Focus(); });
 							}
 							else
 							{
-								parent.BringToFront();
 								parent.Focus();
 							}
 						}

@@ -108,6 +108,8 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
             }
             System.IO.BinaryReader reader = new BinaryReader(projectFile);
 
+            try
+            {
             string validity = reader.ReadString();
             if (m_validityString != validity)
             {
@@ -115,8 +117,6 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
                 return ProjectLoadReport.FileCorrupt;
             }
 
-            try
-            {
                 // These are set once and not reset for each entry, so a missing header line keeps
                 // the previous entry's value. CreateHeader always writes all five lines.
                 string header = string.Empty;
@@ -255,6 +255,7 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
         public bool HasChanged
         {
             get { return m_hasChanged; }
+            set { m_hasChanged = value; }
         }
 
         public bool IsClosed
@@ -536,6 +537,7 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
                 }
                 else if (isVFile != null)
                 {
+                    if (m_fileManifest.Contains(file.Name)) m_deleted.Add(file.Name);
                     isVFile.SetName(newName);
                     if (FileRenamed != null)
                     {
