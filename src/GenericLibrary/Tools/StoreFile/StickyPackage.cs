@@ -110,12 +110,12 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
 
             try
             {
-            string validity = reader.ReadString();
-            if (m_validityString != validity)
-            {
-                Console.WriteLine("StoreFile did not have the correct validity string");
-                return ProjectLoadReport.FileCorrupt;
-            }
+                string validity = reader.ReadString();
+                if (m_validityString != validity)
+                {
+                    Console.WriteLine("StoreFile did not have the correct validity string");
+                    return ProjectLoadReport.FileCorrupt;
+                }
 
                 // These are set once and not reset for each entry, so a missing header line keeps
                 // the previous entry's value. CreateHeader always writes all five lines.
@@ -537,7 +537,10 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
                 }
                 else if (isVFile != null)
                 {
-                    if (m_fileManifest.Contains(file.Name)) m_deleted.Add(file.Name);
+                    if (m_fileManifest.Contains(file.Name))
+                    {
+                        m_deleted.Add(file.Name);
+                    }
                     isVFile.SetName(newName);
                     if (FileRenamed != null)
                     {
