@@ -491,10 +491,14 @@ namespace com.Lorvabex.DataLogViewer {
             }
 
             foreach (DisplayPage page in removePages) {
+                if (page == tabControl.SelectedTab && tabControl.SelectedIndex < tabControl.TabCount - 1) {
+                    ++tabControl.SelectedIndex;
+                }
                 page.Dispose();
                 m_project.Pages.Remove(page);
                 tabControl.TabPages.Remove(page);
             }
+            m_logPanel.SelectedDisplayPage = tabControl.SelectedTab as DisplayPage;
         }
 
         private void m_project_SubLogVisibilityChanged(object sender, SubLogEventArgs args) {
@@ -502,10 +506,14 @@ namespace com.Lorvabex.DataLogViewer {
                 List<DisplayPage> removePages = ModifyForSublogRemove(args.SubLog);
 
                 foreach (DisplayPage page in removePages) {
+                    if (page == tabControl.SelectedTab && tabControl.SelectedIndex < tabControl.TabCount - 1) {
+                        ++tabControl.SelectedIndex;
+                    }
                     page.Dispose();
                     m_project.Pages.Remove(page);
                     tabControl.TabPages.Remove(page);
                 }
+                m_logPanel.SelectedDisplayPage = tabControl.SelectedTab as DisplayPage;
             }
             UpdatedEnableStates();
         }
@@ -569,6 +577,9 @@ namespace com.Lorvabex.DataLogViewer {
             List<DisplayPage> removePages = ModifyForDataRemove(args.ChannelInformation);
 
             foreach (DisplayPage page in removePages) {
+                if (page == tabControl.SelectedTab && tabControl.SelectedIndex < tabControl.TabCount - 1) {
+                    ++tabControl.SelectedIndex;
+                }
                 page.Dispose();
                 m_project.Pages.Remove(page);
                 tabControl.TabPages.Remove(page);
@@ -611,6 +622,10 @@ namespace com.Lorvabex.DataLogViewer {
         private void removeTabMenuItem_Click(object sender, EventArgs e) {
             DisplayPage page = tabControl.SelectedTab as DisplayPage;
             if (page != null) {
+                // Mono shows the page selected after a removal only if the removed tab was before it or was the last
+                if (tabControl.SelectedIndex < tabControl.TabCount - 1) {
+                    ++tabControl.SelectedIndex;
+                }
                 tabControl.TabPages.Remove(page);
                 m_project.Pages.Remove(page);
                 page.Dispose();

@@ -66,6 +66,18 @@ namespace com.Lorvabex.Tests
             return Field<Project>("m_project").Logs["run.csv"];
         }
 
+        /// <summary>
+        /// Selects the node at index under the log in the log panel's tree and runs the panel's
+        /// handler, as a click on the node's menu item or a double-click does.
+        /// </summary>
+        private void OnNode(Log log, int index, string handler)
+        {
+            LogPanel panel = Field<LogPanel>("m_logPanel");
+            TreeNode node = panel.Controls.OfType<ProjectTree>().Single().GetLogNode(log).Nodes[index];
+            typeof(LogPanel).GetMethod("ChangeSelectedNode", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { node });
+            typeof(LogPanel).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { null, null });
+        }
+
         [Fact]
         public void SampleProjectWrittenAtStartOpensWithItsLogAndPage()
         {
@@ -135,13 +147,34 @@ namespace com.Lorvabex.Tests
             addPage.Invoke(m_window, new object[] { null, EventArgs.Empty });
             typeof(MainWindow).GetMethod("removeTabMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_window, new object[] { null, EventArgs.Empty });
 
-            LogPanel panel = Field<LogPanel>("m_logPanel");
-            TreeNode node = panel.Controls.OfType<ProjectTree>().Single().GetLogNode(log).Nodes[0];
-            typeof(LogPanel).GetMethod("ChangeSelectedNode", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { node });
-            typeof(LogPanel).GetMethod("m_treeView_NodeMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { null, null });
+            OnNode(log, 0, "m_treeView_NodeMouseDoubleClick");
 
             TracePage shown = (TracePage)Field<TabControl>("tabControl").SelectedTab;
             Assert.Same(log[0].First(), shown[0].Data.Single());
+        }
+
+        [Fact]
+        public void AfterLogDeletedOrSubLogHiddenDoubleClickedChannelLandsOnShownPage()
+        {
+            Log first = OpenRun();
+            m_window.OpenFile(Path.Combine(m_dir, "run.csv"), false);
+            m_window.OpenFile(Path.Combine(m_dir, "run.csv"), false);
+            Project project = Field<Project>("m_project");
+            Log second = project.Logs["run.csv_1"], third = project.Logs["run.csv_2"];
+            TabControl tabs = Field<TabControl>("tabControl");
+            OnNode(second, 0, "m_treeView_NodeMouseDoubleClick");
+            typeof(MainWindow).GetMethod("addNewPageMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_window, new object[] { null, EventArgs.Empty });
+            OnNode(first, 0, "m_treeView_NodeMouseDoubleClick");
+
+            // The shown page's log is deleted: the other page is shown and takes the channel.
+            project.Delete(first);
+            OnNode(second, 0, "m_treeView_NodeMouseDoubleClick");
+            Assert.Equal(2, ((TracePage)tabs.SelectedTab).Count);
+
+            // The sub-log of the only page is hidden: a new page takes the channel.
+            second[0].Visible = false;
+            OnNode(third, 0, "m_treeView_NodeMouseDoubleClick");
+            Assert.Same(third[0].First(), ((TracePage)tabs.TabPages.Cast<TabPage>().Single())[0].Data.Single());
         }
 
         [Fact]
@@ -167,6 +200,20 @@ namespace com.Lorvabex.Tests
 
             Assert.Equal("Data Log Viewer - saved", m_window.Text);
             Assert.True(Field<ToolStripMenuItem>("saveProjectAsToolStripMenuItem").Enabled);
+        }
+
+        [Fact]
+        public void SplitSubLogHiddenClosesItsPage()
+        {
+            Log log = OpenRun();
+            // The split tool splits a log the project has registered (its imported copy).
+            log.Split(new[] { 4000.0 });
+            OnNode(log, 0, "m_viewAllSubLogMenuItem_Click");
+            TabControl tabs = Field<TabControl>("tabControl");
+            Assert.Equal(1, tabs.TabCount);
+
+            OnNode(log, 0, "m_excludeSubLogMenuItem_Click");
+            Assert.Equal(0, tabs.TabCount);
         }
 
         [Fact]

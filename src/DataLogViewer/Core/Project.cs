@@ -96,6 +96,8 @@ namespace com.Lorvabex.DataLogViewer.Core
         IFileEventHandler m_fileDeleted;
         ChannelInformationEventHandler m_channelInfoAddHandler,
             m_channelInfoRemoveHandler;
+        SubLogEventHandler m_subLogAdded,
+            m_subLogRemoved;
 
         /// <summary>
         /// Handlers are built once and kept in fields so that unregistering removes the same
@@ -111,6 +113,8 @@ namespace com.Lorvabex.DataLogViewer.Core
             m_timeOffsetChanged = new EventHandler(subLog_TimeOffsetChanged);
             m_nameChanged = new StringChangedEventHandle(log_NameChanged);
             m_subLogVisibilityHandle = new EventHandler(subLog_VisibiltyChanged);
+            m_subLogAdded = new SubLogEventHandler(log_SubLogAdded);
+            m_subLogRemoved = new SubLogEventHandler(log_SubLogRemoved);
             m_beforeLogNameChanged = new BeforeStringChangedEventHandle(log_BeforeNameChanged);
             m_packageSaved = new EventHandler(m_projectFile_PackageSaved);
             m_fileDeleted = new IFileEventHandler(m_projectFile_FileDeleted);
@@ -617,6 +621,8 @@ namespace com.Lorvabex.DataLogViewer.Core
 
             log.ThreadAdded += m_channelInfoAddHandler;
             log.ThreadRemoved += m_channelInfoRemoveHandler;
+            log.SubLogAdded += m_subLogAdded;
+            log.SubLogRemoved += m_subLogRemoved;
             
 
             // Scale group changes are tracked for both recorded channels and math channels.
@@ -632,16 +638,26 @@ namespace com.Lorvabex.DataLogViewer.Core
 
             foreach (SubLog subLog in log)
             {
-                subLog.VisibiltyChanged += m_subLogVisibilityHandle;
-                subLog.OffsetChanged += m_timeOffsetChanged;
-                // Sublogs share the log-name handler. log_NameChanged renames package entries only
-                // when the sender is a Log, so a sublog rename just marks the project changed.
-                subLog.NameChanged += m_nameChanged;
-                foreach (DisplayData data in subLog)
-                {
-                    data.DataChanged += m_dataChanged;
-                    data.ColorChanged += m_dataChanged;
-                }
+                log_SubLogAdded(log, new SubLogEventArgs(subLog));
+            }
+        }
+
+        /// <summary>
+        /// Hooks a sublog of a registered log, those it has when registered and those a split adds
+        /// later.
+        /// </summary>
+        private void log_SubLogAdded(object sender, SubLogEventArgs args)
+        {
+            SubLog subLog = args.SubLog;
+            subLog.VisibiltyChanged += m_subLogVisibilityHandle;
+            subLog.OffsetChanged += m_timeOffsetChanged;
+            // Sublogs share the log-name handler. log_NameChanged renames package entries only
+            // when the sender is a Log, so a sublog rename just marks the project changed.
+            subLog.NameChanged += m_nameChanged;
+            foreach (DisplayData data in subLog)
+            {
+                data.DataChanged += m_dataChanged;
+                data.ColorChanged += m_dataChanged;
             }
         }
 
@@ -677,6 +693,8 @@ namespace com.Lorvabex.DataLogViewer.Core
 
             log.ThreadAdded -= m_channelInfoAddHandler;
             log.ThreadRemoved -= m_channelInfoRemoveHandler;
+            log.SubLogAdded -= m_subLogAdded;
+            log.SubLogRemoved -= m_subLogRemoved;
             
             foreach (ChannelInformation info in log.Data)
             {
@@ -690,14 +708,23 @@ namespace com.Lorvabex.DataLogViewer.Core
 
             foreach (SubLog subLog in log)
             {
-                subLog.VisibiltyChanged -= m_subLogVisibilityHandle;
-                subLog.OffsetChanged -= m_timeOffsetChanged;
-                subLog.NameChanged -= m_nameChanged;
-                foreach (DisplayData data in subLog)
-                {
-                    data.DataChanged -= m_dataChanged;
-                    data.ColorChanged -= m_dataChanged;
-                }
+                log_SubLogRemoved(log, new SubLogEventArgs(subLog));
+            }
+        }
+
+        /// <summary>
+        /// Unhooks a sublog, those a log has when unregistered and those a split removes.
+        /// </summary>
+        private void log_SubLogRemoved(object sender, SubLogEventArgs args)
+        {
+            SubLog subLog = args.SubLog;
+            subLog.VisibiltyChanged -= m_subLogVisibilityHandle;
+            subLog.OffsetChanged -= m_timeOffsetChanged;
+            subLog.NameChanged -= m_nameChanged;
+            foreach (DisplayData data in subLog)
+            {
+                data.DataChanged -= m_dataChanged;
+                data.ColorChanged -= m_dataChanged;
             }
         }
 
