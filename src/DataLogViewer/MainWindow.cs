@@ -772,7 +772,8 @@ namespace com.Lorvabex.DataLogViewer {
             }
 
             if (ctrlDown && key == Keys.O) {
-                openProjectMenuItem_Click(this, EventArgs.Empty);
+                // Opened after the key's message filter returns: under Mono the loading notice's thread waits on that filter, so a message shown inside it never closes
+                BeginInvoke(new EventHandler(openProjectMenuItem_Click), this, EventArgs.Empty);
                 args.Handled = true;
             }
             if (ctrlDown && key == Keys.N) {
