@@ -491,9 +491,7 @@ namespace com.Lorvabex.DataLogViewer {
             }
 
             foreach (DisplayPage page in removePages) {
-                if (page == tabControl.SelectedTab && tabControl.SelectedIndex < tabControl.TabCount - 1) {
-                    ++tabControl.SelectedIndex;
-                }
+                SelectNextTabBeforeRemoving(page);
                 page.Dispose();
                 m_project.Pages.Remove(page);
                 tabControl.TabPages.Remove(page);
@@ -506,9 +504,7 @@ namespace com.Lorvabex.DataLogViewer {
                 List<DisplayPage> removePages = ModifyForSublogRemove(args.SubLog);
 
                 foreach (DisplayPage page in removePages) {
-                    if (page == tabControl.SelectedTab && tabControl.SelectedIndex < tabControl.TabCount - 1) {
-                        ++tabControl.SelectedIndex;
-                    }
+                    SelectNextTabBeforeRemoving(page);
                     page.Dispose();
                     m_project.Pages.Remove(page);
                     tabControl.TabPages.Remove(page);
@@ -577,9 +573,7 @@ namespace com.Lorvabex.DataLogViewer {
             List<DisplayPage> removePages = ModifyForDataRemove(args.ChannelInformation);
 
             foreach (DisplayPage page in removePages) {
-                if (page == tabControl.SelectedTab && tabControl.SelectedIndex < tabControl.TabCount - 1) {
-                    ++tabControl.SelectedIndex;
-                }
+                SelectNextTabBeforeRemoving(page);
                 page.Dispose();
                 m_project.Pages.Remove(page);
                 tabControl.TabPages.Remove(page);
@@ -622,14 +616,21 @@ namespace com.Lorvabex.DataLogViewer {
         private void removeTabMenuItem_Click(object sender, EventArgs e) {
             DisplayPage page = tabControl.SelectedTab as DisplayPage;
             if (page != null) {
-                // Mono shows the page selected after a removal only if the removed tab was before it or was the last
-                if (tabControl.SelectedIndex < tabControl.TabCount - 1) {
-                    ++tabControl.SelectedIndex;
-                }
+                SelectNextTabBeforeRemoving(page);
                 tabControl.TabPages.Remove(page);
                 m_project.Pages.Remove(page);
                 page.Dispose();
                 m_logPanel.SelectedDisplayPage = tabControl.SelectedTab as DisplayPage;
+            }
+        }
+
+        /// <summary>
+        /// Mono shows the page selected after a removal only if the removed tab was before it or was
+        /// the last, so a shown page that is not the last hands the selection to the next tab first.
+        /// </summary>
+        private void SelectNextTabBeforeRemoving(DisplayPage page) {
+            if (page == tabControl.SelectedTab && tabControl.SelectedIndex < tabControl.TabCount - 1) {
+                ++tabControl.SelectedIndex;
             }
         }
 
