@@ -115,6 +115,11 @@ namespace com.Lorvabex.DataLogViewer.Core
 				}				
 			}			
 			
+			if (time >= m_thread[last].StartTime)
+				value = m_thread[last];
+			else if (time < value.StartTime)
+				value = m_thread[first];
+
 			// The block itself resolves the time, interpolating within it where needed.
 			return value.GetValue(time);
 		}
@@ -169,8 +174,8 @@ namespace com.Lorvabex.DataLogViewer.Core
 
 			if (m_startIndexList.Count > 0)
 			{
-				// The new block's own count is added to the previous start index here.
-				m_startIndexList.Add(m_startIndexList[m_startIndexList.Count - 1] + m_thread[m_thread.Count-1].Count);
+				// The previous block's count is added to the previous start index here.
+				m_startIndexList.Add(m_startIndexList[m_startIndexList.Count - 1] + m_thread[m_thread.Count-2].Count);
 			}
             else
 			{
@@ -202,7 +207,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 				{
 					last = pos;
 				}
-				else if (startIndex < index)
+				else
 				{
 					first = pos;
 				}
@@ -210,7 +215,9 @@ namespace com.Lorvabex.DataLogViewer.Core
 
 			// The index becomes local to the block found, e.g. 120 in the chain above maps to
 			// block 1, index 20.
-			return m_thread[first][index - startIndex];
+			if (m_startIndexList[last] <= index)
+				first = last;
+			return m_thread[first][index - m_startIndexList[first]];
 		}
 	}
 }
