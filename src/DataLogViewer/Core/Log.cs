@@ -289,6 +289,10 @@ namespace com.Lorvabex.DataLogViewer.Core
                 // Duplicate times produce a zero-length section, and an empty array produces a
                 // single section covering the whole recording.
                 SubLog subLog = new SubLog(this, lastTime, (double)times[j]);
+                foreach (MathChannelInformation mathInfo in m_mathChannels)
+                {
+                    subLog.Add(mathInfo);
+                }
                 m_sublogs.Add(subLog);
                 OnSubLogAdded(subLog);
                 lastTime = (double)times[j];
@@ -296,6 +300,10 @@ namespace com.Lorvabex.DataLogViewer.Core
 
             // Be sure to add the last section
             SubLog lastLog = new SubLog(this, lastTime, m_data.TimeSpan);
+            foreach (MathChannelInformation mathInfo in m_mathChannels)
+            {
+                lastLog.Add(mathInfo);
+            }
             m_sublogs.Add(lastLog);
             OnSubLogAdded(lastLog);
         }
