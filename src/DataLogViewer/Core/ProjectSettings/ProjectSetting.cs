@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using com.Lorvabex.DataLogViewer;
 
 namespace com.Lorvabex.DataLogViewer.Core.ProjectSettings {
@@ -117,9 +118,9 @@ namespace com.Lorvabex.DataLogViewer.Core.ProjectSettings {
                 double[] ret = new double[vals.Length];
                 for (int i = 0; i < vals.Length; i++) {
                     double val = 0;
-                    // This parses with the current culture, so a decimal comma locale reads "1.5"
-                    // differently.
-                    double.TryParse(vals[i].Trim(), out val);
+                    // This parses with the invariant culture, so "1.5" reads the same on every
+                    // machine.
+                    double.TryParse(vals[i].Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val);
                     ret[i] = val;
                 }
 
