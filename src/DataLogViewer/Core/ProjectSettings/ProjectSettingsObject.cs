@@ -357,11 +357,11 @@ namespace com.Lorvabex.DataLogViewer.Core.ProjectSettings {
             if (idxStart != -1) {
                 opath = opath.Substring(0, idxStart).Trim();
                 rpath = objectPath.Substring(idxStart + 1).Trim();
+                cpath = opath;
             }
 
-            // The "[" is searched across the whole path, so for "A > B[0]" cpath becomes "A > B".
-            // That name matches no child.
-            idxStart = objectPath.IndexOf("[");
+            // The "[" is searched in the first segment only, so for "A[0] > B" cpath becomes "A".
+            idxStart = cpath.IndexOf("[");
             if (idxStart != -1) {
                 cpath = cpath.Substring(0, idxStart).Trim();
             }
@@ -379,8 +379,13 @@ namespace com.Lorvabex.DataLogViewer.Core.ProjectSettings {
                     return true;
                 }
 
-                // With no indexer the setting goes to the first child of that name, so that child
-                // must exist already.
+                // With no indexer the setting goes to the first child of that name, which is
+                // created when none exists.
+                if (cobjs.Count == 0) {
+                    ProjectSettingsObject no = new ProjectSettingsObject(cpath);
+                    this.Add(no);
+                    return no.AddSetting(rpath, name, value);
+                }
                 return cobjs[0].AddSetting(rpath, name, value);
             }
 
