@@ -133,9 +133,17 @@ namespace com.Lorvabex.DataLogViewer.Core
                 // A new range that overlaps, or comes within 1 of, an existing child extends that
                 // child into a new section. The new section does not keep the old child's
                 // collapsed flag or grandchildren.
-                if (start < section.Start && end >= section.Start - 1 && end <= section.End - 1)
+                if (start < section.Start && end >= section.Start - 1 && end <= section.End)
                 {
-                    Section sec = new Section(start, section.End);
+                    double secStart = start;
+                    Section last = subSections.Count > 0 ? subSections[subSections.Count - 1] : null;
+                    if (last != null && last.End >= start)
+                    {
+                        last.SectionsChanged -= colapseChangedHandle;
+                        subSections.Remove(last);
+                        secStart = Math.Min(start, last.Start);
+                    }
+                    Section sec = new Section(secStart, section.End);
                     sec.SectionsChanged += colapseChangedHandle;
                     sec.SetParent(this);
                     subSections.Add(sec);
@@ -203,9 +211,9 @@ namespace com.Lorvabex.DataLogViewer.Core
                 }
                 else
                 {
-                    foreach (Section sec in section)
+                    foreach (double tag in section.GetModifiedTags())
                     {
-                        vals.AddRange(sec.GetModifiedTags());
+                        vals.Add(tag - shift);
                     }
                 }
             }
