@@ -65,7 +65,7 @@ namespace com.Lorvabex.DataLogViewer.Core
         }
 
         /// <summary>
-        /// Event handlers are detached only when the finaliser runs. While the log's data is still
+        /// Event handlers are detached when Dispose or the finaliser runs. While the log's data is still
         /// referenced, its subscription keeps this object alive.
         /// </summary>
         ~SubLog()
@@ -315,6 +315,8 @@ namespace com.Lorvabex.DataLogViewer.Core
 
         public void Dispose()
         {
+            m_log.Data.ThreadAdded -= m_threadAddedHandle;
+            m_log.Data.ThreadRemoved -= m_threadRemovedHandle;
             foreach (DisplayData data in m_channels)
             {
                 data.Dispose();
