@@ -59,13 +59,13 @@ namespace com.Lorvabex.DataLogViewer.Core
                     format = ":" + format;
                     labelformat = ":" + labelformat;
                 }
-                format = "{0:hh}" + format;
+                format = "{0:HH}" + format;
                 labelformat = "hour" + labelformat;
                 units++;
             }
             TimeSpan spn = TimeSpan.FromMilliseconds(timeSpanVal);
             // The span is placed onto DateTime.MinValue so the custom format fields can display
-            // it. Above 24 hours, whole days are dropped and "hh" shows a 12-hour clock value.
+            // it. Above 24 hours, whole days are dropped and "HH" shows the remaining hours.
             DateTime dt = DateTime.MinValue.Add(spn);
 
             if (neg)
