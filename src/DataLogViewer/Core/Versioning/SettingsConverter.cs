@@ -122,12 +122,14 @@ namespace com.Lorvabex.DataLogViewer.Core.Versioning
 
 			int startIndex = m_versionSettings.IndexOf(versionToUse);
 			// Each pass maps one version to the next, e.g. 00 to 01 then 01 to 02. Every pass
-			// reads the original settingList, and only the result of the last pass is returned.
+			// reads the previous pass output, and only the result of the last pass is returned.
+			IList<SettingConverterObject> passList = settingList;
 			for (int i = startIndex; i < m_versionSettings.Count - 1; i++)
 			{
 				Settings oldVersionList = m_versionSettings[i];
 				Settings newVersionList = m_versionSettings[i + 1];
-				IList<SettingConverterObject> list = CreateSettingList(settingList, oldVersionList, newVersionList);
+				IList<SettingConverterObject> list = CreateSettingList(passList, oldVersionList, newVersionList);
+				passList = list;
 				newSettings = CreateSettingObject(list, newVersionList.Name);
 			}
 
