@@ -18,9 +18,6 @@ namespace com.Lorvabex.DataLogViewer
     {
       // Runs when another instance forwards its arguments. The InvokeRequired check lets this run
       // from a non-UI thread.
-      if (window.WindowState == FormWindowState.Minimized)
-        window.WindowState = FormWindowState.Normal;
-
       if (window.InvokeRequired)
         window.Invoke(new WindowDelegate(WindowActivate), new object[] { window });
       else
@@ -32,6 +29,8 @@ namespace com.Lorvabex.DataLogViewer
 
     private static void WindowActivate(MainWindow window)
     {
+      if (window.WindowState == FormWindowState.Minimized)
+        window.WindowState = FormWindowState.Normal;
       window.Activate();
     }
 
@@ -44,7 +43,10 @@ namespace com.Lorvabex.DataLogViewer
       if (args.Length >= 2 
         && args[0] == "ECUDatalog")
       {
-        window.BringToFront();
+        if (window.InvokeRequired)
+          window.Invoke(new MethodInvoker(window.BringToFront));
+        else
+          window.BringToFront();
         if (window.InvokeRequired)
           window.Invoke(window.OpenFileDelegate, new object[] { args[1], import });
         else
@@ -95,11 +97,6 @@ namespace com.Lorvabex.DataLogViewer
 
         if (singleInstance)
         {
-          //Set a class receiver so that other 
-          //instances of this application can communicate with us.
-          if(setReceiver)
-            ProgramInstance.Receiver += MessageReceive;
-
           // These calls must come before any window is created. ThrowException sends UI-thread
           // exceptions out of Application.Run into the catch below.
           Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
@@ -154,6 +151,11 @@ namespace com.Lorvabex.DataLogViewer
           if (performNormalLoad)
           {
             window = new MainWindow();
+
+            //Set a class receiver so that other 
+            //instances of this application can communicate with us.
+            if(setReceiver)
+              ProgramInstance.Receiver += MessageReceive;
 
             InterpretMainArgs(args, false);
 
