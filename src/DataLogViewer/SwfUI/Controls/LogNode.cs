@@ -46,7 +46,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
             this.ForeColor = Color.Black;
             // RegisterLog subscribes the handler fields, so they must be created before this call.
             RegisterLog(log);
-            m_log.NameChanged += m_logNameChanged;
             Update();
         }
 
@@ -129,6 +128,18 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
             Update();
         }
 
+        private static void DisposeChildNodes(TreeNode parent)
+        {
+            foreach (TreeNode child in parent.Nodes)
+            {
+                IDLVTreeNode disposableChild = child as IDLVTreeNode;
+                if (disposableChild != null)
+                {
+                    disposableChild.Dispose();
+                }
+            }
+        }
+
         private void m_log_NameChanged(object sender, StringChangedEventArgs e)
         {
             // Reads the name from the log rather than from the event arguments.
@@ -169,6 +180,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
             if (m_log.Count > 1)
             {
                 List<IDLVTreeNode> removeNodes = new List<IDLVTreeNode>();
+                List<TreeNode> removePlainNodes = new List<TreeNode>();
                 // Advances for every sublog, hidden or not, and sets where a new node is inserted.
                 int index = 0;
                 foreach (SubLog dataview in m_log)
@@ -204,6 +216,10 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
                             {
                                 removeNodes.Add(disposableNode);
                             }
+                            else if (!removePlainNodes.Contains(node))
+                            {
+                                removePlainNodes.Add(node);
+                            }
                         }
 
                     }
@@ -220,12 +236,24 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
                     this.Nodes.Remove(removeNode as TreeNode);
                     removeNode.Dispose();
                 }
+                foreach (TreeNode removePlainNode in removePlainNodes)
+                {
+                    DisposeChildNodes(removePlainNode);
+                    this.Nodes.Remove(removePlainNode);
+                }
 
             }
             else if(m_log.Count == 1)
             {
                 SubLog logView = m_log[0];
                 // The single-sublog layout is rebuilt from scratch on every update.
+                foreach (TreeNode child in this.Nodes)
+                {
+                    if (!(child is IDLVTreeNode))
+                    {
+                        DisposeChildNodes(child);
+                    }
+                }
                 this.Nodes.Clear();
 
                 List<DisplayData> mathChannels = new List<DisplayData>();
@@ -273,7 +301,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
         #region IDisposable Members
         /// <summary>
         /// Unsubscribes from the log so it stops calling into this node, then disposes the child
-        /// sublog nodes.
+        /// nodes.
         /// </summary>
         public void Dispose()
         {
@@ -283,11 +311,15 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
             }
             foreach (TreeNode node in this.Nodes)
             {
-                SubLogNode logNode = node as SubLogNode;
+                IDLVTreeNode logNode = node as IDLVTreeNode;
 
                 if (logNode != null)
                 {
                     logNode.Dispose();
+                }
+                else
+                {
+                    DisposeChildNodes(node);
                 }
             }
 
