@@ -132,6 +132,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			UnregisterProject(m_project);
 			m_project = project;
 			RegisterProject(m_project);
+			m_logOrderChanged = true;
 			UpdateList();
 		}
 
@@ -293,6 +294,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			if( m_logOrderChanged )
 				Clear();
 
+			if( m_project != null )
 			foreach( string name in m_project.Logs.OrderList )
 			{
 				Core.Log log = m_project.Logs[name];
