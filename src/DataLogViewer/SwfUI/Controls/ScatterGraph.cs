@@ -132,18 +132,17 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 					{
 
 
-						if (data != null)
+						DisplayData subData = sublog[m_zAxisInfo];
+						if (data != null && subData != null)
 						{
-							data = sublog[m_zAxisInfo];
-
-							if (data.MinimumPoint.Value < m_minValue)
+							if (subData.MinimumPoint.Value < m_minValue)
 							{
-								m_minValue = data.MinimumPoint.Value;
+								m_minValue = subData.MinimumPoint.Value;
 							}
 
-							if (data.MaximumPoint.Value > m_maxValue)
+							if (subData.MaximumPoint.Value > m_maxValue)
 							{
-								m_maxValue = data.MaximumPoint.Value;
+								m_maxValue = subData.MaximumPoint.Value;
 							}
 						}
 					}
@@ -207,6 +206,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 		{
 			Unregister(m_subLog);
 			Unregister(m_log);
+			m_subLog = null;
 
 			Register(log);
 
@@ -223,6 +223,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 		{
 			Unregister(m_subLog);
 			Unregister(m_log);
+			m_log = null;
 
 			Register(sublog);
 
@@ -255,6 +256,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 		/// </summary>
 		public void SetAxes(ChannelInformation xAxis, ChannelInformation yAxis, ChannelInformation zAxis)
 		{
+			Unregister(m_subLog);
+			Unregister(m_log);
 
 			m_xAxisInfo = xAxis;
 			m_yAxisInfo = yAxis;
@@ -265,9 +268,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			UpdateMaxAndMin();
 			m_zStartThreshold = m_minValue;
 			m_zEndThreshold = m_maxValue;
-
-			Unregister(m_subLog);
-			Unregister(m_log);
 
 			// Register always stores its argument, so both the current sublog and log are
 			// re-registered even when one is null.
