@@ -472,8 +472,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 
 		/// <summary>
 		/// Enforces a view span of at least m_minTimeSpan (50) in either direction. A span of
-		/// exactly 0 becomes +50. The view is then shifted back so Value + Span stays within the
-		/// start and end boundaries.
+		/// exactly 0 becomes +50. The view is then shifted back toward the end boundary, and
+		/// finally so that it never starts before the start boundary.
 		/// </summary>
 		void m_range_BeforeSelectionChanged(object sender, BeforeRangeChangedEventArgs args)
 		{
@@ -491,9 +491,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				args.Value = m_range.EndBoundary - args.Span;
 			}
 
-			if (args.Value + args.Span < m_range.StartBoundary)
+			if (Math.Min(args.Value, args.Value + args.Span) < m_range.StartBoundary)
 			{
-				args.Value = m_range.StartBoundary - args.Span;
+				args.Value = m_range.StartBoundary - Math.Min(0, args.Span);
 			}
 		}
 
