@@ -60,6 +60,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
             }
             else if (args.Start < m_selection.StartBoundary && args.Span > 0)
             {
+                if (args.Span != m_selection.Span)
+                    args.Span -= m_selection.StartBoundary - args.Start;
                 args.Value = m_selection.StartBoundary;
             }
             else if (args.Start < m_selection.StartBoundary && args.Span < 0)
