@@ -1,3 +1,4 @@
+using System.Globalization;
 using com.Lorvabex.DataLogViewer.Core;
 using com.Lorvabex.DataLogViewer.Core.ProjectSettings;
 
@@ -20,7 +21,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
                 ret.Settings.Add(new ProjectSetting("Text", new string[] { Note }));
                 // Both numbers go into one comma-joined value; for example, 12.5 and 3 are saved
                 // as "12.5,3".
-                ret.Settings.Add(new ProjectSetting("NotePos", new string[] { Time.ToString() + "," + Length.ToString() }));
+                ret.Settings.Add(new ProjectSetting("NotePos", new string[] { Time.ToString(CultureInfo.InvariantCulture) + "," + Length.ToString(CultureInfo.InvariantCulture) }));
                 return ret;
             }
             set 
