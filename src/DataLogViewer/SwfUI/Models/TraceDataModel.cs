@@ -335,11 +335,17 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 			{
 				return m_traceDataList[index];
 			}
-			// Replaces the item without registering, updating visibility or updating the scale, so
-			// the new item has no entry in m_visible.
+			// Replaces the item, moving registration, visibility and scale over to the new item.
 			set
 			{
+				DisplayData old = m_traceDataList[index];
+				UnregisterData(old);
 				m_traceDataList[index] = value;
+				m_visible.Remove(old);
+				RemoveItemScale(old);
+				RegisterData(value);
+				m_visible[value] = true;
+				AddItemScale(value);
 				UpdateMaximumTimeSpan();
 			}
 		}
@@ -588,12 +594,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 
 		private void UnregisterData(DisplayData data)
 		{
-			// The ScaleGroupChanged handler is detached only when the name is editable, although
-			// RegisterData always attaches it.
-			if (data.ChannelInformation.IsNameEditable)
-			{
-				data.ChannelInformation.ScaleGroupChanged -= m_channelGroupChanged;
-			}
+			// The ScaleGroupChanged handler is always detached, as RegisterData always attaches it.
+			data.ChannelInformation.ScaleGroupChanged -= m_channelGroupChanged;
 			data.DataChanged -= m_dataChangedHandler;
 			if (data.SubLog != null)
 			{
@@ -646,8 +648,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 
 		public event EventHandler BeforeDataCleared;
 		/// <summary>
-		/// Trace handlers are detached, but m_subLogList and m_traceChannelInfo are not emptied
-		/// here, and no DataRemoved events are raised.
+		/// Trace handlers are detached and the selection is reset, but no DataRemoved events are
+		/// raised.
 		/// </summary>
 		public void Clear()
 		{
@@ -657,10 +659,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 				UnregisterData(data);
 			}
 			m_traceDataList.Clear();
+			m_subLogList.Clear();
+			m_traceChannelInfo.Clear();
 			m_visible.Clear();
 			m_maxTime = 0;
 			m_minMax.Clear();
 			m_dspMinMax.Clear();
+			SelectedData = null;
 		}
 
 		public bool Contains(DisplayData item)
