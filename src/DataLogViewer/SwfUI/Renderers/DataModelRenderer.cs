@@ -102,12 +102,16 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 				int j = 0;
 
 				int currentLeft = left;
+				int currentValueLeft = valueLeft, currentMaxLeft = maxLeft, currentMinLeft = minLeft;
 
 				foreach (DisplayData dd in model)
 				{
 					// Each row starts from the default columns again, so one long name pushes out
 					// only its own row.
 					left = currentLeft;
+					valueLeft = currentValueLeft;
+					maxLeft = currentMaxLeft;
+					minLeft = currentMinLeft;
 					int itemHeight = m_infoLabelFont.Height;
 					// Row j sits (j+1)*(height+3) above the bottom, so the first channel is the
 					// lowest row.
@@ -207,9 +211,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 			int maxLeft = m_prevPaintRect.Right - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
 			int minLeft = m_prevPaintRect.Right - keyControl.AverageValueColumnWidth;
 			int currentLeft = left;
+			int currentValueLeft = valueLeft, currentMaxLeft = maxLeft, currentMinLeft = minLeft;
 			foreach (DisplayData dd in model)
 			{
 				left = currentLeft;
+				valueLeft = currentValueLeft;
+				maxLeft = currentMaxLeft;
+				minLeft = currentMinLeft;
 
 				string name = Core.ChannelInformation.DisplayName(dd.ChannelInformation, dd.SubLog);
 
