@@ -119,7 +119,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 			IList<DisplayPoints> list;
 			foreach (DisplayData dd in m_invalidList)
 			{
-				if (m_display.Data.GetVisibility(dd))
+				if (m_display.Data.GetVisibility(dd) && m_display.Range.Span != 0)
 				{
 					list = CullPoints(m_display, dd, rect);
 					m_points[dd] = list;
@@ -358,6 +358,12 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 								output[pixelPosition * 2 + 1] = lastPoint;
 								pixelPosition++;
 							}
+						}
+						else if (output_i > valueIndexBefore)
+						{
+							PointF lastPoint = output[output_i - valueIndexBefore - 1];
+							for (int k = output_i - valueIndexBefore; k < output.Length; k++)
+								output[k] = lastPoint;
 						}
 					}
 				}
