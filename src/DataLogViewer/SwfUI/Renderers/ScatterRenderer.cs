@@ -141,6 +141,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
             Core.DisplayData zData = sublog[m_display.ZAxis];
 
             int i = 0;
+            bool seeded = false;
 
             // Z drives the loop; X and Y are looked up at each Z sample time, and samples with no
             // X or Y value are skipped.
@@ -164,11 +165,12 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 
                         
 
-                        // The bounds seed from the first usable sample: index 0 for a sublog, the
-                        // first stored point for the whole log. For a sublog the bounds also take
-                        // samples outside the time range.
-                        if (i == 0 && m_display.SubLog != null || m_points.Count == 1 && m_display.SubLog == null)
+                        // The bounds seed from the first usable sample: the first sample with X
+                        // and Y values for a sublog, the first stored point for the whole log. For
+                        // a sublog the bounds also take samples outside the time range.
+                        if (!seeded && m_display.SubLog != null || m_points.Count == 1 && m_display.SubLog == null)
                         {
+                            seeded = true;
                             m_Xmax = xValue.Value;
                             m_Xmin = xValue.Value;
                             m_Ymax = yValue.Value;
