@@ -111,7 +111,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                         m_timeScaleFormat = ":" + m_timeScaleFormat;
                         m_timeString = ":" + m_timeString;
                     }
-                    m_timeScaleFormat = "{0:hh}" + m_timeScaleFormat;
+                    m_timeScaleFormat = "{0:HH}" + m_timeScaleFormat;
                     m_timeString = "hour" + m_timeString;
                     sections++;
                 }
@@ -273,7 +273,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                 m_cursorPen.Width = 2;
                 g.DrawLine(m_cursorPen, m_cursorPoint.X, rect.Top, m_cursorPoint.X, rect.Bottom);
 
-                DisplayData selectedData = dataModel.SelectedData;
+                DisplayData selectedData = dataModel != null ? dataModel.SelectedData : null;
                 if (selectedData != null)
                 {
                     if (!m_noPoint)
