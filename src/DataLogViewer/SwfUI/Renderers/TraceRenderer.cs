@@ -281,7 +281,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                     m_timeScaleFormat = ":" + m_timeScaleFormat;
                     m_timeString = ":" + m_timeString;
                 }
-                m_timeScaleFormat = "{0:hh}" + m_timeScaleFormat;
+                m_timeScaleFormat = "{0:HH}" + m_timeScaleFormat;
                 m_timeString = "hour" + m_timeString;
                 sections++;
             }
