@@ -1708,9 +1708,9 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             gForceUnitConverter.NormalIncrement = 10;
             gForceUnitConverter.SmallIncrement = 1;
             gForceUnitConverter.AddNode(0, 0, "g");
-            // Raw 1000 reads 9.81 in this converter, while the m/s² converter reads raw 1000 as
-            // 100, on the same channel type 20.
-            gForceUnitConverter.AddNode(1000, (9.81F), "g");
+            // Raw 1000 reads 100 / 9.81 in this converter, while the m/s² converter reads raw 1000
+            // as 100, on the same channel type 20.
+            gForceUnitConverter.AddNode(1000, (100F / 9.81F), "g");
             gForceUnitConverter.DecimalPlaces = 2;
 
             Add(name, "G - Force", gForceUnitConverter, true);
