@@ -36,7 +36,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
             m_button.Height = 18;
             m_button.Width = 18;
             m_button.DisplayStyle = ToolStripItemDisplayStyle.Image;
-            m_button.Image = Images.unPin;
+            m_button.Image = Images.Pin;
             m_button.Alignment = ToolStripItemAlignment.Right;
             m_button.Click += new EventHandler(m_button_Click);
             m_button.MouseLeave += new EventHandler(m_button_MouseLeave);
