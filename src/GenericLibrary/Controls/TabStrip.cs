@@ -611,9 +611,9 @@ namespace com.Lorvabex.GenericLibrary.Controls
                     Rectangle iamgeRect = Rectangle.Empty;
                     if (image != null)
                     {
-                        iamgeRect = new Rectangle(layout.Left + 5, (layout.Height - imageWith) / 2, imageWith, imageWith);
-                        layout.X += imageWith;
-                        layout.Width -= imageWith;
+                        iamgeRect = new Rectangle(layout.Left + (layout.Width - imageWith) / 2, layout.Top + 5, imageWith, imageWith);
+                        layout.Y += imageWith;
+                        layout.Height -= imageWith;
                     }
 
                     if (i == SelectedIndex)
