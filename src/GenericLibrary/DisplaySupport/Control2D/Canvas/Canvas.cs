@@ -36,6 +36,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
         protected bool m_useBackBuffer = true;
         private Rectangle m_rendercalledRectangle = Rectangle.Empty;
         private object m_graphicsLock = new object();
+        private Graphics m_canvasGraphics;
 		public Canvas(bool useBackBuffer)
 		{
             // The delegate is created once so Render can marshal itself to the UI thread without
@@ -234,10 +235,10 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
 
         protected override void Dispose(bool disposing)
         {
-            // A second Dispose throws, so owners must make sure they dispose a canvas only once.
+            // A second Dispose does nothing.
             if (m_disposed)
             {
-                throw new ApplicationException("This canvas has been disposed of twice");
+                return;
             }
 
             if (!m_disposed)
@@ -263,6 +264,12 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
                             } while (m_invalidator.IsQueued(this));
 
                             m_graphics.Dispose();
+                        }
+
+                        if (m_canvasGraphics != null)
+                        {
+                            m_canvasGraphics.Dispose();
+                            m_canvasGraphics = null;
                         }
 
                     }
@@ -508,8 +515,12 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
                     m_graphics.Dispose();
 
                 }
-                Graphics canvasGraphics = this.CreateGraphics();
-                m_graphics = m_context.Allocate(canvasGraphics, allocationRect);
+                if (m_canvasGraphics != null)
+                {
+                    m_canvasGraphics.Dispose();
+                }
+                m_canvasGraphics = this.CreateGraphics();
+                m_graphics = m_context.Allocate(m_canvasGraphics, allocationRect);
                 m_graphics.Graphics.ResetTransform();
                 m_graphics.Graphics.ResetClip();
                 OnBufferChanged(m_graphics.Graphics);
@@ -552,6 +563,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
                             {
 
                                 Graphics g = m_graphics.Graphics;
+                                clipRect.Offset(-DisplayRectangle.X, -DisplayRectangle.Y);
                                 g.SetClip(clipRect);
                                 //Include this call to clear the canvas 
                                 g.Clear(BackColor);
