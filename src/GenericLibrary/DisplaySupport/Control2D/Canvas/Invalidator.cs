@@ -108,8 +108,11 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
 
         public void Dispose()
         {
-            m_canvasList.Clear();
-            m_removeList.Clear();
+            lock (m_lockObject)
+            {
+                m_canvasList.Clear();
+                m_removeList.Clear();
+            }
             m_stopPaintThread = true;
             // Set wakes the thread so it sees the stop flag. Join waits for the current pass
             // before the event is closed.
