@@ -291,7 +291,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
                         {
                             if (isReversed)
                             {
-                                m_subScales.Add(new SubScale(m_displayEndValue, m_displayStartValue, endValue, startValue, endPos, startPos, m_sizePerIncrements, m_skipEverySecondThreshold, m_units[m_units.Length - 1], m_decimalPlaces));
+                                m_subScales.Add(new SubScale(m_displayStartValue, m_displayEndValue, endValue, startValue, endPos, startPos, m_sizePerIncrements, m_skipEverySecondThreshold, m_units[m_units.Length - 1], m_decimalPlaces));
                             }
                             else
                             {
