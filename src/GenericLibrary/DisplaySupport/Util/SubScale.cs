@@ -41,7 +41,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util {
 
             // Raw step is the converted step scaled by the raw/converted range ratio, e.g.
             // converted 0..100 step 20 over raw 0..50 gives raw step 10.
-            m_rawIncrement = (float)Math.Round((float)(m_convertedIncrement / (m_convertedEndValue - m_convertedStartValue) * (m_rawEndValue - m_rawStartValue)), decimalPlaces);
+            m_rawIncrement = (m_convertedEndValue == m_convertedStartValue) ? 0 : (float)Math.Round((float)(m_convertedIncrement / (m_convertedEndValue - m_convertedStartValue) * (m_rawEndValue - m_rawStartValue)), decimalPlaces);
 
             // Screen length of one converted step; if the skip threshold is at least that long,
             // labels would crowd, so every second one is dropped.
@@ -169,8 +169,9 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util {
 
             if (m_skipEverySecond)
             {
-                // Skipping keeps the ceiling of half, e.g. 7 labels become 4.
-                incrementCount -= incrementCount / 2;
+                // Skipping keeps the ceiling of half, e.g. 7 labels become 4, or the floor of half
+                // when the first label is moved onto a double-step boundary.
+                incrementCount -= (axisLabelTop % ((float)m_convertedIncrement * 2.0f) != 0.0f) ? (incrementCount + 1) / 2 : incrementCount / 2;
             }
             //Create the scale
             float scaleValueRange = m_convertedEndValue - m_convertedStartValue;
@@ -191,6 +192,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util {
             // the first pass, because skipped is set true after each label.
             if (axisLabelTop % ((float)m_convertedIncrement * 2.0f) != 0.0f)
                 skipped = true;
+            bool firstSkipped = skipped;
 
             for (int i = 0; i < incrementCount; i++)
             {
@@ -215,6 +217,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util {
             // Raw values start at the raw start rather than at the snapped label, and follow the
             // same skip pattern as the converted values.
             float RawValue = m_rawStartValue;
+            skipped = firstSkipped;
             for (int i = 0; i < incrementCount; i++)
             {
                 if (m_skipEverySecond)
