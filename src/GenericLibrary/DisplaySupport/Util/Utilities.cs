@@ -319,7 +319,6 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
 
             LinearGradientBrush myBrush = new LinearGradientBrush(rect, bottomColor, topColor, gradrot, true);
             myBrush.SetBlendTriangularShape(0.5f, 1);
-            myBrush.Transform = rot;
             // The rotation replaces the caller's transform for this fill instead of being added to
             // it. The saved transform is restored afterwards.
             g.Transform = rot;
@@ -399,12 +398,11 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
         /// </summary>
         public static Bitmap GetBitmap(string filename)
         {
-            // Everything after the last backslash in the whole command line is dropped, arguments
-            // included, and a leading quote is removed. For C:\Tools\Viewer.exe the folder is
+            // The running program's folder is used. For C:\Tools\Viewer.exe the folder is
             // C:\Tools with no trailing backslash, so filename must start with one, as in
             // \icon.bmp.
-            string command = System.Environment.CommandLine;   //returns a string of format
-            //"C:\AGaugesPlus Projet\AllGauge\PanelTester\bin\Debug\PanelTester.exe"
+            string command = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\') + "\\";   //returns a string of format
+            //"C:\AGaugesPlus Projet\AllGauge\PanelTester\bin\Debug\"
 
             int pos = command.LastIndexOf('\\');
             //pos points to the last backslash '\' 
