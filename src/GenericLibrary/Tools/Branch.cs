@@ -114,6 +114,8 @@ namespace com.Lorvabex.GenericLibrary.Tools
 				return (Fruit)m_default;
 			
 			Branch<Fruit> guide = m_default as Branch<Fruit>;
+			if (guide == null)
+				return default (Fruit);
 			
 			while (true)
 			{
@@ -144,6 +146,8 @@ namespace com.Lorvabex.GenericLibrary.Tools
 				return (Fruit)m_selected;
 			
 			Branch<Fruit> guide = m_selected as Branch<Fruit>;
+			if (guide == null)
+				return default (Fruit);
 			
 			while (true)
 			{
@@ -271,7 +275,7 @@ namespace com.Lorvabex.GenericLibrary.Tools
 				go.Shake();
 			}
 			
-			if (m_selected != null && !(m_selected as Branch<Fruit>).Stable)
+			if (m_selected != null && m_default != null && !(m_selected as Branch<Fruit>).Stable)
 			{
 				(m_default as Branch<Fruit>).Ripen();
 			}
