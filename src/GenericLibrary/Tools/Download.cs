@@ -258,10 +258,11 @@ namespace com.Lorvabex.GenericLibrary.Tools
                 {
                     HttpWebRequest httpReq = (HttpWebRequest)req;
 
-                    httpReq.AddRange((int)fromPos, (int)m_totalSize);
+                    if (IsTotalSizeKnown)
+                        httpReq.AddRange((int)fromPos, (int)m_totalSize);
                     res = req.GetResponse();
 
-                    if (((HttpWebResponse)(res)).StatusCode != HttpStatusCode.PartialContent && ((HttpWebResponse)(res)).StatusCode != HttpStatusCode.OK)
+                    if (((HttpWebResponse)(res)).StatusCode != HttpStatusCode.PartialContent)
                         fromPos = 0;
                 }
                 else
@@ -284,14 +285,19 @@ namespace com.Lorvabex.GenericLibrary.Tools
                 int len = 16384;
                 byte[] buffer = new byte[len];
 
-                while (!m_cancel && DownloadedSize < m_totalSize)
+                while (!m_cancel && (!IsTotalSizeKnown || DownloadedSize < m_totalSize))
                 {
                     int count = fromStream.Read(buffer, 0, len);
+                    if (count == 0)
+                        break;
                     m_connectionTimeOut = 0;
                     m_connection = ConnectionStatus.Connected;
                     SaveToFile(buffer, count, m_filename);
                     OnProgressChanged(EventArgs.Empty);
                 }
+
+                if (!m_cancel && !IsTotalSizeKnown)
+                    m_totalSize = DownloadedSize;
 
                 m_connection = ConnectionStatus.NoConnection;
             }
