@@ -266,11 +266,14 @@ namespace com.Lorvabex.GenericLibrary.Tools
         public static TaskProcessor.Thread<Task> GetQueue(string name)
         {
             TaskProcessor.Thread<Task> thread = null;
-            // Reads without m_listLock, so it can race with BeginExecute adding a queue at the
-            // same moment.
-            if (m_beginInvokeProcessors != null)
+            // Reads under m_listLock, so it does not overlap BeginExecute adding a queue or
+            // CloseQueues clearing them.
+            lock (m_listLock)
             {
-                m_beginInvokeProcessors.TryGetValue(name, out thread);
+                if (m_beginInvokeProcessors != null)
+                {
+                    m_beginInvokeProcessors.TryGetValue(name, out thread);
+                }
             }
             return thread;
         }
