@@ -51,7 +51,7 @@ namespace com.Lorvabex.GenericLibrary.Tools
             PatchEventArgs patchArgs = new PatchEventArgs(m_targetFile);
             patchRequest(this, patchArgs);
 
-            if (patchArgs.Cancel || Download.GetHash(m_outputFilename) == m_postPatchMD5Hash)
+            if (!patchArgs.Cancel && Download.GetHash(m_outputFilename) == m_postPatchMD5Hash)
             {
                 System.IO.File.Delete(m_targetFile);
                 m_status = PatchStatus.Successful;
