@@ -301,7 +301,15 @@ namespace com.Lorvabex.GenericLibrary.Tools
 			{
 				if (m_dialog != null && m_dialog.Visible)
 				{
-					m_dialog.Focus();
+					ProcessingDialog dialog = m_dialog;
+					if (dialog.InvokeRequired && dialog.IsHandleCreated && !dialog.IsDisposed)
+					{
+						dialog.BeginInvoke(new MethodInvoker(delegate { dialog.Focus(); }));
+					}
+					else
+					{
+						dialog.Focus();
+					}
 				}
 			}
 		}
