@@ -42,7 +42,7 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
         }
         public override bool Expandable
         {
-            get { return m_stream.CanWrite; }
+            get { return Stream.CanWrite; }
         }
         public override string Name
         {
