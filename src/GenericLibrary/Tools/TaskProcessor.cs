@@ -134,8 +134,7 @@ namespace com.Lorvabex.GenericLibrary.Tools
                 m_name = name;
                 m_threadPriority = priority;
                 m_threadDestructionDelay = threadDestructionDelay;
-                m_exitHandler = new EventHandler(Application_ApplicationExit);
-                Application.ApplicationExit += m_exitHandler;
+                StartApplicationExitSystem();
                 // A processor created after the application has exited starts out terminated and
                 // accepts no tasks.
                 m_terminated = staticApplicationExited;
@@ -154,6 +153,7 @@ namespace com.Lorvabex.GenericLibrary.Tools
             {
                 staticApplicationExited = true;
                 Application.ApplicationExit -= staticApplicationExitHandler;
+                TaskProcessor.CloseAll();
             }
 
             /// <summary>
@@ -458,7 +458,7 @@ namespace com.Lorvabex.GenericLibrary.Tools
                     if (!m_terminated)
                     {
                         m_bufferedTasks.AddLast(task);
-                        if (TaskAdded != null)
+                        if (TaskAdded != null && task is T)
                         {
                             TaskAdded(this, (T)task);
                         }
