@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
+using System.Globalization;
 using System.Windows.Forms;
 using com.Lorvabex.GenericLibrary.Tools.StoreFile;
 using com.Lorvabex.GenericLibrary.Events;
@@ -514,10 +515,10 @@ namespace com.Lorvabex.DataLogViewer.Core
 
                     // Read the setting object
                     ProjectSetting time = sObj.Settings["SplitStartTime"];
-                    if (time != null) double.TryParse(time.Value, out startTime);
+                    if (time != null && !double.TryParse(time.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out startTime)) double.TryParse(time.Value, out startTime);
 
                     time = sObj.Settings["SplitEndTime"];
-                    if (time != null) double.TryParse(time.Value, out endTime);
+                    if (time != null && !double.TryParse(time.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out endTime)) double.TryParse(time.Value, out endTime);
 
                     // Construct a new sublog
                     SubLog subLog = new SubLog(this,startTime, endTime);
@@ -537,7 +538,8 @@ namespace com.Lorvabex.DataLogViewer.Core
                     if (setting != null)
                     {
                         double offset = 0;
-                        double.TryParse(setting.Value, out offset);
+                        if (!double.TryParse(setting.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out offset))
+                            double.TryParse(setting.Value, out offset);
                         subLog.Offset = offset;
                     }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
+using System.Globalization;
 using com.Lorvabex.GenericLibrary.Tools.StoreFile;
 using com.Lorvabex.DataLogViewer.SwfUI.Converter;
 using com.Lorvabex.GenericLibrary.Events;
@@ -987,10 +988,10 @@ namespace com.Lorvabex.DataLogViewer.Core
                 ProjectSettingsObject tlObject = new ProjectSettingsObject("Sublog");
                 editObject.Add(tlObject);
                 tlObject.Settings.Add(new ProjectSetting("Name", subLog.Name));
-                tlObject.Settings.Add(new ProjectSetting("Offset", subLog.Offset.ToString()));
+                tlObject.Settings.Add(new ProjectSetting("Offset", subLog.Offset.ToString(CultureInfo.InvariantCulture)));
                 tlObject.Settings.Add(new ProjectSetting("Visible", subLog.Visible.ToString()));
-                tlObject.Settings.Add(new ProjectSetting("SplitStartTime", subLog.StartTime.ToString()));
-                tlObject.Settings.Add(new ProjectSetting("SplitEndTime", subLog.EndTime.ToString()));
+                tlObject.Settings.Add(new ProjectSetting("SplitStartTime", subLog.StartTime.ToString(CultureInfo.InvariantCulture)));
+                tlObject.Settings.Add(new ProjectSetting("SplitEndTime", subLog.EndTime.ToString(CultureInfo.InvariantCulture)));
                 // Channel entries carry no name, so their order must match the sublog's channel
                 // order when read back.
                 foreach (DisplayData data in subLog)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 using com.Lorvabex.DataLogViewer.SwfUI.Models;
 using com.Lorvabex.DataLogViewer.Core;
@@ -401,13 +402,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				}
 
 				ProjectSettingsObject zoom = new ProjectSettingsObject("Zoom");
-				zoom.Settings.Add(new ProjectSetting("Start", new string[] { m_range.Start.ToString() }));
-				zoom.Settings.Add(new ProjectSetting("End", new string[] { m_range.End.ToString() }));
+				zoom.Settings.Add(new ProjectSetting("Start", new string[] { m_range.Start.ToString(CultureInfo.InvariantCulture) }));
+				zoom.Settings.Add(new ProjectSetting("End", new string[] { m_range.End.ToString(CultureInfo.InvariantCulture) }));
 				root.Add(zoom);
 
 				ProjectSettingsObject selectionSettings = new ProjectSettingsObject("Selection");
-				selectionSettings.Settings.Add(new ProjectSetting("Start", new string[] { Selection.Start.ToString() }));
-				selectionSettings.Settings.Add(new ProjectSetting("End", new string[] { Selection.End.ToString() }));
+				selectionSettings.Settings.Add(new ProjectSetting("Start", new string[] { Selection.Start.ToString(CultureInfo.InvariantCulture) }));
+				selectionSettings.Settings.Add(new ProjectSetting("End", new string[] { Selection.End.ToString(CultureInfo.InvariantCulture) }));
 				root.Add(selectionSettings);
 
 				root.Settings.Add(new ProjectSetting("Text", new string[] { Text }));
@@ -440,9 +441,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				{
 					double start = 0;
 					double end = 0;
-					if (double.TryParse(settingObject.Settings.GetValue("Start"), out start))
+					if (double.TryParse(settingObject.Settings.GetValue("Start"), NumberStyles.Float, CultureInfo.InvariantCulture, out start) || double.TryParse(settingObject.Settings.GetValue("Start"), out start))
 					{
-						if (double.TryParse(settingObject.Settings.GetValue("End"), out end))
+						if (double.TryParse(settingObject.Settings.GetValue("End"), NumberStyles.Float, CultureInfo.InvariantCulture, out end) || double.TryParse(settingObject.Settings.GetValue("End"), out end))
 						{
 							Zoom(start, end);
 						}
@@ -452,9 +453,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				{
 					double start = 0;
 					double end = 0;
-					if (double.TryParse(settingObject.Settings.GetValue("Start"), out start))
+					if (double.TryParse(settingObject.Settings.GetValue("Start"), NumberStyles.Float, CultureInfo.InvariantCulture, out start) || double.TryParse(settingObject.Settings.GetValue("Start"), out start))
 					{
-						if (double.TryParse(settingObject.Settings.GetValue("End"), out end))
+						if (double.TryParse(settingObject.Settings.GetValue("End"), NumberStyles.Float, CultureInfo.InvariantCulture, out end) || double.TryParse(settingObject.Settings.GetValue("End"), out end))
 						{
 							m_selection.Set(start, end - start);
 						}

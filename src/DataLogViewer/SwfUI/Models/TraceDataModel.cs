@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -54,9 +55,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSettingsObject psoZoom = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSettingsObject("AxisZoom");
 					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psGroupName = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("GroupName", new string[] { kvp.Key.ToString() });
 					psoZoom.Settings.Add(psGroupName);
-					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psMin = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("Minimum", new string[] { kvp.Value.min.ToString() });
+					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psMin = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("Minimum", new string[] { kvp.Value.min.ToString(CultureInfo.InvariantCulture) });
 					psoZoom.Settings.Add(psMin);
-					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psMax = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("Maximum", new string[] { kvp.Value.max.ToString() });
+					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psMax = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("Maximum", new string[] { kvp.Value.max.ToString(CultureInfo.InvariantCulture) });
 					psoZoom.Settings.Add(psMax);
 					psoModel.Add(psoZoom);
 				}
@@ -114,7 +115,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 				if (groupName != null)
 				{
 					float max = 1, min = 0;
-					if (float.TryParse(psoZoom.Settings.GetValue("Maximum"), out max) && float.TryParse(psoZoom.Settings.GetValue("Minimum"), out min))
+					if ((float.TryParse(psoZoom.Settings.GetValue("Maximum"), NumberStyles.Float, CultureInfo.InvariantCulture, out max) || float.TryParse(psoZoom.Settings.GetValue("Maximum"), out max))
+						&& (float.TryParse(psoZoom.Settings.GetValue("Minimum"), NumberStyles.Float, CultureInfo.InvariantCulture, out min) || float.TryParse(psoZoom.Settings.GetValue("Minimum"), out min)))
 					{
 						// Restored zooms go through SetMaxMins, so they are clamped to the data
 						// range of the traces restored above.
