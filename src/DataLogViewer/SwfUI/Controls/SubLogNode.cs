@@ -66,13 +66,16 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			}
 
 			List<DisplayData> mathChannels = new List<DisplayData>();
-			// Only direct channel nodes are disposed; channel nodes under the computed-channel
-			// group node are cleared without disposal.
+			// Channel nodes, also those under the computed-channel group node, are disposed
+			// before the children are cleared.
 			foreach(TreeNode displayDataNode in Nodes)
 			{
 				DisplayDataNode node = displayDataNode as DisplayDataNode;
 				if(node != null)
 					node.Dispose();
+				else
+					foreach(DisplayDataNode mathNode in displayDataNode.Nodes)
+						mathNode.Dispose();
 			}
 			Nodes.Clear();
 
@@ -137,6 +140,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				DisplayDataNode node = displayDataNode as DisplayDataNode;
 				if(node != null)
 					node.Dispose();
+				else
+					foreach(DisplayDataNode mathNode in displayDataNode.Nodes)
+						mathNode.Dispose();
 			}
 		}
 
