@@ -523,8 +523,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			else if (args.Start < 0 && args.Span > 0)
 			{
 				// Made positive span
+				if (args.Span != m_selection.Span)
+					args.Span += args.Start;
 				args.Value = 0;
-				args.Span = m_selection.Span;
 			}
 			else if (args.Start < 0 && args.Span < 0)
 			{
