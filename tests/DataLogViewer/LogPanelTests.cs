@@ -98,6 +98,10 @@ namespace com.Lorvabex.Tests
             Assert.Equal("track", m_log.Name);
             Assert.Same(m_log, m_project.Logs["track"]);
             Assert.Equal("lap 2", m_log[1].Name);
+
+            // A second rename, after the tree was rebuilt, reaches the log's new node.
+            Run<RenameDialog>("m_renameLogMenuItem_Click", null, d => { d.RenameString = "track 2"; ClickOK(d); });
+            Assert.Equal("track 2", Tree.Text);
         }
 
         [Fact]

@@ -104,5 +104,22 @@ namespace com.Lorvabex.Tests
                 units.Save();
             }
         }
+
+        [Fact]
+        public void GForceReadsAccelerationDividedByGravity()
+        {
+            ChannelInformation accel = new ChannelInformation("Accel", UnitType.Acceleration);
+            UnitManager units = UnitManager.GlobalUnitManager;
+            try
+            {
+                Assert.Equal("100.0 m/s²", accel.GetConvertedValue(1000));
+                units.SetSelectedGroupItem(units.GetItem(units.GetGroup("Acceleration"), "G - Force"));
+                Assert.Equal("10.19 g", accel.GetConvertedValue(1000));
+            }
+            finally
+            {
+                units.SetSelectedGroupItem(units.GetItem(units.GetGroup("Acceleration"), "m/s²"));
+            }
+        }
     }
 }

@@ -136,6 +136,27 @@ namespace com.Lorvabex.Tests
             Assert.Equal(span / 2, page.Range.Span, 6);
             send(Keys.Down, down);
             Assert.Equal(span, page.Range.Span, 6);
+
+            // Shift+Left past the start moves the selection's start to 0 and keeps its end.
+            // The selection shares the view's end boundary, as the page's data change sets it.
+            page.Selection.EndBoundary = page.Range.EndBoundary;
+            page.Selection.Set(20, 1000);
+            send(Keys.ShiftKey, down);
+            send(Keys.Left, down);
+            send(Keys.ShiftKey, up);
+            Assert.Equal(0, page.Selection.Start);
+            Assert.Equal(1020, page.Selection.End, 6);
+        }
+
+        [Fact]
+        public void ValueAxisLowerHandleDraggedBelowTheStartKeepsTheTop()
+        {
+            ValueAxisScroll scroll = new ValueAxisScroll();
+            scroll.Selection.Set(30, 40);
+            // A drag of the lower handle moves the value down and widens the span by as much.
+            scroll.Selection.Set(scroll.Selection.Value - 40, scroll.Selection.Span + 40);
+            Assert.Equal(0, scroll.Selection.Start);
+            Assert.Equal(70, scroll.Selection.End);
         }
 
         [Fact]

@@ -1,12 +1,14 @@
 using System;
 using System.IO;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
 using com.Lorvabex.DataLogViewer.Core;
 using com.Lorvabex.DataLogViewer.SwfUI.Controls;
+using com.Lorvabex.DataLogViewer.SwfUI.Models;
 using com.Lorvabex.ECUManager.Core.UnitConversion;
 using com.Lorvabex.GenericLibrary.Tools.StoreFile;
 using Xunit;
@@ -145,6 +147,36 @@ namespace com.Lorvabex.Tests
             ScatterPage scatterBack = opened.Pages.OfType<ScatterPage>().Single();
             Assert.Same(back, scatterBack.Log);
             Assert.Equal("CoolantTemp", scatterBack.YAxis.Name);
+        }
+
+        [Fact]
+        public void FractionalTimesSavedHereReadTheSameOnADecimalCommaMachine()
+        {
+            string path = Path.Combine(m_dir, "project.dl");
+            Project project = Import(Write("run.csv", Csv));
+            Log log = project.Logs["run.csv"];
+            log.Split(new double[] { 250.5 });
+            TracePage page = new TracePage();
+            page.NewTrace(log[1][0]);
+            page[0].AddNote("Shift", 400.5, 2.5);
+            project.Pages.Add(page);
+            project.ProjectFile.SaveAs(path);
+            Assert.Equal(DialogResult.OK, project.Save());
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                ProjectLoadReport report;
+                Project opened = Project.OpenProject(path, out report);
+                Assert.Equal(250.5, opened.Logs["run.csv"][1].StartTime);
+                InfomationNote note = opened.Pages.OfType<TracePage>().Single()[0].Notes.Single();
+                Assert.Equal(new[] { 400.5, 2.5 }, new[] { note.Time, note.Length });
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -108,6 +108,12 @@ namespace com.Lorvabex.Tests
             Update update = Updater.CheckFromServiceData(Name, Running, "Release", Updater.GetServiceData(reply));
             Download(update);
             Assert.Equal(DownloadStatus.Corrupt, update.Status);
+
+            // Put back, the file is fetched again whole over the corrupt one of the same length.
+            File.WriteAllText(Path.Combine(m_folder, "2.0.0.0", "setup.exe"), "new version");
+            update = Updater.CheckFromServiceData(Name, Running, "Release", Updater.GetServiceData(reply));
+            Download(update);
+            Assert.Equal(DownloadStatus.OK, update.Status);
         }
     }
 }
