@@ -188,18 +188,18 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				if (m_traceList.Count > 1)
 					hOffset = 50 / (m_traceList.Count - 1);
 
-				int cunt = 0;
+				int index = 0;
 				foreach (Trace trace in m_traceList)
 				{
 					keyRec = trace.KeyRectangle;
 					rHeight = traceHeight + keyRec.Bottom - hOffset;
 
-					if (cunt == m_traceList.Count - 1)
+					if (index == m_traceList.Count - 1)
 						rHeight = traceHeight + keyRec.Bottom;
 
 					trace.PaintTo(g, new Rectangle(rect.Left, top, rect.Width, rHeight), renderStyle);
 					top += rHeight;
-					cunt++;
+					index++;
 				}
 			}
 		}
@@ -320,13 +320,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			if (m_selection.Span == 0)
 			{
 				// Zoom to the center
-				double qtime = m_range.Start + m_range.Span / 4;
-				double tstart = m_range.End - m_range.Span / 4;
-				double span = tstart - qtime;
+				double newStart = m_range.Start + m_range.Span / 4;
+				double newEnd = m_range.End - m_range.Span / 4;
+				double span = newEnd - newStart;
 
-				qtime = m_selection.Value - span / 2;
+				newStart = m_selection.Value - span / 2;
 
-				m_range.Set(qtime, span);
+				m_range.Set(newStart, span);
 			}
 			else
 			{
@@ -340,9 +340,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 		/// </summary>
 		public void ZoomOut()
 		{
-			double qtime = m_range.Start - m_range.Span / 2;
-			double tstart = m_range.End + m_range.Span / 2;
-			m_range.Set(qtime, tstart - qtime);
+			double newStart = m_range.Start - m_range.Span / 2;
+			double newEnd = m_range.End + m_range.Span / 2;
+			m_range.Set(newStart, newEnd - newStart);
 		}
 
 		public void Zoom(double startTime, double endTime)
@@ -733,13 +733,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 
 				int space = 50 / m_traceList.Count;
 				
-				int cunt = 0;
+				int index = 0;
 				foreach (Trace trace in m_traceList)
 				{
 					keyRect = trace.KeyRectangle;
 					trace.Dock = DockStyle.Top;
 
-					if (cunt != m_traceList.Count - 1)
+					if (index != m_traceList.Count - 1)
 					{
 						trace.Height = traceHeight + keyRect.Height - space;
 						top += trace.Height;
@@ -749,7 +749,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 						trace.Dock = DockStyle.Fill;
 					}
 
-					cunt++;
+					index++;
 				}				
 			}
 			this.ResumeLayout();
