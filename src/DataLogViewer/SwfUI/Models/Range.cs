@@ -101,12 +101,12 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
                 curEnd = Math.Max(range1.End, range2.End);
             }
 
-            double lvsBound = Math.Min(range1.StartBoundary, range2.StartBoundary);
-            double rvsBound = Math.Max(range1.EndBoundary, range2.EndBoundary);
+            double startBoundary = Math.Min(range1.StartBoundary, range2.StartBoundary);
+            double endBoundary = Math.Max(range1.EndBoundary, range2.EndBoundary);
             // The bounds must be widened before Set; otherwise the getters would clamp the
             // selection to the default 0..1.
-            top.StartBoundary = lvsBound;
-            top.EndBoundary = rvsBound;
+            top.StartBoundary = startBoundary;
+            top.EndBoundary = endBoundary;
 
             top.Set(curVal, curEnd - curVal);
             return top;
@@ -220,21 +220,21 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 
         public void Set(double value, double span)
         {
-            bool tsab = false;
+            bool changed = false;
 
-            RangeChangeEventType rcet = RangeChangeEventType.Both;
+            RangeChangeEventType eventType = RangeChangeEventType.Both;
             // The event type is Span when the value is unchanged, Value when only the span is
             // unchanged, and Both otherwise.
             if (value == m_value)
             {
-                rcet = RangeChangeEventType.Span;
+                eventType = RangeChangeEventType.Span;
             }
             else if (span == m_span)
             {
-                rcet = RangeChangeEventType.Value;
+                eventType = RangeChangeEventType.Value;
             }
 
-            BeforeRangeChangedEventArgs args = new BeforeRangeChangedEventArgs(value, span, rcet);
+            BeforeRangeChangedEventArgs args = new BeforeRangeChangedEventArgs(value, span, eventType);
             // BeforeSelectionChanged fires only when something differs, and SelectionChanged only
             // when the handler's result actually changes a field.
             if ((m_value != value || m_span != span))
@@ -246,19 +246,19 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
             {
                 if (m_value != args.Value)
                 {
-                    tsab = true;
+                    changed = true;
                     m_value = args.Value;
                 }
 
                 if (m_span != args.Span)
                 {
-                    tsab = true;
+                    changed = true;
                     m_span = args.Span;
                 }
 
                 if (SelectionChanged != null)
                 {
-                    if (tsab) { SelectionChanged(this, EventArgs.Empty); }
+                    if (changed) { SelectionChanged(this, EventArgs.Empty); }
                 }
             }
         }
