@@ -88,17 +88,17 @@ namespace com.Lorvabex.DataLogViewer.Core
 
             for (int i = 0; i < m_dataList.Count; i++)
             {
-                IData hltData = m_dataList[i];
+                IData dataBlock = m_dataList[i];
 
                 // Trimming to the raw time window applies only to the first and last blocks; the
                 // blocks in between are taken whole.
-                if (i == 0) { start = hltData.GetIndexAfter(RawStartTime); }
+                if (i == 0) { start = dataBlock.GetIndexAfter(RawStartTime); }
                 else { start = 0; }
 
-                if (i == m_dataList.Count - 1) { end = hltData.GetIndexBefore(RawEndTime); }
-                else { end = hltData.Count - 1; }
+                if (i == m_dataList.Count - 1) { end = dataBlock.GetIndexBefore(RawEndTime); }
+                else { end = dataBlock.Count - 1; }
 
-                if (hltData.Count > 0)
+                if (dataBlock.Count > 0)
                 {
                     for (int j = start; j <= end; j++)
                     {
@@ -107,13 +107,13 @@ namespace com.Lorvabex.DataLogViewer.Core
                             // Only the very first sample resets the time base; at later block
                             // starts the gap is skipped because lastRawTime carries over and the
                             // time difference is taken within the new block only.
-                            lastRawTime = hltData[j].Time;
+                            lastRawTime = dataBlock[j].Time;
                         }
 
-                        sumOfTimes += hltData[j].Time - lastRawTime;
-                        lastRawTime = hltData[j].Time;
+                        sumOfTimes += dataBlock[j].Time - lastRawTime;
+                        lastRawTime = dataBlock[j].Time;
 
-                        DataValue value = hltData[j].Clone(sumOfTimes);
+                        DataValue value = dataBlock[j].Clone(sumOfTimes);
                         
                         if (j == start) { first = true; }
                         
