@@ -11,7 +11,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
     {
         // class vars
 
-        static Random aa;	// for randomising things
+        static Random random;	// for randomising things
 
         public static void DrawString(Graphics g, string word, Font F1, PointF p1, Brush brush, float DegRotate, ContentAlignment Align, bool Exact)
         {
@@ -373,20 +373,20 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
         {
             // Only the first call's seed is used. Later values of i are ignored and the shared
             // sequence continues.
-            if (aa == null)
+            if (random == null)
             {
-                aa = new Random(i);
+                random = new Random(i);
             }
 
             Color retColor;
-            int ra = aa.Next();
+            int next = random.Next();
             // The remainder of 255 gives 0 to 254, so a channel never reaches 255. Alpha is always
             // opaque.
-            float red = ra % 255f;
-            ra = aa.Next();
-            float green = ra % 255f;
-            ra = aa.Next();
-            float blue = ra % 255f;
+            float red = next % 255f;
+            next = random.Next();
+            float green = next % 255f;
+            next = random.Next();
+            float blue = next % 255f;
 
             retColor = Color.FromArgb(255, (int)red, (int)green, (int)blue);
             return retColor;
