@@ -425,10 +425,10 @@ namespace com.Lorvabex.DataLogViewer.Core
             IFile file = m_projectFile[log.Name];
             if (file != null)
             {
-                byte[] bite = new byte[file.Length];
+                byte[] bytes = new byte[file.Length];
                 file.Seek(0, SeekOrigin.Begin);
-                file.Read(bite, 0, (int)file.Length);
-                File.WriteAllBytes(path, bite);
+                file.Read(bytes, 0, (int)file.Length);
+                File.WriteAllBytes(path, bytes);
             }
         }
 
