@@ -455,9 +455,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
             // Pixels per time unit over the data rectangle. Example: 500 px wide over a span of
             // 100 gives 5, so position 250 maps to time 50. A zero maximum span gives an infinite
             // or undefined time.
-            double widthPerTimeFormHours = (double)dataRect.Width / (double)m_traceDataModel.MaximumTimeSpan;
+            double widthPerTime = (double)dataRect.Width / (double)m_traceDataModel.MaximumTimeSpan;
 
-            return position / widthPerTimeFormHours;
+            return position / widthPerTime;
         }
 
         #endregion
