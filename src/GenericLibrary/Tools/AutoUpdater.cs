@@ -167,8 +167,8 @@ namespace com.Lorvabex.GenericLibrary.Tools
         {
             // Reset so a dialog closed without a response leaves no old response to be checked.
             m_response = string.Empty;
-            string sesrviceData = Updater.CreateParams(m_service.Name, m_service.Version, m_service.Build);
-            m_connectionDialog.TryAsyncConnect(m_service.Uri, sesrviceData);
+            string serviceData = Updater.CreateParams(m_service.Name, m_service.Version, m_service.Build);
+            m_connectionDialog.TryAsyncConnect(m_service.Uri, serviceData);
             // ResponseRecieved fills m_response while the dialog is open; the result is read only
             // after the user answers Yes.
             if (m_connectionDialog.ShowDialog() == DialogResult.Yes)
