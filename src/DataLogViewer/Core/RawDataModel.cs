@@ -45,7 +45,7 @@ namespace com.Lorvabex.DataLogViewer.Core
             double time = 0;
             DateTime logStart = DateTime.Now;
             string line = string.Empty;
-            bool firstLogLime = true;
+            bool firstLogLine = true;
             DateTime logDate = m_firstLogStartDate;
             // One list per channel, indexed by channel order; this relies on the header having
             // created exactly ThreadCount channels.
@@ -61,9 +61,9 @@ namespace com.Lorvabex.DataLogViewer.Core
                 // Between sections the running time advances by the header's log rate, so
                 // consecutive sections never share a time. If the rate was missing or unparsable
                 // this adds zero.
-                if (!firstLogLime)
+                if (!firstLogLine)
                     time += m_maxDataLogRate;
-                firstLogLime = true;
+                firstLogLine = true;
                 int[] skipped = new int[ThreadCount];
                 float val;
                 for (int i = 0; i < ThreadCount; i++)
@@ -106,7 +106,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                                 // 23:00 start, a row at 00:15 moves forward one day.
                                 if (date.Hour < m_firstLogStartDate.Hour)
                                     date = date.AddDays(1);
-                                if (!firstLogLime)
+                                if (!firstLogLine)
                                 {
                                     // Section time advances by the real gap between rows, in
                                     // milliseconds. The first row of a section only sets the
@@ -144,7 +144,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                                         skipped[i - 1]++;
                                     }
                                 }
-                                firstLogLime = false;
+                                firstLogLine = false;
                             }
                             thread.CurrentCulture = temp;
                         }
