@@ -41,9 +41,9 @@ namespace com.Lorvabex.DataLogViewer {
             this.closeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.optionsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.sdfsdfToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.testErrorReportToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem6 = new System.Windows.Forms.ToolStripSeparator();
-            this.cToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.checkForUpdatesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.helpToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem5 = new System.Windows.Forms.ToolStripSeparator();
@@ -155,9 +155,9 @@ namespace com.Lorvabex.DataLogViewer {
             // 
             this.toolsToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.optionsToolStripMenuItem,
-            this.sdfsdfToolStripMenuItem,
+            this.testErrorReportToolStripMenuItem,
             this.toolStripMenuItem6,
-            this.cToolStripMenuItem});
+            this.checkForUpdatesToolStripMenuItem});
             this.toolsToolStripMenuItem.Name = "toolsToolStripMenuItem";
             resources.ApplyResources(this.toolsToolStripMenuItem, "toolsToolStripMenuItem");
             // 
@@ -167,22 +167,22 @@ namespace com.Lorvabex.DataLogViewer {
             resources.ApplyResources(this.optionsToolStripMenuItem, "optionsToolStripMenuItem");
             this.optionsToolStripMenuItem.Click += new System.EventHandler(this.optionsToolStripMenuItem_Click);
             // 
-            // sdfsdfToolStripMenuItem
+            // testErrorReportToolStripMenuItem
             // 
-            this.sdfsdfToolStripMenuItem.Name = "sdfsdfToolStripMenuItem";
-            resources.ApplyResources(this.sdfsdfToolStripMenuItem, "sdfsdfToolStripMenuItem");
-            this.sdfsdfToolStripMenuItem.Click += new System.EventHandler(this.sdfsdfToolStripMenuItem_Click);
+            this.testErrorReportToolStripMenuItem.Name = "testErrorReportToolStripMenuItem";
+            resources.ApplyResources(this.testErrorReportToolStripMenuItem, "testErrorReportToolStripMenuItem");
+            this.testErrorReportToolStripMenuItem.Click += new System.EventHandler(this.testErrorReportToolStripMenuItem_Click);
             // 
             // toolStripMenuItem6
             // 
             this.toolStripMenuItem6.Name = "toolStripMenuItem6";
             resources.ApplyResources(this.toolStripMenuItem6, "toolStripMenuItem6");
             // 
-            // cToolStripMenuItem
+            // checkForUpdatesToolStripMenuItem
             // 
-            this.cToolStripMenuItem.Name = "cToolStripMenuItem";
-            resources.ApplyResources(this.cToolStripMenuItem, "cToolStripMenuItem");
-            this.cToolStripMenuItem.Click += new System.EventHandler(this.cToolStripMenuItem_Click);
+            this.checkForUpdatesToolStripMenuItem.Name = "checkForUpdatesToolStripMenuItem";
+            resources.ApplyResources(this.checkForUpdatesToolStripMenuItem, "checkForUpdatesToolStripMenuItem");
+            this.checkForUpdatesToolStripMenuItem.Click += new System.EventHandler(this.checkForUpdatesToolStripMenuItem_Click);
             // 
             // helpToolStripMenuItem
             // 
@@ -400,11 +400,11 @@ namespace com.Lorvabex.DataLogViewer {
         private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
         private System.Windows.Forms.ToolStripButton printButton;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
-        private System.Windows.Forms.ToolStripMenuItem sdfsdfToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem testErrorReportToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem helpToolStripMenuItem1;
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem5;
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem6;
-        private System.Windows.Forms.ToolStripMenuItem cToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem checkForUpdatesToolStripMenuItem;
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem1;
         private System.Windows.Forms.ToolStripButton toolStripButton3;
     }

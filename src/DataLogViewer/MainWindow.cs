@@ -878,7 +878,7 @@ namespace com.Lorvabex.DataLogViewer {
             }
         }
 
-        private void sdfsdfToolStripMenuItem_Click(object sender, EventArgs e) {
+        private void testErrorReportToolStripMenuItem_Click(object sender, EventArgs e) {
             throw new ApplicationException("hAHA");
         }
 
@@ -895,7 +895,7 @@ namespace com.Lorvabex.DataLogViewer {
             Help.ShowHelp(this, chmFile, "Welcome.html");
         }
 
-        private void cToolStripMenuItem_Click(object sender, EventArgs e) {
+        private void checkForUpdatesToolStripMenuItem_Click(object sender, EventArgs e) {
             if (m_autoUpdater != null) {
                 m_autoUpdater.ManualCheck();
             }
