@@ -386,7 +386,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 		/// </summary>
 		protected void OnDataChanged()
 		{
-			ProcessingMonitor.Default.Show((Form)MainWindow.Window);
+			ProcessingMonitor.Default.Show(MainWindow.Window);
 			ProcessingMonitor.Default.Heading = Strings.Processing + "...";
 			ProcessingMonitor.Default.Message = string.Format(Messages.Processing, m_channelInfo.Name);
 			if (DataChanged != null)

@@ -289,14 +289,14 @@ namespace com.Lorvabex.DataLogViewer.Core
             {
                 // Duplicate times produce a zero-length section, and an empty array produces a
                 // single section covering the whole recording.
-                SubLog subLog = new SubLog(this, lastTime, (double)times[j]);
+                SubLog subLog = new SubLog(this, lastTime, times[j]);
                 foreach (MathChannelInformation mathInfo in m_mathChannels)
                 {
                     subLog.Add(mathInfo);
                 }
                 m_sublogs.Add(subLog);
                 OnSubLogAdded(subLog);
-                lastTime = (double)times[j];
+                lastTime = times[j];
             }
 
             // Be sure to add the last section

@@ -137,7 +137,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
             p = new System.Drawing.Point(rec.Location.X + 20, rec.Location.Y);
 
             m_msgToolTip.SetMessage(label, msg, tabStrip1, p);
-            ToolTipMonitor.Default.Show((ToolTip)m_msgToolTip, tabStrip1, p);
+            ToolTipMonitor.Default.Show(m_msgToolTip, tabStrip1, p);
 
             m_toolTipCounter = 0;
             m_toolTipTimer.Start();

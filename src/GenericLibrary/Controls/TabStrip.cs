@@ -142,7 +142,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
         public void Add(string name, Image image, bool visibility)
         {
             m_visibility.Add(visibility);
-            m_images.Add((Image)image);
+            m_images.Add(image);
             m_tabs.Add(name);
             // Bounds are computed before the rect is appended, so the new tab starts where the
             // previous last tab ends.

@@ -389,7 +389,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 
                     foreach (com.Lorvabex.ECUManager.Core.UnitConversion.Node n in conv.Nodes)
                     {
-                        nodeLocations[j] = new PointF((float)n.x, n.y);
+                        nodeLocations[j] = new PointF(n.x, n.y);
                         desc[j] = n.unit;
 
                         j++;
@@ -421,7 +421,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 
                     foreach (com.Lorvabex.ECUManager.Core.UnitConversion.Node n in conv.Nodes)
                     {
-                        nodeLocations[j] = new PointF((float)n.x, n.y);
+                        nodeLocations[j] = new PointF(n.x, n.y);
                         desc[j] = n.unit;
 
                         j++;
@@ -450,7 +450,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 
                     foreach (com.Lorvabex.ECUManager.Core.UnitConversion.Node n in conv.Nodes)
                     {
-                        nodeLocations[j] = new PointF((float)n.x, n.y);
+                        nodeLocations[j] = new PointF(n.x, n.y);
                         desc[j] = n.unit;
 
                         j++;

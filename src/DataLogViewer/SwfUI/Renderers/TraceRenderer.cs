@@ -321,7 +321,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                 int i = 0;
                 foreach (Node node in unitConversion.Nodes)
                 {
-                    points[i] = new PointF((float)node.x, node.y);
+                    points[i] = new PointF(node.x, node.y);
                     units[i] = node.unit;
                     i++;
                 }

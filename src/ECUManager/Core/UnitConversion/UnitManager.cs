@@ -2274,7 +2274,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         {
             for (int i = 0; i < m_unitConverterCollection.Count; i++)
             {
-                yield return m_unitConverterCollection.GetConverter((int)i);
+                yield return m_unitConverterCollection.GetConverter(i);
             }
         }
 

@@ -171,7 +171,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util {
             {
                 // Skipping keeps the ceiling of half, e.g. 7 labels become 4, or the floor of half
                 // when the first label is moved onto a double-step boundary.
-                incrementCount -= (axisLabelTop % ((float)m_convertedIncrement * 2.0f) != 0.0f) ? (incrementCount + 1) / 2 : incrementCount / 2;
+                incrementCount -= (axisLabelTop % (m_convertedIncrement * 2.0f) != 0.0f) ? (incrementCount + 1) / 2 : incrementCount / 2;
             }
             //Create the scale
             float scaleValueRange = m_convertedEndValue - m_convertedStartValue;
@@ -190,7 +190,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util {
 
             // Marks whether the first label is off a double-step boundary; it is tested only on
             // the first pass, because skipped is set true after each label.
-            if (axisLabelTop % ((float)m_convertedIncrement * 2.0f) != 0.0f)
+            if (axisLabelTop % (m_convertedIncrement * 2.0f) != 0.0f)
                 skipped = true;
             bool firstSkipped = skipped;
 
