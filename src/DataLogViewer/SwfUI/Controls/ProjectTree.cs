@@ -110,8 +110,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				font = e.Node.NodeFont;
 			}
 
-			TreeNode node = e.Node;
-
 			SubLogNode subLogNode = e.Node as SubLogNode;
 
 			SolidBrush brush = new SolidBrush(e.Node.ForeColor);

@@ -417,7 +417,6 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
             // this save.
             m_deleted.Clear();
 
-            VirtualStickyFile[] files2 = m_virtualFileManifest.VirtualStickyFiles;
             SaveAs(m_projectFile.FileInfo.FullName, files);
         }
         public void Save()
@@ -530,7 +529,6 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
                 {
                     isVFile = VirtualStickyFile.FromIFile(isStickyFile);
 
-                    int index = m_fileManifest.IndexOf(file);
                     isVFile.SetName(newName);
                     m_deleted.Add(file.Name);
                     added = m_virtualFileManifest.Add(isVFile);

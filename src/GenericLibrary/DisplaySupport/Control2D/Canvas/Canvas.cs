@@ -350,7 +350,6 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
             }
             else if (this.BorderStyle == BorderStyle.FixedSingle)
             {
-                Rectangle rect = ClientRectangle;
                 Rectangle bounds;
 
                 bounds = new Rectangle(0, 0, SystemInformation.BorderSize.Width, Height);
