@@ -110,7 +110,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             UnitConverter rawUnitConverter = new UnitConverter(string.Empty);
             // Channel type 0 is the fallback for every unknown channel type in
             // GetSelectedConverter, so this converter must always be registered.
-            rawUnitConverter.ChannelType = 0;
+            rawUnitConverter.ChannelType = (int)UnitType.Raw;
             // The two nodes map raw onto itself, so raw 250 reads 250.
             rawUnitConverter.AddNode(0, 0, "[Raw]");
             rawUnitConverter.AddNode(1000, 1000, "[Raw]");
@@ -119,7 +119,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Current
             UnitConverter currentUnitConverter = new UnitConverter("mA");
-            currentUnitConverter.ChannelType = 76;
+            currentUnitConverter.ChannelType = (int)UnitType.Current;
             currentUnitConverter.LargeIncrement = 30;
             currentUnitConverter.NormalIncrement = 5;
             currentUnitConverter.SmallIncrement = 1;
@@ -130,7 +130,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Resistance
             UnitConverter resistanceUnitConverter = new UnitConverter("Ohms");
-            resistanceUnitConverter.ChannelType = 81;
+            resistanceUnitConverter.ChannelType = (int)UnitType.Resistance;
             resistanceUnitConverter.LargeIncrement = 1000;
             resistanceUnitConverter.NormalIncrement = 100;
             resistanceUnitConverter.SmallIncrement = 1;
@@ -143,7 +143,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Economy
             UnitConverter economyUnitConverter = new UnitConverter("L / 100km");
-            economyUnitConverter.ChannelType = 52;
+            economyUnitConverter.ChannelType = (int)UnitType.FuelEcomony;
             economyUnitConverter.LargeIncrement = 30;
             economyUnitConverter.NormalIncrement = 5;
             economyUnitConverter.SmallIncrement = 1;
@@ -156,7 +156,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Percentage
             UnitConverter percentageUnitConverter = new UnitConverter("%");
-            percentageUnitConverter.ChannelType = 2;
+            percentageUnitConverter.ChannelType = (int)UnitType.Percentage;
             percentageUnitConverter.LargeIncrement = 100;
             percentageUnitConverter.NormalIncrement = 10;
             percentageUnitConverter.SmallIncrement = 2;
@@ -169,7 +169,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Seconds
             UnitConverter secondsUnitConverter = new UnitConverter("Seconds");
-            secondsUnitConverter.ChannelType = 9;
+            secondsUnitConverter.ChannelType = (int)UnitType.Time_s;
             secondsUnitConverter.AddNode(0, 0, "s");
             secondsUnitConverter.AddNode(1000, 1000, "s");
 
@@ -177,7 +177,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Milliseconds
             UnitConverter millisecondsUnitConverter = new UnitConverter("Milliseconds");
-            millisecondsUnitConverter.ChannelType = 10;
+            millisecondsUnitConverter.ChannelType = (int)UnitType.Time_ms;
             millisecondsUnitConverter.AddNode(0, 0, "ms");
             millisecondsUnitConverter.AddNode(1000, 1000, "ms");
 
@@ -185,7 +185,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //FuelTime
             UnitConverter fuelTimeUnitConverter = new UnitConverter("Fuel Time");
-            fuelTimeUnitConverter.ChannelType = 11;
+            fuelTimeUnitConverter.ChannelType = (int)UnitType.Time_us;
             fuelTimeUnitConverter.LargeIncrement = 500;
             fuelTimeUnitConverter.NormalIncrement = 50;
             fuelTimeUnitConverter.SmallIncrement = 4;
@@ -198,7 +198,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Inverted Lambda
             UnitConverter invertLambdaUnitConverter = new UnitConverter("Inverted Lambda");
-            invertLambdaUnitConverter.ChannelType = 17;
+            invertLambdaUnitConverter.ChannelType = (int)UnitType.InvertedLambda;
             invertLambdaUnitConverter.DecimalPlaces = 3;
             invertLambdaUnitConverter.SmallIncrement = 2;
             invertLambdaUnitConverter.AddNode(0, 0, "");
@@ -208,7 +208,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //RelativeLoad
             UnitConverter loadRelativeUnitConverter = new UnitConverter("Relative Load");
-            loadRelativeUnitConverter.ChannelType = 19;
+            loadRelativeUnitConverter.ChannelType = (int)UnitType.RelativeLoad;
             loadRelativeUnitConverter.DecimalPlaces = 1;
             loadRelativeUnitConverter.AddNode(0, 0, "%EBP");
             loadRelativeUnitConverter.AddNode(1000, (100), "%EBP");
@@ -217,7 +217,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Steps 
             UnitConverter stepsUnitConverter = new UnitConverter("steps");
-            stepsUnitConverter.ChannelType = 22;
+            stepsUnitConverter.ChannelType = (int)UnitType.SM_Steps;
             stepsUnitConverter.LargeIncrement = 20;
             stepsUnitConverter.NormalIncrement = 10;
             stepsUnitConverter.SmallIncrement = 1;
@@ -229,7 +229,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //StepRate 
             UnitConverter stepsRateUnitConverter = new UnitConverter("stepRate");
-            stepsRateUnitConverter.ChannelType = 75;
+            stepsRateUnitConverter.ChannelType = (int)UnitType.StepRate;
             stepsRateUnitConverter.LargeIncrement = 20;
             stepsRateUnitConverter.NormalIncrement = 10;
             stepsRateUnitConverter.SmallIncrement = 1;
@@ -243,7 +243,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Milliseconds per engine cycle
             UnitConverter millisecondsPerEngCycleUnitConverter = new UnitConverter("ms/engCycle");
-            millisecondsPerEngCycleUnitConverter.ChannelType = 23;
+            millisecondsPerEngCycleUnitConverter.ChannelType = (int)UnitType.msPerEngCyl;
             millisecondsPerEngCycleUnitConverter.LargeIncrement = 100;
             millisecondsPerEngCycleUnitConverter.NormalIncrement = 50;
             millisecondsPerEngCycleUnitConverter.SmallIncrement = 10;
@@ -257,7 +257,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Metres 
             UnitConverter metresUnitConverter = new UnitConverter("Metres");
-            metresUnitConverter.ChannelType = 25;
+            metresUnitConverter.ChannelType = (int)UnitType.ShortDistance;
             metresUnitConverter.LargeIncrement = 10;
             metresUnitConverter.NormalIncrement = 5;
             metresUnitConverter.SmallIncrement = 1;
@@ -269,7 +269,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Hertz 
             UnitConverter hertzUnitConverter = new UnitConverter("Hertz");
-            hertzUnitConverter.ChannelType = 26;
+            hertzUnitConverter.ChannelType = (int)UnitType.Frequency;
             hertzUnitConverter.LargeIncrement = 100;
             hertzUnitConverter.NormalIncrement = 50;
             hertzUnitConverter.SmallIncrement = 1;
@@ -281,7 +281,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //141 Percent
             UnitConverter _141PercentageUnitConverter = new UnitConverter("%141");
-            _141PercentageUnitConverter.ChannelType = 30;
+            _141PercentageUnitConverter.ChannelType = (int)UnitType.Percentage1For1;
             _141PercentageUnitConverter.LargeIncrement = 10;
             _141PercentageUnitConverter.NormalIncrement = 1;
             _141PercentageUnitConverter.SmallIncrement = 1;
@@ -293,7 +293,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Inj Air Temp Percentage
             UnitConverter percentageInjAirTempCorrUnitConverter = new UnitConverter("InjAirCorr%");
-            percentageInjAirTempCorrUnitConverter.ChannelType = 31;
+            percentageInjAirTempCorrUnitConverter.ChannelType = (int)UnitType.PercentageInjAirTempCorr;
             percentageInjAirTempCorrUnitConverter.LargeIncrement = 10;
             percentageInjAirTempCorrUnitConverter.NormalIncrement = 5;
             percentageInjAirTempCorrUnitConverter.SmallIncrement = 1;
@@ -307,7 +307,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Inj Baro Percentage
             UnitConverter percentageInjBaroCorrUnitConverter = new UnitConverter("InjBaroCorr%");
-            percentageInjBaroCorrUnitConverter.ChannelType = 32;
+            percentageInjBaroCorrUnitConverter.ChannelType = (int)UnitType.PercentageInjBaroCorr;
             percentageInjBaroCorrUnitConverter.LargeIncrement = 10;
             percentageInjBaroCorrUnitConverter.NormalIncrement = 5;
             percentageInjBaroCorrUnitConverter.SmallIncrement = 1;
@@ -320,7 +320,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //ms441
             UnitConverter ms441UnitConverter = new UnitConverter("ms441");
-            ms441UnitConverter.ChannelType = 33;
+            ms441UnitConverter.ChannelType = (int)UnitType.Time_us4For1;
             ms441UnitConverter.LargeIncrement = 1000;
             ms441UnitConverter.NormalIncrement = 500;
             ms441UnitConverter.SmallIncrement = 250;
@@ -333,7 +333,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //441 %
             UnitConverter percentage441UnitConverter = new UnitConverter("%441");
-            percentage441UnitConverter.ChannelType = 34;
+            percentage441UnitConverter.ChannelType = (int)UnitType.Percentage4For1;
             percentage441UnitConverter.LargeIncrement = 20;
             percentage441UnitConverter.NormalIncrement = 4;
             percentage441UnitConverter.SmallIncrement = 1;
@@ -346,7 +346,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Angle 2K
             UnitConverter angleIgnSprt2KUnitConverter = new UnitConverter("AngleIgnSprt2K");
-            angleIgnSprt2KUnitConverter.ChannelType = 35;
+            angleIgnSprt2KUnitConverter.ChannelType = (int)UnitType.AngleIgnSprt2K;
             angleIgnSprt2KUnitConverter.LargeIncrement = 100;
             angleIgnSprt2KUnitConverter.NormalIncrement = 10;
             angleIgnSprt2KUnitConverter.SmallIncrement = 2;
@@ -360,7 +360,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Angle Offset From 10
             UnitConverter angleOffset10degUnitConverter = new UnitConverter("Offset10degAngle");
-            angleOffset10degUnitConverter.ChannelType = 36;
+            angleOffset10degUnitConverter.ChannelType = (int)UnitType.AngleOffset10deg;
             angleOffset10degUnitConverter.LargeIncrement = 20;
             angleOffset10degUnitConverter.NormalIncrement = 10;
             angleOffset10degUnitConverter.SmallIncrement = 2;
@@ -373,7 +373,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Time 20% Step 1
             UnitConverter timeS20For1UnitConverter = new UnitConverter("s20For1");
-            timeS20For1UnitConverter.ChannelType = 37;
+            timeS20For1UnitConverter.ChannelType = (int)UnitType.Time_s20For1;
             timeS20For1UnitConverter.LargeIncrement = 20;
             timeS20For1UnitConverter.NormalIncrement = 10;
             timeS20For1UnitConverter.SmallIncrement = 2;
@@ -386,7 +386,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Time 10% Step 1
             UnitConverter timeS10For1UnitConverter = new UnitConverter("s10For1");
-            timeS10For1UnitConverter.ChannelType = 38;
+            timeS10For1UnitConverter.ChannelType = (int)UnitType.Time_s10For1;
             timeS10For1UnitConverter.LargeIncrement = 20;
             timeS10For1UnitConverter.NormalIncrement = 10;
             timeS10For1UnitConverter.SmallIncrement = 2;
@@ -399,7 +399,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Time 2% Step 1
             UnitConverter timeS200For1UnitConverter = new UnitConverter("s200For1");
-            timeS200For1UnitConverter.ChannelType = 39;
+            timeS200For1UnitConverter.ChannelType = (int)UnitType.Time_s200For1;
             timeS200For1UnitConverter.LargeIncrement = 20;
             timeS200For1UnitConverter.NormalIncrement = 10;
             timeS200For1UnitConverter.SmallIncrement = 2;
@@ -412,7 +412,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //241 Percent
             UnitConverter _241PercentageUnitConverter = new UnitConverter("%241");
-            _241PercentageUnitConverter.ChannelType = 40;
+            _241PercentageUnitConverter.ChannelType = (int)UnitType.Percentage2For1;
             _241PercentageUnitConverter.LargeIncrement = 25;
             _241PercentageUnitConverter.NormalIncrement = 5;
             _241PercentageUnitConverter.SmallIncrement = 1;
@@ -425,7 +425,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Stoich
             UnitConverter stoichUnitConverter = new UnitConverter("Stoichiometry");
-            stoichUnitConverter.ChannelType = 29;
+            stoichUnitConverter.ChannelType = (int)UnitType.Stoichiometry;
             stoichUnitConverter.LargeIncrement = 2000;
             stoichUnitConverter.NormalIncrement = 1000;
             stoichUnitConverter.SmallIncrement = 100;
@@ -437,7 +437,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Percentage Map Correction
             UnitConverter percentageMapCorrUnitConverter = new UnitConverter("PercentageMapCorr");
-            percentageMapCorrUnitConverter.ChannelType = 41;
+            percentageMapCorrUnitConverter.ChannelType = (int)UnitType.PercentageMapCorr;
             percentageMapCorrUnitConverter.LargeIncrement = 10;
             percentageMapCorrUnitConverter.NormalIncrement = 2;
             percentageMapCorrUnitConverter.SmallIncrement = 1;
@@ -451,7 +451,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Percentage EGT Correction
             UnitConverter percentageEGTCorrUnitConverter = new UnitConverter("PercentageEGTCorr");
-            percentageEGTCorrUnitConverter.ChannelType = 42;
+            percentageEGTCorrUnitConverter.ChannelType = (int)UnitType.PercentageEGTCorr;
             percentageEGTCorrUnitConverter.LargeIncrement = 10;
             percentageEGTCorrUnitConverter.NormalIncrement = 2;
             percentageEGTCorrUnitConverter.SmallIncrement = 1;
@@ -464,7 +464,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Time Step 100% Step 1
             UnitConverter timeS100For1UnitConverter = new UnitConverter("Time_s100For1");
-            timeS100For1UnitConverter.ChannelType = 43;
+            timeS100For1UnitConverter.ChannelType = (int)UnitType.Time_s100For1;
             timeS100For1UnitConverter.LargeIncrement = 10;
             timeS100For1UnitConverter.NormalIncrement = 2;
             timeS100For1UnitConverter.SmallIncrement = 1;
@@ -477,7 +477,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Time 10% Step 1
             UnitConverter timeMs1For10UnitConverter = new UnitConverter("Time_ms1For10");
-            timeMs1For10UnitConverter.ChannelType = 44;
+            timeMs1For10UnitConverter.ChannelType = (int)UnitType.Time_ms1For10;
             timeMs1For10UnitConverter.LargeIncrement = 500;
             timeMs1For10UnitConverter.NormalIncrement = 100;
             timeMs1For10UnitConverter.SmallIncrement = 50;
@@ -490,7 +490,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Time 20% Step 1
             UnitConverter timeMs1For5UnitConverter = new UnitConverter("Time_ms1For5");
-            timeMs1For5UnitConverter.ChannelType = 67;
+            timeMs1For5UnitConverter.ChannelType = (int)UnitType.Time_ms1For5;
             timeMs1For5UnitConverter.LargeIncrement = 250;
             timeMs1For5UnitConverter.NormalIncrement = 50;
             timeMs1For5UnitConverter.SmallIncrement = 25;
@@ -504,7 +504,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Time 2% Step 1
             UnitConverter timeMs200For1UnitConverter = new UnitConverter("ms200For1");
-            timeMs200For1UnitConverter.ChannelType = 46;
+            timeMs200For1UnitConverter.ChannelType = (int)UnitType.Time_ms200For1;
             timeMs200For1UnitConverter.LargeIncrement = 20;
             timeMs200For1UnitConverter.NormalIncrement = 10;
             timeMs200For1UnitConverter.SmallIncrement = 2;
@@ -515,7 +515,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(timeMs200For1UnitConverter.Name, timeMs200For1UnitConverter.Name, timeMs200For1UnitConverter, true);
             //Gear
             UnitConverter gearUnitConverter = new UnitConverter("Gear");
-            gearUnitConverter.ChannelType = 47;
+            gearUnitConverter.ChannelType = (int)UnitType.Gear;
             gearUnitConverter.LargeIncrement = 2;
             gearUnitConverter.NormalIncrement = 1;
             gearUnitConverter.SmallIncrement = 1;
@@ -526,7 +526,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(gearUnitConverter.Name, gearUnitConverter.Name, gearUnitConverter, true);
             //Time milliseconds to Seconds
             UnitConverter timeMsAsSUnitConverter = new UnitConverter("Time ms as seconds");
-            timeMsAsSUnitConverter.ChannelType = 48;
+            timeMsAsSUnitConverter.ChannelType = (int)UnitType.Time_ms_as_s;
             timeMsAsSUnitConverter.LargeIncrement = 1000;
             timeMsAsSUnitConverter.NormalIncrement = 500;
             timeMsAsSUnitConverter.SmallIncrement = 100;
@@ -538,7 +538,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //PID 500 multiplier
             UnitConverter PID500UnitConverter = new UnitConverter("PID500");
-            PID500UnitConverter.ChannelType = 57;
+            PID500UnitConverter.ChannelType = (int)UnitType.PID500;
             PID500UnitConverter.LargeIncrement = 50;
             PID500UnitConverter.NormalIncrement = 5;
             PID500UnitConverter.SmallIncrement = 1;
@@ -553,7 +553,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //PID 1000 multiplier
             UnitConverter PID1000UnitConverter = new UnitConverter("PID1000");
-            PID1000UnitConverter.ChannelType = 58;
+            PID1000UnitConverter.ChannelType = (int)UnitType.PID1000;
             PID1000UnitConverter.LargeIncrement = 100;
             PID1000UnitConverter.NormalIncrement = 10;
             PID1000UnitConverter.SmallIncrement = 1;
@@ -565,7 +565,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //PID 2000 multiplier
             UnitConverter PID2000UnitConverter = new UnitConverter("PID2000");
-            PID2000UnitConverter.ChannelType = 59;
+            PID2000UnitConverter.ChannelType = (int)UnitType.PID2000;
             PID2000UnitConverter.LargeIncrement = 200;
             PID2000UnitConverter.NormalIncrement = 20;
             PID2000UnitConverter.SmallIncrement = 1;
@@ -578,7 +578,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //PID 2500 multiplier
             UnitConverter PID2500UnitConverter = new UnitConverter("PID2500");
-            PID2500UnitConverter.ChannelType = 60;
+            PID2500UnitConverter.ChannelType = (int)UnitType.PID2500;
             PID2500UnitConverter.LargeIncrement = 250;
             PID2500UnitConverter.NormalIncrement = 25;
             PID2500UnitConverter.SmallIncrement = 1;
@@ -590,7 +590,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //PID 5000 multiplier
             UnitConverter PID5000UnitConverter = new UnitConverter("PID5000");
-            PID5000UnitConverter.ChannelType = 61;
+            PID5000UnitConverter.ChannelType = (int)UnitType.PID5000;
             PID5000UnitConverter.LargeIncrement = 500;
             PID5000UnitConverter.NormalIncrement = 50;
             PID5000UnitConverter.SmallIncrement = 1;
@@ -603,7 +603,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             
             //PID 50000 multiplier
             UnitConverter PID50000UnitConverter = new UnitConverter("PID50000");
-            PID50000UnitConverter.ChannelType = 63;
+            PID50000UnitConverter.ChannelType = (int)UnitType.PID50000;
             PID50000UnitConverter.LargeIncrement = 5000;
             PID50000UnitConverter.NormalIncrement = 500;
             PID50000UnitConverter.SmallIncrement = 1;
@@ -615,7 +615,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //PID 25000 multiplier
             UnitConverter PID25000UnitConverter = new UnitConverter("PID25000");
-            PID25000UnitConverter.ChannelType = 68;
+            PID25000UnitConverter.ChannelType = (int)UnitType.PID25000;
             PID25000UnitConverter.LargeIncrement = 2500;
             PID25000UnitConverter.NormalIncrement = 250;
             PID25000UnitConverter.SmallIncrement = 1;
@@ -627,7 +627,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //PID 10000 multiplier
             UnitConverter PID10000UnitConverter = new UnitConverter("PID10000");
-            PID10000UnitConverter.ChannelType = 69;
+            PID10000UnitConverter.ChannelType = (int)UnitType.PID10000;
             PID10000UnitConverter.LargeIncrement = 1000;
             PID10000UnitConverter.NormalIncrement = 100;
             PID10000UnitConverter.SmallIncrement = 1;
@@ -639,7 +639,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //PID 40 multiplier
             UnitConverter PID40UnitConverter = new UnitConverter("PID40");
-            PID40UnitConverter.ChannelType = 62;
+            PID40UnitConverter.ChannelType = (int)UnitType.PID40;
             PID40UnitConverter.LargeIncrement = 4;
             PID40UnitConverter.NormalIncrement = 1;
             PID40UnitConverter.SmallIncrement = 1;
@@ -652,7 +652,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //PID 20000 multiplier
             UnitConverter PID20000UnitConverter = new UnitConverter("PID20000");
-            PID20000UnitConverter.ChannelType = 64;
+            PID20000UnitConverter.ChannelType = (int)UnitType.PID20000;
             PID20000UnitConverter.LargeIncrement = 2000;
             PID20000UnitConverter.NormalIncrement = 200;
             PID20000UnitConverter.SmallIncrement = 1;
@@ -664,7 +664,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //PID 3000 multiplier
             UnitConverter PID3000UnitConverter = new UnitConverter("PID3000");
-            PID3000UnitConverter.ChannelType = 65;
+            PID3000UnitConverter.ChannelType = (int)UnitType.PID3000;
             PID3000UnitConverter.LargeIncrement = 300;
             PID3000UnitConverter.NormalIncrement = 30;
             PID3000UnitConverter.SmallIncrement = 1;
@@ -676,7 +676,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Raw 2 decimals
             UnitConverter raw2DecimalPlacesUnitConverter = new UnitConverter("Raw2DecimalPlaces");
-            raw2DecimalPlacesUnitConverter.ChannelType = 82;
+            raw2DecimalPlacesUnitConverter.ChannelType = (int)UnitType.Raw2DecimalPlace;
             raw2DecimalPlacesUnitConverter.AddNode(0, 0, "[Raw]" );
             // Raw 100 reads 1, so raw 1234 reads 12.34.
             raw2DecimalPlacesUnitConverter.AddNode(100, 1, "[Raw]");
@@ -686,7 +686,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //cu.ft. / min
             UnitConverter cubicFeetMinUnitConverter = new UnitConverter("CubicFeetMin");
-            cubicFeetMinUnitConverter.ChannelType = 83;
+            cubicFeetMinUnitConverter.ChannelType = (int)UnitType.CubicFeetMin;
             cubicFeetMinUnitConverter.AddNode(0, 0, "cfm");
             cubicFeetMinUnitConverter.AddNode(100, 1, "cfm");
             cubicFeetMinUnitConverter.DecimalPlaces = 2;
@@ -694,7 +694,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(cubicFeetMinUnitConverter.Name, cubicFeetMinUnitConverter.Name, cubicFeetMinUnitConverter, true);
 
             UnitConverter pulsesPerRevUnitConverter = new UnitConverter("PulsesPerRev");
-            pulsesPerRevUnitConverter.ChannelType = 86;
+            pulsesPerRevUnitConverter.ChannelType = (int)UnitType.PulsesPerRevolution;
             pulsesPerRevUnitConverter.AddNode(0, 0, "Pulses/Rev");
             pulsesPerRevUnitConverter.AddNode(1000, 1, "Pulses/Rev");
             pulsesPerRevUnitConverter.DecimalPlaces = 2;
@@ -724,7 +724,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreateAngleGroup(string name)
         {
             UnitConverter degreesUnitConverter = new UnitConverter("Degrees");
-            degreesUnitConverter.ChannelType = 13;
+            degreesUnitConverter.ChannelType = (int)UnitType.Angle;
             degreesUnitConverter.LargeIncrement = 100;
             degreesUnitConverter.NormalIncrement = 10;
             degreesUnitConverter.SmallIncrement = 2;
@@ -737,7 +737,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Retard Degrees
             UnitConverter retardDegreesUnitConverter = new UnitConverter("RetardDegrees");
-            retardDegreesUnitConverter.ChannelType = 74;
+            retardDegreesUnitConverter.ChannelType = (int)UnitType.RetardAngle;
             // The increments are negative to match the inverted scale below, where a rising raw
             // value reads as a falling angle.
             retardDegreesUnitConverter.LargeIncrement = -100;
@@ -752,7 +752,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //RetardDegreesPerSec
              UnitConverter retardDegreesPerSecUnitConverter = new UnitConverter("RetardDegrees/second");
-            retardDegreesPerSecUnitConverter.ChannelType = 73;
+            retardDegreesPerSecUnitConverter.ChannelType = (int)UnitType.RetardAngularVelocity;
             retardDegreesPerSecUnitConverter.LargeIncrement = -100;
             retardDegreesPerSecUnitConverter.NormalIncrement = -10;
             retardDegreesPerSecUnitConverter.SmallIncrement = -1;
@@ -765,7 +765,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Degrees Per Second
             UnitConverter degreesPerSecUnitConverter = new UnitConverter("degrees/second");
-            degreesPerSecUnitConverter.ChannelType = 21;
+            degreesPerSecUnitConverter.ChannelType = (int)UnitType.AngularVelocity;
             degreesPerSecUnitConverter.LargeIncrement = 100;
             degreesPerSecUnitConverter.NormalIncrement = 10;
             degreesPerSecUnitConverter.SmallIncrement = 1;
@@ -777,7 +777,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //DegreesPerEngCycle
             UnitConverter degreesPerEngCyclesUnitConverter = new UnitConverter("deg/engCycle");
-            degreesPerEngCyclesUnitConverter.ChannelType = 24;
+            degreesPerEngCyclesUnitConverter.ChannelType = (int)UnitType.degPerEngCyl;
             degreesPerEngCyclesUnitConverter.LargeIncrement = 10;
             degreesPerEngCyclesUnitConverter.NormalIncrement = 5;
             degreesPerEngCyclesUnitConverter.SmallIncrement = 1;
@@ -791,7 +791,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreateDistanceGroup(string name)
         {
             UnitConverter kmHourUnitConverter = new UnitConverter("km/h");
-            kmHourUnitConverter.ChannelType = 4;
+            kmHourUnitConverter.ChannelType = (int)UnitType.Speed;
             kmHourUnitConverter.LargeIncrement = 100;
             kmHourUnitConverter.NormalIncrement = 10;
             kmHourUnitConverter.SmallIncrement = 1;
@@ -803,7 +803,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Km/H per 1000RPM
             UnitConverter kmHourPerRPMUnitConverter = new UnitConverter("km/h per 1000RPM");
-            kmHourPerRPMUnitConverter.ChannelType = 78;
+            kmHourPerRPMUnitConverter.ChannelType = (int)UnitType.GearRatio;
             kmHourPerRPMUnitConverter.LargeIncrement = 100;
             kmHourPerRPMUnitConverter.NormalIncrement = 10;
             kmHourPerRPMUnitConverter.SmallIncrement = 1;
@@ -817,7 +817,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             UnitConverter MPHUnitConverter = new UnitConverter("mph");
             // Shares channel type 4 with km/h. Because km/h was added first, km/h is the default
             // until the user picks mph.
-            MPHUnitConverter.ChannelType = 4;
+            MPHUnitConverter.ChannelType = (int)UnitType.Speed;
             MPHUnitConverter.LargeIncrement = 100;
             MPHUnitConverter.NormalIncrement = 10;
             MPHUnitConverter.SmallIncrement = 1;
@@ -831,7 +831,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //MPH per 1000RPM
             UnitConverter MPHPerRPMUnitConverter = new UnitConverter("mph per 1000RPM");
-            MPHPerRPMUnitConverter.ChannelType = 78;
+            MPHPerRPMUnitConverter.ChannelType = (int)UnitType.GearRatio;
             MPHPerRPMUnitConverter.LargeIncrement = 100;
             MPHPerRPMUnitConverter.NormalIncrement = 10;
             MPHPerRPMUnitConverter.SmallIncrement = 1;
@@ -843,7 +843,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Kilometres 
             UnitConverter kmUnitConverter = new UnitConverter("km");
-            kmUnitConverter.ChannelType = 45;
+            kmUnitConverter.ChannelType = (int)UnitType.LongDistance;
             kmUnitConverter.LargeIncrement = 500;
             kmUnitConverter.NormalIncrement = 100;
             kmUnitConverter.SmallIncrement = 50;
@@ -855,7 +855,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Miles
             UnitConverter milesUnitConverter = new UnitConverter("miles");
-            milesUnitConverter.ChannelType = 45;
+            milesUnitConverter.ChannelType = (int)UnitType.LongDistance;
             milesUnitConverter.LargeIncrement = 500;
             milesUnitConverter.NormalIncrement = 100;
             milesUnitConverter.SmallIncrement = 50;
@@ -868,7 +868,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             
             //1/Kilometres 
             UnitConverter per1KmUnitConverter = new UnitConverter("1/km");
-            per1KmUnitConverter.ChannelType = 70;
+            per1KmUnitConverter.ChannelType = (int)UnitType.PulsesPerLongDistance;
             per1KmUnitConverter.LargeIncrement = 500;
             per1KmUnitConverter.NormalIncrement = 100;
             per1KmUnitConverter.SmallIncrement = 50;
@@ -880,7 +880,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //1/Mile
             UnitConverter per1MileUnitConverter = new UnitConverter("1/miles");
-            per1MileUnitConverter.ChannelType = 70;
+            per1MileUnitConverter.ChannelType = (int)UnitType.PulsesPerLongDistance;
             per1MileUnitConverter.LargeIncrement = 500;
             per1MileUnitConverter.NormalIncrement = 100;
             per1MileUnitConverter.SmallIncrement = 50;
@@ -896,7 +896,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreateShorterGroup(string name)
         {
             UnitConverter mmUnitConverter = new UnitConverter("mm");
-            mmUnitConverter.ChannelType = 85;
+            mmUnitConverter.ChannelType = (int)UnitType.ShorterDistance;
             mmUnitConverter.LargeIncrement = 100;
             mmUnitConverter.NormalIncrement = 10;
             mmUnitConverter.SmallIncrement = 1;
@@ -907,7 +907,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "mm", mmUnitConverter, true);
 
             UnitConverter cmUnitConverter = new UnitConverter("cm");
-            cmUnitConverter.ChannelType = 85;
+            cmUnitConverter.ChannelType = (int)UnitType.ShorterDistance;
             cmUnitConverter.LargeIncrement = 100;
             cmUnitConverter.NormalIncrement = 10;
             cmUnitConverter.SmallIncrement = 1;
@@ -920,7 +920,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "cm", cmUnitConverter, true);
 
             UnitConverter inchesUnitConverter = new UnitConverter("inches");
-            inchesUnitConverter.ChannelType = 85;
+            inchesUnitConverter.ChannelType = (int)UnitType.ShorterDistance;
             inchesUnitConverter.LargeIncrement = 100;
             inchesUnitConverter.NormalIncrement = 10;
             inchesUnitConverter.SmallIncrement = 1;
@@ -940,7 +940,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Litre
             UnitConverter litreUnitConverter = new UnitConverter("L");
-            litreUnitConverter.ChannelType = 51;
+            litreUnitConverter.ChannelType = (int)UnitType.FuelVolume;
             litreUnitConverter.LargeIncrement = 1000;
             litreUnitConverter.NormalIncrement = 300;
             litreUnitConverter.SmallIncrement = 30;
@@ -953,7 +953,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Litre/10
             UnitConverter mLitreUnitConverter = new UnitConverter("MegaLitre");
-            mLitreUnitConverter.ChannelType = 71;
+            mLitreUnitConverter.ChannelType = (int)UnitType.MegaFuelVolume;
             mLitreUnitConverter.LargeIncrement = 10;
             mLitreUnitConverter.NormalIncrement = 1;
             mLitreUnitConverter.SmallIncrement = 1;
@@ -965,7 +965,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //MicroLitre
             UnitConverter microLitreUnitConverter = new UnitConverter("Fuel Inj Volume metric");
-            microLitreUnitConverter.ChannelType = 77;
+            microLitreUnitConverter.ChannelType = (int)UnitType.InjFuelVolume;
             microLitreUnitConverter.LargeIncrement = 1000;
             microLitreUnitConverter.NormalIncrement = 100;
             microLitreUnitConverter.SmallIncrement = 10;
@@ -977,7 +977,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Cubic Per Min 
             UnitConverter ccMinUnitConverter = new UnitConverter("cc/min");
-            ccMinUnitConverter.ChannelType = 18;
+            ccMinUnitConverter.ChannelType = (int)UnitType.Flow;
             ccMinUnitConverter.DecimalPlaces = 0;
             ccMinUnitConverter.AddNode(0, 0, "cc/min");
             ccMinUnitConverter.AddNode(1, 1, "cc/min");
@@ -986,7 +986,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Cubic Per Min * 10
             UnitConverter ccMinPer10UnitConverter = new UnitConverter("cc/min * 10");
-            ccMinPer10UnitConverter.ChannelType = 92;
+            ccMinPer10UnitConverter.ChannelType = (int)UnitType.Flowx10;
             ccMinPer10UnitConverter.DecimalPlaces = 0;
             ccMinPer10UnitConverter.AddNode(0, 0, "cc/min");
             ccMinPer10UnitConverter.AddNode(1, 10, "cc/min");
@@ -995,7 +995,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Gallons
             UnitConverter gallonUnitConverter = new UnitConverter("gal");
-            gallonUnitConverter.ChannelType = 51;
+            gallonUnitConverter.ChannelType = (int)UnitType.FuelVolume;
             gallonUnitConverter.LargeIncrement = 1000;
             gallonUnitConverter.NormalIncrement = 300;
             gallonUnitConverter.SmallIncrement = 30;
@@ -1008,7 +1008,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Gallons/10
             UnitConverter mGallonUnitConverter = new UnitConverter("MegaGallon");
-            mGallonUnitConverter.ChannelType = 71;
+            mGallonUnitConverter.ChannelType = (int)UnitType.MegaFuelVolume;
             mGallonUnitConverter.LargeIncrement = 10;
             mGallonUnitConverter.NormalIncrement = 1;
             mGallonUnitConverter.SmallIncrement = 1;
@@ -1020,7 +1020,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //MicroGallons
             UnitConverter microGallonUnitConverter = new UnitConverter("Fuel Inj Volume imperial");
-            microGallonUnitConverter.ChannelType = 77;
+            microGallonUnitConverter.ChannelType = (int)UnitType.InjFuelVolume;
             microGallonUnitConverter.LargeIncrement = 1000;
             microGallonUnitConverter.NormalIncrement = 100;
             microGallonUnitConverter.SmallIncrement = 10;
@@ -1032,7 +1032,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Fuel Volume Teaspoons
             UnitConverter microGallonTeaSpoonsUnitConverter = new UnitConverter("Fuel Inj Volume teaspoons");
-            microGallonTeaSpoonsUnitConverter.ChannelType = 77;
+            microGallonTeaSpoonsUnitConverter.ChannelType = (int)UnitType.InjFuelVolume;
             microGallonTeaSpoonsUnitConverter.LargeIncrement = 1000;
             microGallonTeaSpoonsUnitConverter.NormalIncrement = 100;
             microGallonTeaSpoonsUnitConverter.SmallIncrement = 10;
@@ -1045,7 +1045,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Gallons/Hour
             UnitConverter gallonsHourUnitConverter = new UnitConverter("gal/hr");
-            gallonsHourUnitConverter.ChannelType = 18;
+            gallonsHourUnitConverter.ChannelType = (int)UnitType.Flow;
             gallonsHourUnitConverter.DecimalPlaces = 2;
             gallonsHourUnitConverter.AddNode(0, 0, "gal/hr");
             // Raw 1000 reads 15.850323 gal/hr, the ratio used for channel type 18, whose metric
@@ -1056,7 +1056,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Gallons/Hour
             UnitConverter gallonsHourPer10UnitConverter = new UnitConverter("gal/hr * 10");
-            gallonsHourPer10UnitConverter.ChannelType = 92;
+            gallonsHourPer10UnitConverter.ChannelType = (int)UnitType.Flowx10;
             gallonsHourPer10UnitConverter.DecimalPlaces = 2;
             gallonsHourPer10UnitConverter.AddNode(0, 0, "gal/hr");
             gallonsHourPer10UnitConverter.AddNode(1000, 158.50323F, "gal/hr");
@@ -1065,7 +1065,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Liters/Hour 
             UnitConverter litersHourUnitConverter = new UnitConverter("L / hr");
-            litersHourUnitConverter.ChannelType = 54;
+            litersHourUnitConverter.ChannelType = (int)UnitType.FuelRate;
             litersHourUnitConverter.LargeIncrement = 100;
             litersHourUnitConverter.NormalIncrement = 10;
             litersHourUnitConverter.SmallIncrement = 2;
@@ -1077,7 +1077,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Gallons/Hour
             UnitConverter pintsHourUnitConverter = new UnitConverter("gal / hr");
-            pintsHourUnitConverter.ChannelType = 54;
+            pintsHourUnitConverter.ChannelType = (int)UnitType.FuelRate;
             pintsHourUnitConverter.LargeIncrement = 100;
             pintsHourUnitConverter.NormalIncrement = 10;
             pintsHourUnitConverter.SmallIncrement = 2;
@@ -1089,7 +1089,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Injector lb/h
             UnitConverter injLbsUnitConverter = new UnitConverter("Inj lb/hr");
-            injLbsUnitConverter.ChannelType = 18;
+            injLbsUnitConverter.ChannelType = (int)UnitType.Flow;
             injLbsUnitConverter.LargeIncrement = 100;
             injLbsUnitConverter.NormalIncrement = 10;
             injLbsUnitConverter.SmallIncrement = 1;
@@ -1103,7 +1103,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Injector lb/h * 10
             UnitConverter injLbsPer10UnitConverter = new UnitConverter("Inj lb/hr * 10");
-            injLbsPer10UnitConverter.ChannelType = 92;
+            injLbsPer10UnitConverter.ChannelType = (int)UnitType.Flowx10;
             injLbsPer10UnitConverter.LargeIncrement = 100;
             injLbsPer10UnitConverter.NormalIncrement = 10;
             injLbsPer10UnitConverter.SmallIncrement = 1;
@@ -1116,7 +1116,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Injector Grains 
             UnitConverter injGrainsUnitConverter = new UnitConverter("Inj Grains");
-            injGrainsUnitConverter.ChannelType = 77;
+            injGrainsUnitConverter.ChannelType = (int)UnitType.InjFuelVolume;
             injGrainsUnitConverter.LargeIncrement = 10;
             injGrainsUnitConverter.NormalIncrement = 1;
             injGrainsUnitConverter.SmallIncrement = 1;
@@ -1128,7 +1128,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Km per Litre
             UnitConverter kmPerLitreUnitConverter = new UnitConverter("km / L");
-            kmPerLitreUnitConverter.ChannelType = 53;
+            kmPerLitreUnitConverter.ChannelType = (int)UnitType.Mileage;
             kmPerLitreUnitConverter.LargeIncrement = 50;
             kmPerLitreUnitConverter.NormalIncrement = 5;
             kmPerLitreUnitConverter.SmallIncrement = 1;
@@ -1140,7 +1140,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Miles per Gallon
             UnitConverter milesPerGallonUnitConverter = new UnitConverter("mpg - US gal");
-            milesPerGallonUnitConverter.ChannelType = 53;
+            milesPerGallonUnitConverter.ChannelType = (int)UnitType.Mileage;
             milesPerGallonUnitConverter.LargeIncrement = 50;
             milesPerGallonUnitConverter.NormalIncrement = 5;
             milesPerGallonUnitConverter.SmallIncrement = 1;
@@ -1154,7 +1154,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Miles per Gallon
             UnitConverter milesPerLbsUnitConverter = new UnitConverter("mpg - Injector lb/hr");
-            milesPerLbsUnitConverter.ChannelType = 53;
+            milesPerLbsUnitConverter.ChannelType = (int)UnitType.Mileage;
             milesPerLbsUnitConverter.LargeIncrement = 50;
             milesPerLbsUnitConverter.NormalIncrement = 5;
             milesPerLbsUnitConverter.SmallIncrement = 1;
@@ -1168,7 +1168,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreateEngineSpeedGroup(string name)
         {
             UnitConverter rpmUnitConverter = new UnitConverter("RPM");
-            rpmUnitConverter.ChannelType = 1;
+            rpmUnitConverter.ChannelType = (int)UnitType.EngineSpeed;
             rpmUnitConverter.LargeIncrement = 50;
             rpmUnitConverter.NormalIncrement = 10;
             rpmUnitConverter.SmallIncrement = 1;
@@ -1179,7 +1179,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
 
             UnitConverter rpmPerSUnitConverter = new UnitConverter("RPM / s");
-            rpmPerSUnitConverter.ChannelType = 50;
+            rpmPerSUnitConverter.ChannelType = (int)UnitType.EngineAcceleration;
             rpmPerSUnitConverter.LargeIncrement = 1000;
             rpmPerSUnitConverter.NormalIncrement = 100;
             rpmPerSUnitConverter.SmallIncrement = 10;
@@ -1189,7 +1189,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "RPM", rpmPerSUnitConverter, true);
 
             UnitConverter rpm1000UnitConverter = new UnitConverter("RPMx1000");
-            rpm1000UnitConverter.ChannelType = 49;
+            rpm1000UnitConverter.ChannelType = (int)UnitType.RPMx1000;
             rpm1000UnitConverter.LargeIncrement = 100;
             rpm1000UnitConverter.NormalIncrement = 10;
             rpm1000UnitConverter.SmallIncrement = 2;
@@ -1204,7 +1204,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         {
             //Kilopascals
             UnitConverter kPaUnitConverter = new UnitConverter("kPa");
-            kPaUnitConverter.ChannelType = 3;
+            kPaUnitConverter.ChannelType = (int)UnitType.Pressure;
             kPaUnitConverter.LargeIncrement = 1000;
             kPaUnitConverter.NormalIncrement = 100;
             kPaUnitConverter.SmallIncrement = 10;
@@ -1218,7 +1218,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Kilopascals x 1000
             UnitConverter mkPaUnitConverter = new UnitConverter("mega kPa");
-            mkPaUnitConverter.ChannelType = 56;
+            mkPaUnitConverter.ChannelType = (int)UnitType.MegaPressure;
             mkPaUnitConverter.LargeIncrement = 1000;
             mkPaUnitConverter.NormalIncrement = 100;
             mkPaUnitConverter.SmallIncrement = 10;
@@ -1232,7 +1232,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Absolute Kilopascals
             UnitConverter absKPaUnitConverter = new UnitConverter("Absolute kPa");
-            absKPaUnitConverter.ChannelType = 3;
+            absKPaUnitConverter.ChannelType = (int)UnitType.Pressure;
             absKPaUnitConverter.LargeIncrement = 1000;
             absKPaUnitConverter.NormalIncrement = 100;
             absKPaUnitConverter.SmallIncrement = 10;
@@ -1244,7 +1244,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Absolute kPa / sec
             UnitConverter absKPaPerSecUnitConverter = new UnitConverter("kPa / sec ");
-            absKPaPerSecUnitConverter.ChannelType = 55;
+            absKPaPerSecUnitConverter.ChannelType = (int)UnitType.AbsPressurePerSecond;
             absKPaPerSecUnitConverter.LargeIncrement = 1000;
             absKPaPerSecUnitConverter.NormalIncrement = 100;
             absKPaPerSecUnitConverter.SmallIncrement = 10;
@@ -1259,7 +1259,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Offset kPa
             UnitConverter offsetKPaUnitConverter = new UnitConverter("offset kPa ");
-            offsetKPaUnitConverter.ChannelType = 66;
+            offsetKPaUnitConverter.ChannelType = (int)UnitType.OffsetPressure;
             offsetKPaUnitConverter.LargeIncrement = 1000;
             offsetKPaUnitConverter.NormalIncrement = 100;
             offsetKPaUnitConverter.SmallIncrement = 10;
@@ -1270,7 +1270,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, UnitStrings.Item_kPa, offsetKPaUnitConverter, true);
 
             UnitConverter KPaUnitConverter = new UnitConverter("kPa ");
-            KPaUnitConverter.ChannelType = 27;
+            KPaUnitConverter.ChannelType = (int)UnitType.AbsPressure;
             KPaUnitConverter.LargeIncrement = 1000;
             KPaUnitConverter.NormalIncrement = 100;
             KPaUnitConverter.SmallIncrement = 10;
@@ -1283,7 +1283,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Pascals
             UnitConverter pascalUnitConverter = new UnitConverter("Absolute Millibar");
-            pascalUnitConverter.ChannelType = 3;
+            pascalUnitConverter.ChannelType = (int)UnitType.Pressure;
             pascalUnitConverter.LargeIncrement = 100;
             pascalUnitConverter.NormalIncrement = 10;
             pascalUnitConverter.SmallIncrement = 1;
@@ -1295,7 +1295,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Millibars / sec
             UnitConverter mBarsPerSecUnitConverter = new UnitConverter("Millibar / sec ");
-            mBarsPerSecUnitConverter.ChannelType = 55;
+            mBarsPerSecUnitConverter.ChannelType = (int)UnitType.AbsPressurePerSecond;
             mBarsPerSecUnitConverter.LargeIncrement = 100;
             mBarsPerSecUnitConverter.NormalIncrement = 10;
             mBarsPerSecUnitConverter.SmallIncrement = 1;
@@ -1306,7 +1306,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Millibarsx 1000
             UnitConverter mMbarUnitConverter = new UnitConverter("mega millibar");
-            mMbarUnitConverter.ChannelType = 56;
+            mMbarUnitConverter.ChannelType = (int)UnitType.MegaPressure;
             mMbarUnitConverter.LargeIncrement = 100;
             mMbarUnitConverter.NormalIncrement = 10;
             mMbarUnitConverter.SmallIncrement = 1;
@@ -1318,7 +1318,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Offset Millibars
             UnitConverter offsetMBarUnitConverter = new UnitConverter("offset Millibar ");
-            offsetMBarUnitConverter.ChannelType = 66;
+            offsetMBarUnitConverter.ChannelType = (int)UnitType.OffsetPressure;
             offsetMBarUnitConverter.LargeIncrement = 100;
             offsetMBarUnitConverter.NormalIncrement = 10;
             offsetMBarUnitConverter.SmallIncrement = 1;
@@ -1328,7 +1328,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "Absolute Millibar", offsetMBarUnitConverter, true);
 
             UnitConverter mBarUnitConverter = new UnitConverter("Millibar ");
-            mBarUnitConverter.ChannelType = 27;
+            mBarUnitConverter.ChannelType = (int)UnitType.AbsPressure;
             mBarUnitConverter.LargeIncrement = 100;
             mBarUnitConverter.NormalIncrement = 10;
             mBarUnitConverter.SmallIncrement = 1;
@@ -1339,7 +1339,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Bars
             UnitConverter barsUnitConverter = new UnitConverter("Absolute bar");
-            barsUnitConverter.ChannelType = 3;
+            barsUnitConverter.ChannelType = (int)UnitType.Pressure;
             barsUnitConverter.LargeIncrement = 100;
             barsUnitConverter.NormalIncrement = 10;
             barsUnitConverter.SmallIncrement = 1;
@@ -1352,7 +1352,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Bars x 1000
             UnitConverter mbarsUnitConverter = new UnitConverter("Mega Absolute bar");
-            mbarsUnitConverter.ChannelType = 56;
+            mbarsUnitConverter.ChannelType = (int)UnitType.MegaPressure;
             mbarsUnitConverter.LargeIncrement = 100;
             mbarsUnitConverter.NormalIncrement = 10;
             mbarsUnitConverter.SmallIncrement = 1;
@@ -1363,7 +1363,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Offset BAR
             UnitConverter offsetBarUnitConverter = new UnitConverter("offset bar");
-            offsetBarUnitConverter.ChannelType = 66;
+            offsetBarUnitConverter.ChannelType = (int)UnitType.OffsetPressure;
             offsetBarUnitConverter.AddNode(0, 0, "bar (Abs.)");
             offsetBarUnitConverter.AddNode(1000, 1, "bar (Abs.)");
             offsetBarUnitConverter.DecimalPlaces = 3;
@@ -1371,7 +1371,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, UnitStrings.Item_bar, offsetBarUnitConverter, true);
 
             UnitConverter BarUnitConverter = new UnitConverter("bar");
-            BarUnitConverter.ChannelType = 27;
+            BarUnitConverter.ChannelType = (int)UnitType.AbsPressure;
             BarUnitConverter.AddNode(0, 0, "bar (Abs.)");
             BarUnitConverter.AddNode(1000, 1, "bar (Abs.)");
             BarUnitConverter.DecimalPlaces = 3;
@@ -1380,7 +1380,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Kilograms On Meters
             UnitConverter kgPerCm2UnitConverter = new UnitConverter("kg/cm²");
-            kgPerCm2UnitConverter.ChannelType = 3;
+            kgPerCm2UnitConverter.ChannelType = (int)UnitType.Pressure;
             kgPerCm2UnitConverter.AddNode(1013, 0, "kg/cm²");
             // Gauge form: raw 1013 reads 0 and raw 2013 (100 kPa above) reads 1.02 kg/cm².
             kgPerCm2UnitConverter.AddNode(2013, (1.02F), "kg/cm²");
@@ -1390,7 +1390,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Kilograms On Meters / sec
             UnitConverter kgPerCm2PerSecUnitConverter = new UnitConverter("kg/cm² / sec ");
-            kgPerCm2PerSecUnitConverter.ChannelType = 55;
+            kgPerCm2PerSecUnitConverter.ChannelType = (int)UnitType.AbsPressurePerSecond;
             kgPerCm2PerSecUnitConverter.AddNode(0, 0, "kg/cm²/s");
             kgPerCm2PerSecUnitConverter.AddNode(1000, (1.02F), "kg/cm²/s");
             kgPerCm2PerSecUnitConverter.DecimalPlaces = 2;
@@ -1399,7 +1399,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Kilograms On Meters 
             UnitConverter kgCm2xUnitConverter = new UnitConverter("mega kg/cm²");
-            kgCm2xUnitConverter.ChannelType = 56;
+            kgCm2xUnitConverter.ChannelType = (int)UnitType.MegaPressure;
             kgCm2xUnitConverter.AddNode(101, 0, "kg/cm²");
             kgCm2xUnitConverter.AddNode(201, (1.02F), "kg/cm²");
             kgCm2xUnitConverter.DecimalPlaces = 0;
@@ -1407,7 +1407,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "kg/cm²", kgCm2xUnitConverter, true);
 
             UnitConverter offsetKgPerCm2UnitConverter = new UnitConverter("offset kg/cm² ");
-            offsetKgPerCm2UnitConverter.ChannelType = 66;
+            offsetKgPerCm2UnitConverter.ChannelType = (int)UnitType.OffsetPressure;
             offsetKgPerCm2UnitConverter.AddNode(0, 0, "kg/cm²");
             offsetKgPerCm2UnitConverter.AddNode(1000, (1.02F), "kg/cm²");
             offsetKgPerCm2UnitConverter.DecimalPlaces = 2;
@@ -1415,7 +1415,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "kg/cm²", offsetKgPerCm2UnitConverter, true);
 
             UnitConverter KgPerCm2UnitConverter = new UnitConverter("kg/cm² ");
-            KgPerCm2UnitConverter.ChannelType = 27;
+            KgPerCm2UnitConverter.ChannelType = (int)UnitType.AbsPressure;
             KgPerCm2UnitConverter.AddNode(0, 0, "kg/cm² (Abs.)");
             KgPerCm2UnitConverter.AddNode(1000, (1.02F), "kg/cm² (Abs.)");
             KgPerCm2UnitConverter.DecimalPlaces = 2;
@@ -1424,7 +1424,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Pound-force Per Square Inch
             UnitConverter pSiUnitConverter = new UnitConverter("psi");
-            pSiUnitConverter.ChannelType = 3;
+            pSiUnitConverter.ChannelType = (int)UnitType.Pressure;
             pSiUnitConverter.AddNode(1013, 0, "psi");
             // Raw 2013 (100 kPa above the 1013 offset) reads 14.5 psi.
             pSiUnitConverter.AddNode(2013, 14.5F, "psi");
@@ -1434,7 +1434,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Pound-force Per Square Inch
             UnitConverter pSiXUnitConverter = new UnitConverter("mega psi");
-            pSiXUnitConverter.ChannelType = 56;
+            pSiXUnitConverter.ChannelType = (int)UnitType.MegaPressure;
             pSiXUnitConverter.AddNode(101, 0, "psi");
             pSiXUnitConverter.AddNode(201, 14.5F, "psi");
             pSiXUnitConverter.DecimalPlaces = 0;
@@ -1443,7 +1443,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Offset Pound-force Per Square Inch 
             UnitConverter offsetPSiUnitConverter = new UnitConverter("offset psi ");
-            offsetPSiUnitConverter.ChannelType = 66;
+            offsetPSiUnitConverter.ChannelType = (int)UnitType.OffsetPressure;
             offsetPSiUnitConverter.AddNode(0, 0, "psi");
             offsetPSiUnitConverter.AddNode(1000, 14.5F, "psi");
             offsetPSiUnitConverter.DecimalPlaces = 1;
@@ -1451,7 +1451,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, UnitStrings.Item_psi, offsetPSiUnitConverter, true);
 
             UnitConverter PSiUnitConverter = new UnitConverter("psi ");
-            PSiUnitConverter.ChannelType = 27;
+            PSiUnitConverter.ChannelType = (int)UnitType.AbsPressure;
             PSiUnitConverter.AddNode(0, 0, "psi (Abs.)");
             PSiUnitConverter.AddNode(1000, 14.5F, "psi (Abs.)");
             PSiUnitConverter.DecimalPlaces = 1;
@@ -1465,7 +1465,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Pound-force Per Square Inch
             UnitConverter pSiInhgUnitConverter = new UnitConverter("psi / inHg");
-            pSiInhgUnitConverter.ChannelType = 3;
+            pSiInhgUnitConverter.ChannelType = (int)UnitType.Pressure;
             // Four nodes define two segments. Below raw 1013 the scale reads in inHg, from -29.53
             // at raw 13 up to 0. From raw 1013 upward it reads in psi, reaching 14.5 at raw 2013.
             // Raw 1013 appears twice so that both segments meet at zero.
@@ -1479,7 +1479,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Offset Pound-force Per Square Inch 
             UnitConverter offsetPSiInhgUnitConverter = new UnitConverter("offset psi / inHg");
-            offsetPSiInhgUnitConverter.ChannelType = 66;
+            offsetPSiInhgUnitConverter.ChannelType = (int)UnitType.OffsetPressure;
             offsetPSiInhgUnitConverter.AddNode(0, 0, "psi");
             offsetPSiInhgUnitConverter.AddNode(1000, 14.5F, "psi");
             offsetPSiInhgUnitConverter.DecimalPlaces = 1;
@@ -1488,7 +1488,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Pound-force Per Square Inch
             UnitConverter PSiInhgXUnitConverter = new UnitConverter("mega psi");
-            PSiInhgXUnitConverter.ChannelType = 56;
+            PSiInhgXUnitConverter.ChannelType = (int)UnitType.MegaPressure;
             // The same split scale at the coarser 56 scale, with the change of unit at raw 101.
             PSiInhgXUnitConverter.AddNode(0, -29.53F, "inHg");
             PSiInhgXUnitConverter.AddNode(101, 0, "inHg");
@@ -1501,7 +1501,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Pound-force Per Square Inch / sec
             UnitConverter pSiPerSecUnitConverter = new UnitConverter("psi / sec ");
-            pSiPerSecUnitConverter.ChannelType = 55;
+            pSiPerSecUnitConverter.ChannelType = (int)UnitType.AbsPressurePerSecond;
             pSiPerSecUnitConverter.AddNode(0, 0, "psi/s");
             pSiPerSecUnitConverter.AddNode(1000, 14.5F, "psi/s");
             pSiPerSecUnitConverter.DecimalPlaces = 1;
@@ -1515,7 +1515,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         {
             //Lambda
             UnitConverter lambdaUnitConverter = new UnitConverter("Lambda");
-            lambdaUnitConverter.ChannelType = 6;
+            lambdaUnitConverter.ChannelType = (int)UnitType.AFR;
             lambdaUnitConverter.LargeIncrement = 500;
             lambdaUnitConverter.NormalIncrement = 100;
             lambdaUnitConverter.SmallIncrement = 10;
@@ -1529,7 +1529,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Air Fuel Ratio
             UnitConverter afrUnitConverter = new UnitConverter("Petrol AFR");
-            afrUnitConverter.ChannelType = 6;
+            afrUnitConverter.ChannelType = (int)UnitType.AFR;
             afrUnitConverter.LargeIncrement = 68;
             afrUnitConverter.NormalIncrement = 34;
             afrUnitConverter.SmallIncrement = 17;
@@ -1543,7 +1543,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Methanol Air Fuel Ratio
             UnitConverter geUnitConverter = new UnitConverter("Methanol AFR");
-            geUnitConverter.ChannelType = 6;
+            geUnitConverter.ChannelType = (int)UnitType.AFR;
             geUnitConverter.LargeIncrement = 77;
             geUnitConverter.NormalIncrement = 39;
             geUnitConverter.SmallIncrement = 19;
@@ -1556,7 +1556,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Ethanol Air Fuel Ratio
             UnitConverter maUnitConverter = new UnitConverter("Ethanol AFR");
-            maUnitConverter.ChannelType = 6;
+            maUnitConverter.ChannelType = (int)UnitType.AFR;
             maUnitConverter.LargeIncrement = 77;
             maUnitConverter.NormalIncrement = 39;
             maUnitConverter.SmallIncrement = 19;
@@ -1572,7 +1572,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         {
             //Celcius
             UnitConverter celciusUnitConverter = new UnitConverter("°C");
-            celciusUnitConverter.ChannelType = 5;
+            celciusUnitConverter.ChannelType = (int)UnitType.Temperature;
             celciusUnitConverter.LargeIncrement = 1000;
             celciusUnitConverter.NormalIncrement = 100;
             celciusUnitConverter.SmallIncrement = 10;
@@ -1586,7 +1586,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Fahrenheit
             UnitConverter fahrenheitUnitConverter = new UnitConverter("°F");
-            fahrenheitUnitConverter.ChannelType = 5;
+            fahrenheitUnitConverter.ChannelType = (int)UnitType.Temperature;
             fahrenheitUnitConverter.LargeIncrement = 1000;
             fahrenheitUnitConverter.NormalIncrement = 100;
             fahrenheitUnitConverter.SmallIncrement = 10;
@@ -1600,7 +1600,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Offset Celcius
             UnitConverter offsetCelciusUnitConverter = new UnitConverter("°C ");
-            offsetCelciusUnitConverter.ChannelType = 80;
+            offsetCelciusUnitConverter.ChannelType = (int)UnitType.TemperatureRelative;
             offsetCelciusUnitConverter.LargeIncrement = 1000;
             offsetCelciusUnitConverter.NormalIncrement = 100;
             offsetCelciusUnitConverter.SmallIncrement = 10;
@@ -1614,7 +1614,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Offset Fahrenheit
             UnitConverter offsetFahrenheitUnitConverter = new UnitConverter("°F ");
-            offsetFahrenheitUnitConverter.ChannelType = 80;
+            offsetFahrenheitUnitConverter.ChannelType = (int)UnitType.TemperatureRelative;
             offsetFahrenheitUnitConverter.LargeIncrement = 1000;
             offsetFahrenheitUnitConverter.NormalIncrement = 100;
             offsetFahrenheitUnitConverter.SmallIncrement = 10;
@@ -1629,7 +1629,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreateVoltageGroup(string name)
         {
             UnitConverter voltageUnitConverter = new UnitConverter("Volts");
-            voltageUnitConverter.ChannelType = 7;
+            voltageUnitConverter.ChannelType = (int)UnitType.Voltage;
             voltageUnitConverter.LargeIncrement = 1000;
             voltageUnitConverter.NormalIncrement = 100;
             voltageUnitConverter.SmallIncrement = 10;
@@ -1641,7 +1641,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "Volts", voltageUnitConverter, true);
 
             UnitConverter batteryVoltageUnitConverter = new UnitConverter("Battery Voltage");
-            batteryVoltageUnitConverter.ChannelType = 8;
+            batteryVoltageUnitConverter.ChannelType = (int)UnitType.BatteryVoltage;
             batteryVoltageUnitConverter.AddNode(0, 0, "Volts");
             // Millivolts: raw 13800 reads 13.80 V.
             batteryVoltageUnitConverter.AddNode(1000, (1), "Volts");
@@ -1654,7 +1654,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         {
             //Cubic Centimetres
             UnitConverter ccUnitConverter = new UnitConverter("Cubic cm");
-            ccUnitConverter.ChannelType = 15;
+            ccUnitConverter.ChannelType = (int)UnitType.EngineVolume;
             ccUnitConverter.LargeIncrement = 100;
             ccUnitConverter.NormalIncrement = 10;
             ccUnitConverter.SmallIncrement = 1;
@@ -1666,7 +1666,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Litres
             UnitConverter LUnitConverter = new UnitConverter("Litre");
-            LUnitConverter.ChannelType = 15;
+            LUnitConverter.ChannelType = (int)UnitType.EngineVolume;
             LUnitConverter.LargeIncrement = 100;
             LUnitConverter.NormalIncrement = 10;
             LUnitConverter.SmallIncrement = 1;
@@ -1678,7 +1678,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Cubic Inches
             UnitConverter ciUnitConverter = new UnitConverter("Cubic Inch");
-            ciUnitConverter.ChannelType = 15;
+            ciUnitConverter.ChannelType = (int)UnitType.EngineVolume;
             ciUnitConverter.LargeIncrement = 100;
             ciUnitConverter.NormalIncrement = 10;
             ciUnitConverter.SmallIncrement = 1;
@@ -1694,7 +1694,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         {
             //m/s2
             UnitConverter mPerSSqdUnitConverter = new UnitConverter("m/s²");
-            mPerSSqdUnitConverter.ChannelType = 20;
+            mPerSSqdUnitConverter.ChannelType = (int)UnitType.Acceleration;
             mPerSSqdUnitConverter.DecimalPlaces = 1;
             mPerSSqdUnitConverter.AddNode(0, 0, "m/s²");
             mPerSSqdUnitConverter.AddNode(1000, 100, "m/s²");
@@ -1703,7 +1703,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //g Force
             UnitConverter gForceUnitConverter = new UnitConverter("G - Force");
-            gForceUnitConverter.ChannelType = 20;
+            gForceUnitConverter.ChannelType = (int)UnitType.Acceleration;
             gForceUnitConverter.LargeIncrement = 100;
             gForceUnitConverter.NormalIncrement = 10;
             gForceUnitConverter.SmallIncrement = 1;
@@ -1719,7 +1719,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreateTorqueGroup(string name)
         {
             UnitConverter NmUnitConverter = new UnitConverter("N m");
-            NmUnitConverter.ChannelType = 72;
+            NmUnitConverter.ChannelType = (int)UnitType.Torque;
             NmUnitConverter.DecimalPlaces = 1;
             NmUnitConverter.AddNode(0, 0, "N m");
             NmUnitConverter.AddNode(1000, 100, "N m");
@@ -1730,7 +1730,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreateDecibelGroup(string name)
         {
             UnitConverter dBUnitConverter = new UnitConverter("dB");
-            dBUnitConverter.ChannelType = 79;
+            dBUnitConverter.ChannelType = (int)UnitType.Decibel;
             dBUnitConverter.DecimalPlaces = 2;
             dBUnitConverter.AddNode(0, 0, "dB");
             dBUnitConverter.AddNode(100, 1, "dB");
@@ -1741,7 +1741,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreatePowerGroup(string name)
         {
             UnitConverter kWUnitConverter = new UnitConverter("kW");
-            kWUnitConverter.ChannelType = 87;
+            kWUnitConverter.ChannelType = (int)UnitType.Power;
             kWUnitConverter.DecimalPlaces = 1;
             kWUnitConverter.AddNode(0, 0, "kW"); 
             kWUnitConverter.AddNode(1000, 1, "kW");
@@ -1749,7 +1749,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "kW", kWUnitConverter, true);
 
             UnitConverter hpUnitConverter = new UnitConverter("hp");
-            hpUnitConverter.ChannelType = 87;
+            hpUnitConverter.ChannelType = (int)UnitType.Power;
             hpUnitConverter.DecimalPlaces = 1;
             hpUnitConverter.AddNode(0, 0, "hp");
             // Raw 1000 (1 kW) reads 1.34102 hp.
@@ -1761,7 +1761,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreateMassPerEnergyGroup(string name)
         {
             UnitConverter kWhgUnitConverter = new UnitConverter("g/(kW⋅h)");
-            kWhgUnitConverter.ChannelType = 88;
+            kWhgUnitConverter.ChannelType = (int)UnitType.MassPerEnergy;
             kWhgUnitConverter.DecimalPlaces = 0;
             kWhgUnitConverter.AddNode(0, 0, "g/(kW⋅h)");
             kWhgUnitConverter.AddNode(1, 1, "g/(kW⋅h)");
@@ -1769,7 +1769,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "g/(kW⋅h)", kWhgUnitConverter, true);
 
             UnitConverter hplbhUnitConverter = new UnitConverter("lb/(hp·h)");
-            hplbhUnitConverter.ChannelType = 88;
+            hplbhUnitConverter.ChannelType = (int)UnitType.MassPerEnergy;
             hplbhUnitConverter.DecimalPlaces = 2;
             hplbhUnitConverter.AddNode(0, 0, "lb/(hp·h)");
             // Each g/(kW·h) reads 0.001644 lb/(hp·h): raw 300 reads 0.49.
@@ -1781,7 +1781,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreatePositionGroup(string name)
         {
             UnitConverter positionUnitConverter = new UnitConverter("Position");
-            positionUnitConverter.ChannelType = 89;
+            positionUnitConverter.ChannelType = (int)UnitType.Position;
             positionUnitConverter.DecimalPlaces = 0;
             positionUnitConverter.AddNode(0, 0, "Position");
             positionUnitConverter.AddNode(1, 1, "Position");
@@ -1792,7 +1792,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreateMassFlowGroup(string name)
         {
             UnitConverter gramsUnitConverter = new UnitConverter("Grams");
-            gramsUnitConverter.ChannelType = 14;
+            gramsUnitConverter.ChannelType = (int)UnitType.Mass;
             gramsUnitConverter.LargeIncrement = 10;
             gramsUnitConverter.NormalIncrement = 1;
             gramsUnitConverter.SmallIncrement = 1;
@@ -1803,7 +1803,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "g/s", gramsUnitConverter, true);
 
             UnitConverter gramsPerSUnitConverter = new UnitConverter("Grams/Second");
-            gramsPerSUnitConverter.ChannelType = 16;
+            gramsPerSUnitConverter.ChannelType = (int)UnitType.MassOverTime;
             gramsPerSUnitConverter.LargeIncrement = 100;
             gramsPerSUnitConverter.NormalIncrement = 10;
             gramsPerSUnitConverter.SmallIncrement = 1;
@@ -1815,7 +1815,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Grams Per Cylinder
             UnitConverter gramsPerCylUnitConverter = new UnitConverter("Grams/Cylinder");
-            gramsPerCylUnitConverter.ChannelType = 12;
+            gramsPerCylUnitConverter.ChannelType = (int)UnitType.MassPerCyl;
             gramsPerCylUnitConverter.DecimalPlaces = 2;
             gramsPerCylUnitConverter.AddNode(0, 0, "g/Cyl");
             gramsPerCylUnitConverter.AddNode(1000, 1, "g/Cyl");
@@ -1824,7 +1824,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Kilograms per hour
             UnitConverter kgHrUnitConverter = new UnitConverter("kg/hr");
-            kgHrUnitConverter.ChannelType = 16;
+            kgHrUnitConverter.ChannelType = (int)UnitType.MassOverTime;
             kgHrUnitConverter.LargeIncrement = 100;
             kgHrUnitConverter.NormalIncrement = 10;
             kgHrUnitConverter.SmallIncrement = 1;
@@ -1837,7 +1837,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Grams
             UnitConverter gramsHrUnitConverter = new UnitConverter("Grams - kg/hr");
-            gramsHrUnitConverter.ChannelType = 14;
+            gramsHrUnitConverter.ChannelType = (int)UnitType.Mass;
             gramsHrUnitConverter.LargeIncrement = 10;
             gramsHrUnitConverter.NormalIncrement = 1;
             gramsHrUnitConverter.SmallIncrement = 1;
@@ -1849,7 +1849,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Grams Per Cylinder Per Hour
             UnitConverter gramsPerCylHrUnitConverter = new UnitConverter("Grams/Cylinder - kg/hr");
-            gramsPerCylHrUnitConverter.ChannelType = 12;
+            gramsPerCylHrUnitConverter.ChannelType = (int)UnitType.MassPerCyl;
             gramsPerCylHrUnitConverter.DecimalPlaces = 2;
             gramsPerCylHrUnitConverter.AddNode(0, 0, "g/Cyl");
             gramsPerCylHrUnitConverter.AddNode(1000, 1, "g/Cyl");
@@ -1858,7 +1858,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Pounds 
             UnitConverter lbsHrUnitConverter = new UnitConverter("lb/hr");
-            lbsHrUnitConverter.ChannelType = 16;
+            lbsHrUnitConverter.ChannelType = (int)UnitType.MassOverTime;
             lbsHrUnitConverter.LargeIncrement = 100;
             lbsHrUnitConverter.NormalIncrement = 10;
             lbsHrUnitConverter.SmallIncrement = 1;
@@ -1871,7 +1871,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Grains
             UnitConverter grainsHrUnitConverter = new UnitConverter("grains");
-            grainsHrUnitConverter.ChannelType = 14;
+            grainsHrUnitConverter.ChannelType = (int)UnitType.Mass;
             grainsHrUnitConverter.LargeIncrement = 10;
             grainsHrUnitConverter.NormalIncrement = 1;
             grainsHrUnitConverter.SmallIncrement = 1;
@@ -1884,7 +1884,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Grains Per Cylinder
             UnitConverter grainsPerCyl2HrUnitConverter = new UnitConverter("grains/Cylinder");
-            grainsPerCyl2HrUnitConverter.ChannelType = 12;
+            grainsPerCyl2HrUnitConverter.ChannelType = (int)UnitType.MassPerCyl;
             grainsPerCyl2HrUnitConverter.DecimalPlaces = 2;
             grainsPerCyl2HrUnitConverter.AddNode(0, 0, "grains/Cyl");
             grainsPerCyl2HrUnitConverter.AddNode(1000, (15.432358563F), "grains/Cyl");
@@ -1893,7 +1893,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Grams per second
             UnitConverter gramsPerSecUnitConverter = new UnitConverter("Grams/Second ");
-            gramsPerSecUnitConverter.ChannelType = 84;
+            gramsPerSecUnitConverter.ChannelType = (int)UnitType.MassFlow;
             gramsPerSecUnitConverter.LargeIncrement = 100;
             gramsPerSecUnitConverter.NormalIncrement = 10;
             gramsPerSecUnitConverter.SmallIncrement = 1;
@@ -1906,7 +1906,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //kgs per hour
             UnitConverter kgHrUnitConverter1 = new UnitConverter("kg/hr ");
-            kgHrUnitConverter1.ChannelType = 84;
+            kgHrUnitConverter1.ChannelType = (int)UnitType.MassFlow;
             kgHrUnitConverter1.LargeIncrement = 100;
             kgHrUnitConverter1.NormalIncrement = 10;
             kgHrUnitConverter1.SmallIncrement = 1;
@@ -1917,7 +1917,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "kg/hr", kgHrUnitConverter1, true);
 
             UnitConverter lbHrUnitConverter = new UnitConverter("lb/hr ");
-            lbHrUnitConverter.ChannelType = 84;
+            lbHrUnitConverter.ChannelType = (int)UnitType.MassFlow;
             lbHrUnitConverter.LargeIncrement = 100;
             lbHrUnitConverter.NormalIncrement = 10;
             lbHrUnitConverter.SmallIncrement = 1;
@@ -1932,7 +1932,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreateMassRatioGroup(string name)
         {
             UnitConverter ppmUnitConverter = new UnitConverter("Parts Per Million");
-            ppmUnitConverter.ChannelType = 90;
+            ppmUnitConverter.ChannelType = (int)UnitType.MassRatio;
             ppmUnitConverter.DecimalPlaces = 0;
             ppmUnitConverter.AddNode(0, 0, "ppm");
             ppmUnitConverter.AddNode(1, 1, "ppm");
@@ -1940,7 +1940,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "ppm", ppmUnitConverter, true);
 
             UnitConverter mgkgUnitConverter = new UnitConverter("Milligrams per Kilogram");
-            mgkgUnitConverter.ChannelType = 90;
+            mgkgUnitConverter.ChannelType = (int)UnitType.MassRatio;
             mgkgUnitConverter.DecimalPlaces = 0;
             mgkgUnitConverter.AddNode(0, 0, "mg/kg");
             mgkgUnitConverter.AddNode(1, 1, "mg/kg");
@@ -1948,7 +1948,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "mg/kg", mgkgUnitConverter, true);
 
             UnitConverter gslbUnitConverter = new UnitConverter("grains/lb");
-            gslbUnitConverter.ChannelType = 90;
+            gslbUnitConverter.ChannelType = (int)UnitType.MassRatio;
             gslbUnitConverter.DecimalPlaces = 1;
             gslbUnitConverter.AddNode(0, 0, "grains/lb");
             // 1 mg/kg reads 0.007 grains/lb.
@@ -1960,7 +1960,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         private void CreateDensityGroup(string name)
         {
             UnitConverter kgM3UnitConverter = new UnitConverter("kg/m³");
-            kgM3UnitConverter.ChannelType = 28;
+            kgM3UnitConverter.ChannelType = (int)UnitType.Density;
             kgM3UnitConverter.LargeIncrement = 25;
             kgM3UnitConverter.NormalIncrement = 5;
             kgM3UnitConverter.SmallIncrement = 1;
@@ -1972,7 +1972,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "kg/m³", kgM3UnitConverter, true);
 
             UnitConverter gM3UnitConverter = new UnitConverter("g/m³");
-            gM3UnitConverter.ChannelType = 91;
+            gM3UnitConverter.ChannelType = (int)UnitType.DensitySmall;
             gM3UnitConverter.LargeIncrement = 25;
             gM3UnitConverter.NormalIncrement = 5;
             gM3UnitConverter.SmallIncrement = 1;
@@ -1985,7 +1985,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "kg/m³", gM3UnitConverter, true);
 
             UnitConverter gLUnitConverter = new UnitConverter("g/L");
-            gLUnitConverter.ChannelType = 28;
+            gLUnitConverter.ChannelType = (int)UnitType.Density;
             gLUnitConverter.LargeIncrement = 25;
             gLUnitConverter.NormalIncrement = 5;
             gLUnitConverter.SmallIncrement = 1;
@@ -2181,7 +2181,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             // Falls back to the raw converter registered under channel type 0 in the constructor,
             // so unmapped types display raw values.
-            return GetSelectedConverter(0);
+            return GetSelectedConverter(UnitType.Raw);
         }
 
         /// <summary>
@@ -2237,7 +2237,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
         {
             get
             {
-                return GetSelectedConverter(0);
+                return GetSelectedConverter(UnitType.Raw);
             }
         }
 
