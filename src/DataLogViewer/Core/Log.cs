@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
+using System.Globalization;
 using System.Windows.Forms;
 using com.Lorvabex.GenericLibrary.Tools.StoreFile;
 using com.Lorvabex.GenericLibrary.Events;
@@ -288,14 +289,22 @@ namespace com.Lorvabex.DataLogViewer.Core
             {
                 // Duplicate times produce a zero-length section, and an empty array produces a
                 // single section covering the whole recording.
-                SubLog subLog = new SubLog(this, lastTime, (double)times[j]);
+                SubLog subLog = new SubLog(this, lastTime, times[j]);
+                foreach (MathChannelInformation mathInfo in m_mathChannels)
+                {
+                    subLog.Add(mathInfo);
+                }
                 m_sublogs.Add(subLog);
                 OnSubLogAdded(subLog);
-                lastTime = (double)times[j];
+                lastTime = times[j];
             }
 
             // Be sure to add the last section
             SubLog lastLog = new SubLog(this, lastTime, m_data.TimeSpan);
+            foreach (MathChannelInformation mathInfo in m_mathChannels)
+            {
+                lastLog.Add(mathInfo);
+            }
             m_sublogs.Add(lastLog);
             OnSubLogAdded(lastLog);
         }
@@ -506,10 +515,10 @@ namespace com.Lorvabex.DataLogViewer.Core
 
                     // Read the setting object
                     ProjectSetting time = sObj.Settings["SplitStartTime"];
-                    if (time != null) double.TryParse(time.Value, out startTime);
+                    if (time != null && !double.TryParse(time.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out startTime)) double.TryParse(time.Value, out startTime);
 
                     time = sObj.Settings["SplitEndTime"];
-                    if (time != null) double.TryParse(time.Value, out endTime);
+                    if (time != null && !double.TryParse(time.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out endTime)) double.TryParse(time.Value, out endTime);
 
                     // Construct a new sublog
                     SubLog subLog = new SubLog(this,startTime, endTime);
@@ -529,7 +538,8 @@ namespace com.Lorvabex.DataLogViewer.Core
                     if (setting != null)
                     {
                         double offset = 0;
-                        double.TryParse(setting.Value, out offset);
+                        if (!double.TryParse(setting.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out offset))
+                            double.TryParse(setting.Value, out offset);
                         subLog.Offset = offset;
                     }
 

@@ -142,7 +142,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
         public void Add(string name, Image image, bool visibility)
         {
             m_visibility.Add(visibility);
-            m_images.Add((Image)image);
+            m_images.Add(image);
             m_tabs.Add(name);
             // Bounds are computed before the rect is appended, so the new tab starts where the
             // previous last tab ends.
@@ -611,9 +611,9 @@ namespace com.Lorvabex.GenericLibrary.Controls
                     Rectangle iamgeRect = Rectangle.Empty;
                     if (image != null)
                     {
-                        iamgeRect = new Rectangle(layout.Left + 5, (layout.Height - imageWith) / 2, imageWith, imageWith);
-                        layout.X += imageWith;
-                        layout.Width -= imageWith;
+                        iamgeRect = new Rectangle(layout.Left + (layout.Width - imageWith) / 2, layout.Top + 5, imageWith, imageWith);
+                        layout.Y += imageWith;
+                        layout.Height -= imageWith;
                     }
 
                     if (i == SelectedIndex)

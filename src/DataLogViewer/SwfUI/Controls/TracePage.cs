@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 using com.Lorvabex.DataLogViewer.SwfUI.Models;
 using com.Lorvabex.DataLogViewer.Core;
@@ -187,18 +188,18 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				if (m_traceList.Count > 1)
 					hOffset = 50 / (m_traceList.Count - 1);
 
-				int cunt = 0;
+				int index = 0;
 				foreach (Trace trace in m_traceList)
 				{
 					keyRec = trace.KeyRectangle;
 					rHeight = traceHeight + keyRec.Bottom - hOffset;
 
-					if (cunt == m_traceList.Count - 1)
+					if (index == m_traceList.Count - 1)
 						rHeight = traceHeight + keyRec.Bottom;
 
 					trace.PaintTo(g, new Rectangle(rect.Left, top, rect.Width, rHeight), renderStyle);
 					top += rHeight;
-					cunt++;
+					index++;
 				}
 			}
 		}
@@ -319,13 +320,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			if (m_selection.Span == 0)
 			{
 				// Zoom to the center
-				double qtime = m_range.Start + m_range.Span / 4;
-				double tstart = m_range.End - m_range.Span / 4;
-				double span = tstart - qtime;
+				double newStart = m_range.Start + m_range.Span / 4;
+				double newEnd = m_range.End - m_range.Span / 4;
+				double span = newEnd - newStart;
 
-				qtime = m_selection.Value - span / 2;
+				newStart = m_selection.Value - span / 2;
 
-				m_range.Set(qtime, span);
+				m_range.Set(newStart, span);
 			}
 			else
 			{
@@ -339,9 +340,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 		/// </summary>
 		public void ZoomOut()
 		{
-			double qtime = m_range.Start - m_range.Span / 2;
-			double tstart = m_range.End + m_range.Span / 2;
-			m_range.Set(qtime, tstart - qtime);
+			double newStart = m_range.Start - m_range.Span / 2;
+			double newEnd = m_range.End + m_range.Span / 2;
+			m_range.Set(newStart, newEnd - newStart);
 		}
 
 		public void Zoom(double startTime, double endTime)
@@ -401,13 +402,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				}
 
 				ProjectSettingsObject zoom = new ProjectSettingsObject("Zoom");
-				zoom.Settings.Add(new ProjectSetting("Start", new string[] { m_range.Start.ToString() }));
-				zoom.Settings.Add(new ProjectSetting("End", new string[] { m_range.End.ToString() }));
+				zoom.Settings.Add(new ProjectSetting("Start", new string[] { m_range.Start.ToString(CultureInfo.InvariantCulture) }));
+				zoom.Settings.Add(new ProjectSetting("End", new string[] { m_range.End.ToString(CultureInfo.InvariantCulture) }));
 				root.Add(zoom);
 
 				ProjectSettingsObject selectionSettings = new ProjectSettingsObject("Selection");
-				selectionSettings.Settings.Add(new ProjectSetting("Start", new string[] { Selection.Start.ToString() }));
-				selectionSettings.Settings.Add(new ProjectSetting("End", new string[] { Selection.End.ToString() }));
+				selectionSettings.Settings.Add(new ProjectSetting("Start", new string[] { Selection.Start.ToString(CultureInfo.InvariantCulture) }));
+				selectionSettings.Settings.Add(new ProjectSetting("End", new string[] { Selection.End.ToString(CultureInfo.InvariantCulture) }));
 				root.Add(selectionSettings);
 
 				root.Settings.Add(new ProjectSetting("Text", new string[] { Text }));
@@ -440,9 +441,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				{
 					double start = 0;
 					double end = 0;
-					if (double.TryParse(settingObject.Settings.GetValue("Start"), out start))
+					if (double.TryParse(settingObject.Settings.GetValue("Start"), NumberStyles.Float, CultureInfo.InvariantCulture, out start) || double.TryParse(settingObject.Settings.GetValue("Start"), out start))
 					{
-						if (double.TryParse(settingObject.Settings.GetValue("End"), out end))
+						if (double.TryParse(settingObject.Settings.GetValue("End"), NumberStyles.Float, CultureInfo.InvariantCulture, out end) || double.TryParse(settingObject.Settings.GetValue("End"), out end))
 						{
 							Zoom(start, end);
 						}
@@ -452,9 +453,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				{
 					double start = 0;
 					double end = 0;
-					if (double.TryParse(settingObject.Settings.GetValue("Start"), out start))
+					if (double.TryParse(settingObject.Settings.GetValue("Start"), NumberStyles.Float, CultureInfo.InvariantCulture, out start) || double.TryParse(settingObject.Settings.GetValue("Start"), out start))
 					{
-						if (double.TryParse(settingObject.Settings.GetValue("End"), out end))
+						if (double.TryParse(settingObject.Settings.GetValue("End"), NumberStyles.Float, CultureInfo.InvariantCulture, out end) || double.TryParse(settingObject.Settings.GetValue("End"), out end))
 						{
 							m_selection.Set(start, end - start);
 						}
@@ -472,8 +473,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 
 		/// <summary>
 		/// Enforces a view span of at least m_minTimeSpan (50) in either direction. A span of
-		/// exactly 0 becomes +50. The view is then shifted back so Value + Span stays within the
-		/// start and end boundaries.
+		/// exactly 0 becomes +50. The view is then shifted back toward the end boundary, and
+		/// finally so that it never starts before the start boundary.
 		/// </summary>
 		void m_range_BeforeSelectionChanged(object sender, BeforeRangeChangedEventArgs args)
 		{
@@ -491,9 +492,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				args.Value = m_range.EndBoundary - args.Span;
 			}
 
-			if (args.Value + args.Span < m_range.StartBoundary)
+			if (Math.Min(args.Value, args.Value + args.Span) < m_range.StartBoundary)
 			{
-				args.Value = m_range.StartBoundary - args.Span;
+				args.Value = m_range.StartBoundary - Math.Min(0, args.Span);
 			}
 		}
 
@@ -522,8 +523,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			else if (args.Start < 0 && args.Span > 0)
 			{
 				// Made positive span
+				if (args.Span != m_selection.Span)
+					args.Span += args.Start;
 				args.Value = 0;
-				args.Span = m_selection.Span;
 			}
 			else if (args.Start < 0 && args.Span < 0)
 			{
@@ -731,13 +733,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 
 				int space = 50 / m_traceList.Count;
 				
-				int cunt = 0;
+				int index = 0;
 				foreach (Trace trace in m_traceList)
 				{
 					keyRect = trace.KeyRectangle;
 					trace.Dock = DockStyle.Top;
 
-					if (cunt != m_traceList.Count - 1)
+					if (index != m_traceList.Count - 1)
 					{
 						trace.Height = traceHeight + keyRect.Height - space;
 						top += trace.Height;
@@ -747,7 +749,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 						trace.Dock = DockStyle.Fill;
 					}
 
-					cunt++;
+					index++;
 				}				
 			}
 			this.ResumeLayout();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -54,9 +55,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSettingsObject psoZoom = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSettingsObject("AxisZoom");
 					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psGroupName = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("GroupName", new string[] { kvp.Key.ToString() });
 					psoZoom.Settings.Add(psGroupName);
-					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psMin = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("Minimum", new string[] { kvp.Value.min.ToString() });
+					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psMin = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("Minimum", new string[] { kvp.Value.min.ToString(CultureInfo.InvariantCulture) });
 					psoZoom.Settings.Add(psMin);
-					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psMax = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("Maximum", new string[] { kvp.Value.max.ToString() });
+					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psMax = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("Maximum", new string[] { kvp.Value.max.ToString(CultureInfo.InvariantCulture) });
 					psoZoom.Settings.Add(psMax);
 					psoModel.Add(psoZoom);
 				}
@@ -114,7 +115,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 				if (groupName != null)
 				{
 					float max = 1, min = 0;
-					if (float.TryParse(psoZoom.Settings.GetValue("Maximum"), out max) && float.TryParse(psoZoom.Settings.GetValue("Minimum"), out min))
+					if ((float.TryParse(psoZoom.Settings.GetValue("Maximum"), NumberStyles.Float, CultureInfo.InvariantCulture, out max) || float.TryParse(psoZoom.Settings.GetValue("Maximum"), out max))
+						&& (float.TryParse(psoZoom.Settings.GetValue("Minimum"), NumberStyles.Float, CultureInfo.InvariantCulture, out min) || float.TryParse(psoZoom.Settings.GetValue("Minimum"), out min)))
 					{
 						// Restored zooms go through SetMaxMins, so they are clamped to the data
 						// range of the traces restored above.
@@ -335,11 +337,17 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 			{
 				return m_traceDataList[index];
 			}
-			// Replaces the item without registering, updating visibility or updating the scale, so
-			// the new item has no entry in m_visible.
+			// Replaces the item, moving registration, visibility and scale over to the new item.
 			set
 			{
+				DisplayData old = m_traceDataList[index];
+				UnregisterData(old);
 				m_traceDataList[index] = value;
+				m_visible.Remove(old);
+				RemoveItemScale(old);
+				RegisterData(value);
+				m_visible[value] = true;
+				AddItemScale(value);
 				UpdateMaximumTimeSpan();
 			}
 		}
@@ -588,12 +596,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 
 		private void UnregisterData(DisplayData data)
 		{
-			// The ScaleGroupChanged handler is detached only when the name is editable, although
-			// RegisterData always attaches it.
-			if (data.ChannelInformation.IsNameEditable)
-			{
-				data.ChannelInformation.ScaleGroupChanged -= m_channelGroupChanged;
-			}
+			// The ScaleGroupChanged handler is always detached, as RegisterData always attaches it.
+			data.ChannelInformation.ScaleGroupChanged -= m_channelGroupChanged;
 			data.DataChanged -= m_dataChangedHandler;
 			if (data.SubLog != null)
 			{
@@ -646,8 +650,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 
 		public event EventHandler BeforeDataCleared;
 		/// <summary>
-		/// Trace handlers are detached, but m_subLogList and m_traceChannelInfo are not emptied
-		/// here, and no DataRemoved events are raised.
+		/// Trace handlers are detached and the selection is reset, but no DataRemoved events are
+		/// raised.
 		/// </summary>
 		public void Clear()
 		{
@@ -657,10 +661,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 				UnregisterData(data);
 			}
 			m_traceDataList.Clear();
+			m_subLogList.Clear();
+			m_traceChannelInfo.Clear();
 			m_visible.Clear();
 			m_maxTime = 0;
 			m_minMax.Clear();
 			m_dspMinMax.Clear();
+			SelectedData = null;
 		}
 
 		public bool Contains(DisplayData item)

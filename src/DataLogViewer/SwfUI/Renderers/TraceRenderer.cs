@@ -281,7 +281,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                     m_timeScaleFormat = ":" + m_timeScaleFormat;
                     m_timeString = ":" + m_timeString;
                 }
-                m_timeScaleFormat = "{0:hh}" + m_timeScaleFormat;
+                m_timeScaleFormat = "{0:HH}" + m_timeScaleFormat;
                 m_timeString = "hour" + m_timeString;
                 sections++;
             }
@@ -321,7 +321,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                 int i = 0;
                 foreach (Node node in unitConversion.Nodes)
                 {
-                    points[i] = new PointF((float)node.x, node.y);
+                    points[i] = new PointF(node.x, node.y);
                     units[i] = node.unit;
                     i++;
                 }

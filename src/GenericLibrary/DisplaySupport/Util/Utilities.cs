@@ -11,7 +11,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
     {
         // class vars
 
-        static Random aa;	// for randomising things
+        static Random random;	// for randomising things
 
         public static void DrawString(Graphics g, string word, Font F1, PointF p1, Brush brush, float DegRotate, ContentAlignment Align, bool Exact)
         {
@@ -319,7 +319,6 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
 
             LinearGradientBrush myBrush = new LinearGradientBrush(rect, bottomColor, topColor, gradrot, true);
             myBrush.SetBlendTriangularShape(0.5f, 1);
-            myBrush.Transform = rot;
             // The rotation replaces the caller's transform for this fill instead of being added to
             // it. The saved transform is restored afterwards.
             g.Transform = rot;
@@ -374,20 +373,20 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
         {
             // Only the first call's seed is used. Later values of i are ignored and the shared
             // sequence continues.
-            if (aa == null)
+            if (random == null)
             {
-                aa = new Random(i);
+                random = new Random(i);
             }
 
             Color retColor;
-            int ra = aa.Next();
+            int next = random.Next();
             // The remainder of 255 gives 0 to 254, so a channel never reaches 255. Alpha is always
             // opaque.
-            float red = ra % 255f;
-            ra = aa.Next();
-            float green = ra % 255f;
-            ra = aa.Next();
-            float blue = ra % 255f;
+            float red = next % 255f;
+            next = random.Next();
+            float green = next % 255f;
+            next = random.Next();
+            float blue = next % 255f;
 
             retColor = Color.FromArgb(255, (int)red, (int)green, (int)blue);
             return retColor;
@@ -399,12 +398,11 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
         /// </summary>
         public static Bitmap GetBitmap(string filename)
         {
-            // Everything after the last backslash in the whole command line is dropped, arguments
-            // included, and a leading quote is removed. For C:\Tools\Viewer.exe the folder is
+            // The running program's folder is used. For C:\Tools\Viewer.exe the folder is
             // C:\Tools with no trailing backslash, so filename must start with one, as in
             // \icon.bmp.
-            string command = System.Environment.CommandLine;   //returns a string of format
-            //"C:\AGaugesPlus Projet\AllGauge\PanelTester\bin\Debug\PanelTester.exe"
+            string command = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\') + "\\";   //returns a string of format
+            //"C:\AGaugesPlus Projet\AllGauge\PanelTester\bin\Debug\"
 
             int pos = command.LastIndexOf('\\');
             //pos points to the last backslash '\' 
