@@ -104,7 +104,6 @@ namespace com.Lorvabex.GenericLibrary.Tools
             private int m_betweenTaskDelay;
             private int m_finishDelay;
             private volatile Task m_activeTask;
-            private EventHandler m_exitHandler;
 
             private static bool staticApplicationExited;
             private static EventHandler staticApplicationExitHandler;
@@ -154,17 +153,6 @@ namespace com.Lorvabex.GenericLibrary.Tools
                 staticApplicationExited = true;
                 Application.ApplicationExit -= staticApplicationExitHandler;
                 TaskProcessor.CloseAll();
-            }
-
-            /// <summary>
-            /// On application exit the queue is dropped and new tasks are refused. The handler
-            /// unsubscribes itself so that Application no longer keeps this processor reachable.
-            /// </summary>
-            private void Application_ApplicationExit(object sender, EventArgs e)
-            {
-                m_terminated = true;
-                Clear();
-                Application.ApplicationExit -= m_exitHandler;
             }
 
             public string Name
