@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
-using System.Globalization;
 using System.Windows.Forms;
 using com.Lorvabex.GenericLibrary.Tools.StoreFile;
 using com.Lorvabex.GenericLibrary.Events;
@@ -515,10 +514,10 @@ namespace com.Lorvabex.DataLogViewer.Core
 
                     // Read the setting object
                     ProjectSetting time = sObj.Settings["SplitStartTime"];
-                    if (time != null && !double.TryParse(time.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out startTime)) double.TryParse(time.Value, out startTime);
+                    if (time != null) ProjectSetting.TryParseDouble(time.Value, out startTime);
 
                     time = sObj.Settings["SplitEndTime"];
-                    if (time != null && !double.TryParse(time.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out endTime)) double.TryParse(time.Value, out endTime);
+                    if (time != null) ProjectSetting.TryParseDouble(time.Value, out endTime);
 
                     // Construct a new sublog
                     SubLog subLog = new SubLog(this,startTime, endTime);
@@ -538,8 +537,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                     if (setting != null)
                     {
                         double offset = 0;
-                        if (!double.TryParse(setting.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out offset))
-                            double.TryParse(setting.Value, out offset);
+                        ProjectSetting.TryParseDouble(setting.Value, out offset);
                         subLog.Offset = offset;
                     }
 

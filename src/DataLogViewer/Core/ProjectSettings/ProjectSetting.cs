@@ -110,6 +110,18 @@ namespace com.Lorvabex.DataLogViewer.Core.ProjectSettings {
         }
 
         /// <summary>
+        /// Reads a number saved with the invariant culture, or else one saved earlier with this
+        /// machine's culture.
+        /// </summary>
+        public static bool TryParseDouble(string text, out double value) {
+            return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || double.TryParse(text, out value);
+        }
+
+        public static bool TryParseFloat(string text, out float value) {
+            return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || float.TryParse(text, out value);
+        }
+
+        /// <summary>
         /// Get a float array
         /// </summary>
         public double[] GetDoubles() {

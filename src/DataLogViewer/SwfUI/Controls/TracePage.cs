@@ -441,9 +441,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				{
 					double start = 0;
 					double end = 0;
-					if (double.TryParse(settingObject.Settings.GetValue("Start"), NumberStyles.Float, CultureInfo.InvariantCulture, out start) || double.TryParse(settingObject.Settings.GetValue("Start"), out start))
+					if (ProjectSetting.TryParseDouble(settingObject.Settings.GetValue("Start"), out start))
 					{
-						if (double.TryParse(settingObject.Settings.GetValue("End"), NumberStyles.Float, CultureInfo.InvariantCulture, out end) || double.TryParse(settingObject.Settings.GetValue("End"), out end))
+						if (ProjectSetting.TryParseDouble(settingObject.Settings.GetValue("End"), out end))
 						{
 							Zoom(start, end);
 						}
@@ -453,9 +453,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				{
 					double start = 0;
 					double end = 0;
-					if (double.TryParse(settingObject.Settings.GetValue("Start"), NumberStyles.Float, CultureInfo.InvariantCulture, out start) || double.TryParse(settingObject.Settings.GetValue("Start"), out start))
+					if (ProjectSetting.TryParseDouble(settingObject.Settings.GetValue("Start"), out start))
 					{
-						if (double.TryParse(settingObject.Settings.GetValue("End"), NumberStyles.Float, CultureInfo.InvariantCulture, out end) || double.TryParse(settingObject.Settings.GetValue("End"), out end))
+						if (ProjectSetting.TryParseDouble(settingObject.Settings.GetValue("End"), out end))
 						{
 							m_selection.Set(start, end - start);
 						}

@@ -115,8 +115,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 				if (groupName != null)
 				{
 					float max = 1, min = 0;
-					if ((float.TryParse(psoZoom.Settings.GetValue("Maximum"), NumberStyles.Float, CultureInfo.InvariantCulture, out max) || float.TryParse(psoZoom.Settings.GetValue("Maximum"), out max))
-						&& (float.TryParse(psoZoom.Settings.GetValue("Minimum"), NumberStyles.Float, CultureInfo.InvariantCulture, out min) || float.TryParse(psoZoom.Settings.GetValue("Minimum"), out min)))
+					if (com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting.TryParseFloat(psoZoom.Settings.GetValue("Maximum"), out max) && com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting.TryParseFloat(psoZoom.Settings.GetValue("Minimum"), out min))
 					{
 						// Restored zooms go through SetMaxMins, so they are clamped to the data
 						// range of the traces restored above.
