@@ -29,7 +29,7 @@ namespace com.Lorvabex.DataLogViewer {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainWindow));
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
-            this.impToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.newProjectToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.openProjectToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
@@ -76,7 +76,7 @@ namespace com.Lorvabex.DataLogViewer {
             // menuStrip1
             // 
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.impToolStripMenuItem,
+            this.fileToolStripMenuItem,
             this.toolsToolStripMenuItem,
             this.helpToolStripMenuItem});
             resources.ApplyResources(this.menuStrip1, "menuStrip1");
@@ -85,9 +85,9 @@ namespace com.Lorvabex.DataLogViewer {
             this.menuStrip1.MenuDeactivate += new System.EventHandler(this.MenuDeactivatedHandler);
             this.menuStrip1.MenuActivate += new System.EventHandler(this.MenuActivatedHandler);
             // 
-            // impToolStripMenuItem
+            // fileToolStripMenuItem
             // 
-            this.impToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.fileToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.newProjectToolStripMenuItem,
             this.openProjectToolStripMenuItem,
             this.toolStripMenuItem1,
@@ -97,8 +97,8 @@ namespace com.Lorvabex.DataLogViewer {
             this.saveProjectAsToolStripMenuItem,
             this.toolStripMenuItem3,
             this.closeToolStripMenuItem});
-            this.impToolStripMenuItem.Name = "impToolStripMenuItem";
-            resources.ApplyResources(this.impToolStripMenuItem, "impToolStripMenuItem");
+            this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
+            resources.ApplyResources(this.fileToolStripMenuItem, "fileToolStripMenuItem");
             // 
             // newProjectToolStripMenuItem
             // 
@@ -369,7 +369,7 @@ namespace com.Lorvabex.DataLogViewer {
         #endregion
 
         private System.Windows.Forms.MenuStrip menuStrip1;
-        private System.Windows.Forms.ToolStripMenuItem impToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem importToolStripMenuItem;
         private System.Windows.Forms.ToolStrip toolStrip1;
         private System.Windows.Forms.ToolStripMenuItem openProjectToolStripMenuItem;

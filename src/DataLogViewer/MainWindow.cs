@@ -130,9 +130,9 @@ namespace com.Lorvabex.DataLogViewer {
         }
 
         private void LoadProject(string path) {
-            bool b = true;
+            bool closed = true;
             if (!m_project.IsClosed) {
-                b = m_project.Close();
+                closed = m_project.Close();
             }
 
             ProcessingMonitor.Default.Show(this);
@@ -140,7 +140,7 @@ namespace com.Lorvabex.DataLogViewer {
             ProcessingMonitor.Default.Message = string.Format(Messages.Loading, Path.GetFileName(path));
 
             GenericLibrary.Tools.StoreFile.ProjectLoadReport report = GenericLibrary.Tools.StoreFile.ProjectLoadReport.OK;
-            if (b) {
+            if (closed) {
                 Unregister(m_project);
 
                 Project project = Project.OpenProject(path, out report);
@@ -453,8 +453,8 @@ namespace com.Lorvabex.DataLogViewer {
         }
 
         private void newProjectMenuItem_Click(object sender, EventArgs e) {
-            bool closed = !m_project.Close();
-            if (!closed) {
+            bool closeCancelled = !m_project.Close();
+            if (!closeCancelled) {
                 bool closeReport = true;
                 if (!m_project.IsClosed) {
                     closeReport = m_project.Close();

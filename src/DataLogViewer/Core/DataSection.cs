@@ -21,22 +21,22 @@ namespace com.Lorvabex.DataLogViewer.Core
 
 			m_list.AddRange(data);
 
-			// "first" turns true once a non-empty member has been seen; before that the first such
+			// "boundsSet" turns true once a non-empty member has been seen; before that the first such
 			// member sets both bounds outright.
-			bool first = false;
+			bool boundsSet = false;
 			foreach (IData d in m_list)
 			{
 				// Members with no samples add nothing to the bounds, though they are still kept in
 				// the list.
 				if (d.Count > 0)
 				{
-					if ((first == false) || (d.StartTime < m_startTime))
+					if ((boundsSet == false) || (d.StartTime < m_startTime))
 						m_startTime = d.StartTime;
 
-					if ((first == false) || (m_endTime < (d.StartTime + d.TimeSpan)))
+					if ((boundsSet == false) || (m_endTime < (d.StartTime + d.TimeSpan)))
 						m_endTime = d.StartTime + d.TimeSpan;
 
-					first = true;
+					boundsSet = true;
 				}
 			}
 		}

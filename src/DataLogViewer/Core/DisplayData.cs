@@ -198,18 +198,17 @@ namespace com.Lorvabex.DataLogViewer.Core
                 if ((MaximumPoint == null) || (MinimumPoint == null))
 					return 0;
 
-				ChannelInformation info = this.ChannelInformation;
-				if (info.HasDisplayBounds)
+				if (m_channelInfo.HasDisplayBounds)
 				{
 					float range = (m_channelInfo.DisplayMaximum - m_channelInfo.DisplayMinimum)/7;
                     if (range > (MaximumPoint.Value - MinimumPoint.Value))
 					{
                         float scaledRange = range - (MaximumPoint.Value - MinimumPoint.Value);
-                        float collapsedMin = MinimumPoint.Value - scaledRange / 2;
-						if (collapsedMin < m_channelInfo.DisplayMinimum)
-							collapsedMin = m_channelInfo.DisplayMinimum;
+                        float expandedMin = MinimumPoint.Value - scaledRange / 2;
+						if (expandedMin < m_channelInfo.DisplayMinimum)
+							expandedMin = m_channelInfo.DisplayMinimum;
 
-						return collapsedMin;
+						return expandedMin;
 					}
 				}
                 return MinimumPoint.Value;
@@ -286,13 +285,13 @@ namespace com.Lorvabex.DataLogViewer.Core
 			                        
 			if (value.Time != time)
 			{
-				float min = m_data[last].Value;
-				float max = m_data[first].Value;
+				float lastValue = m_data[last].Value;
+				float firstValue = m_data[first].Value;
 
-				double minTime = m_data[last].Time;
-				double maxTime = m_data[first].Time;
-				float increment = (float)((time - minTime) / (maxTime - minTime));
-				float newValue = min + ((max - min)*increment);
+				double lastTime = m_data[last].Time;
+				double firstTime = m_data[first].Time;
+				float increment = (float)((time - lastTime) / (firstTime - lastTime));
+				float newValue = lastValue + ((firstValue - lastValue)*increment);
 
 				return new DataValue(newValue, time, false);
 			}

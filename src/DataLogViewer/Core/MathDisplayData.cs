@@ -217,14 +217,14 @@ namespace com.Lorvabex.DataLogViewer.Core
                     }
                 }
 
-                MathEquation x = null;
+                MathEquation subEquation = null;
 
                 if (subEquationString != string.Empty)
                 {
-                    x = FromString(subEquationString, out success);
+                    subEquation = FromString(subEquationString, out success);
                     if (!success) { return null; }
 
-                    m_tempSubMath.Add(x);
+                    m_tempSubMath.Add(subEquation);
 
                     if (removeBrackets)
                     {
@@ -258,14 +258,14 @@ namespace com.Lorvabex.DataLogViewer.Core
                 {
                     if (res.Contains("*") || res.Contains("/"))
                     {
-                        MathEquation z = FromString(res, out success);
+                        MathEquation termEquation = FromString(res, out success);
                         if (!success) { return null; }
 
-                        m_tempSubMath.Add(z);
-                        int y = equation.IndexOf(res);
+                        m_tempSubMath.Add(termEquation);
+                        int termIndex = equation.IndexOf(res);
 
-                        equation = equation.Remove(y, res.Length);
-                        equation = equation.Insert(y, "[" + (m_tempSubMath.Count - 1).ToString() + "]");
+                        equation = equation.Remove(termIndex, res.Length);
+                        equation = equation.Insert(termIndex, "[" + (m_tempSubMath.Count - 1).ToString() + "]");
                     }
                 }
             }
@@ -274,7 +274,7 @@ namespace com.Lorvabex.DataLogViewer.Core
             char[] delimiter2 = { '+', '-', '/', '*' };
             string[] result2 = equation.Split(delimiter2);
             
-            double result3 = 0;
+            double number = 0;
             for (int i2 = 0; i2 < result2.Length; i2++)
             {
                 bool empty = false;
@@ -285,9 +285,9 @@ namespace com.Lorvabex.DataLogViewer.Core
                     result2[i2] = "0";
                     empty = true;
                 }
-                if (double.TryParse(result2[i2].Trim(), out result3))
+                if (double.TryParse(result2[i2].Trim(), out number))
                 {
-                    MathEquation eq = new MathEquation(result3);
+                    MathEquation eq = new MathEquation(number);
 
                     if (i2 == 0)
                     {

@@ -73,7 +73,7 @@ namespace com.Lorvabex.DataLogViewer.Core
         /// view settings live under its name plus "_settings".
         /// </summary>
         private LogCollection m_logs = new LogCollection();
-        private List<TabPage> m_selectedPages = new List<TabPage>();
+        private List<TabPage> m_pages = new List<TabPage>();
         /// <summary>
         /// -1 means no page is selected, and SelectedPage returns null for it.
         /// </summary>
@@ -137,7 +137,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 		{
 			get
 			{
-				return m_selectedPages;
+				return m_pages;
 			}
 		}
 
@@ -199,7 +199,7 @@ namespace com.Lorvabex.DataLogViewer.Core
             {
                 // Only the upper bound is checked here. SelectedPage separately treats -1 and any
                 // index past the page list as no selection.
-                if (value > m_selectedPages.Count - 1)
+                if (value > m_pages.Count - 1)
                 {
                     throw new ApplicationException("Index not valid");
                 }
@@ -217,11 +217,11 @@ namespace com.Lorvabex.DataLogViewer.Core
                 // Returns null rather than throwing when nothing is selected or the stored index
                 // is beyond the current page list, for example an index restored from settings.
                 if (m_selectedTracePageIndex == -1 ||
-                    m_selectedTracePageIndex >= m_selectedPages.Count)
+                    m_selectedTracePageIndex >= m_pages.Count)
                 {
                     return null;
                 }
-                return (m_selectedPages[m_selectedTracePageIndex] as DisplayPage);
+                return (m_pages[m_selectedTracePageIndex] as DisplayPage);
             }
         }
 
@@ -749,12 +749,12 @@ namespace com.Lorvabex.DataLogViewer.Core
         {
             // Pages are disposed here as well as removed, so they must not be used after the
             // project closes.
-            foreach (DisplayPage page in m_selectedPages)
+            foreach (DisplayPage page in m_pages)
             {
                 page.Dispose();
             }
 
-            m_selectedPages.Clear();
+            m_pages.Clear();
 
             OnPagesCleared();
         }
@@ -769,7 +769,7 @@ namespace com.Lorvabex.DataLogViewer.Core
             {
                 // Existing pages are dropped even when the header check below fails and nothing is
                 // loaded in their place.
-                m_selectedPages.Clear();
+                m_pages.Clear();
 
                 StreamReader sr = new StreamReader(settingFile);
                 // header
@@ -808,7 +808,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                 {
                     TracePage page = new TracePage();
                     page.SetSettings(obj, m_logs);
-                    m_selectedPages.Add(page);
+                    m_pages.Add(page);
                 }
 
                 pageObjs = projObject["ScatterPage"];
@@ -820,7 +820,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                     {
                         ScatterPage page = new ScatterPage();
                         page.SetSettings(obj, m_logs);
-                        m_selectedPages.Add(page);
+                        m_pages.Add(page);
                     }
                     catch { }
                 }
@@ -868,7 +868,7 @@ namespace com.Lorvabex.DataLogViewer.Core
             projObject.Settings.Add(new ProjectSetting("SelectedPage", m_selectedTracePageIndex.ToString()));
             projObject.Settings.Add(new ProjectSetting("TreeOrder", m_logs.OrderList));
 
-            foreach (DisplayPage page in m_selectedPages)
+            foreach (DisplayPage page in m_pages)
             {
                 if (page is TracePage)
                 {
@@ -985,13 +985,13 @@ namespace com.Lorvabex.DataLogViewer.Core
 
             foreach (SubLog subLog in log)
             {
-                ProjectSettingsObject tlObject = new ProjectSettingsObject("Sublog");
-                editObject.Add(tlObject);
-                tlObject.Settings.Add(new ProjectSetting("Name", subLog.Name));
-                tlObject.Settings.Add(new ProjectSetting("Offset", subLog.Offset.ToString(CultureInfo.InvariantCulture)));
-                tlObject.Settings.Add(new ProjectSetting("Visible", subLog.Visible.ToString()));
-                tlObject.Settings.Add(new ProjectSetting("SplitStartTime", subLog.StartTime.ToString(CultureInfo.InvariantCulture)));
-                tlObject.Settings.Add(new ProjectSetting("SplitEndTime", subLog.EndTime.ToString(CultureInfo.InvariantCulture)));
+                ProjectSettingsObject subLogObject = new ProjectSettingsObject("Sublog");
+                editObject.Add(subLogObject);
+                subLogObject.Settings.Add(new ProjectSetting("Name", subLog.Name));
+                subLogObject.Settings.Add(new ProjectSetting("Offset", subLog.Offset.ToString(CultureInfo.InvariantCulture)));
+                subLogObject.Settings.Add(new ProjectSetting("Visible", subLog.Visible.ToString()));
+                subLogObject.Settings.Add(new ProjectSetting("SplitStartTime", subLog.StartTime.ToString(CultureInfo.InvariantCulture)));
+                subLogObject.Settings.Add(new ProjectSetting("SplitEndTime", subLog.EndTime.ToString(CultureInfo.InvariantCulture)));
                 // Channel entries carry no name, so their order must match the sublog's channel
                 // order when read back.
                 foreach (DisplayData data in subLog)
@@ -999,12 +999,11 @@ namespace com.Lorvabex.DataLogViewer.Core
                     ProjectSettingsObject chObject = new ProjectSettingsObject("Channel");
                     chObject.Settings.Add(new ProjectSetting("Color", data.Color.ToArgb().ToString()));
                     chObject.Settings.Add(new ProjectSetting("Filter", data.FilterLevel.ToString()));
-                    tlObject.Add(chObject);
+                    subLogObject.Add(chObject);
                 }
             }
 
-            string tempString = editObject.GetString();
-            sw.WriteLine(tempString);
+            sw.WriteLine(editObject.GetString());
             sw.Close();
             // Stored under "<log name>_settings", the name that import, delete and rename all rely
             // on.

@@ -95,8 +95,8 @@ namespace com.Lorvabex.DataLogViewer.Core.Equations {
         /// <summary>
         /// Add a new task
         /// </summary>
-        public void AddTask(MathTask operation) {
-            m_taskList.Add(operation);
+        public void AddTask(MathTask task) {
+            m_taskList.Add(task);
             m_hasChanged = true;
         }
 
@@ -117,11 +117,11 @@ namespace com.Lorvabex.DataLogViewer.Core.Equations {
             // Perform operation tasks
             foreach (KeyValuePair<MathEquation, MathOperation> pair in this.m_operationsList) {
                 MathEquation eq = pair.Key;
-                MathOperation task = pair.Value;
+                MathOperation operation = pair.Value;
 
                 eq.Calculate();
 
-                switch (task) {
+                switch (operation) {
                     case MathOperation.Add:
                         m_value += eq.Value;
                         break;
