@@ -31,7 +31,7 @@ namespace com.Lorvabex.DataLogViewer
                     stream = new FileStream(sampleDataLog, FileMode.CreateNew);
                     stream.Write(data, 0, data.Length);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                 }
                 finally

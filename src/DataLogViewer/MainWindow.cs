@@ -104,8 +104,7 @@ namespace com.Lorvabex.DataLogViewer {
 
             Controls.Add(m_keyInterceptor);
 
-            string a = Application.ProductVersion;
-            m_autoUpdater = new AutoUpdater("Data Log Viewer", new Version(a), AssemblyConfiguration(), Application.UserAppDataPath, ProgramSettings.Default.UpdateService, ProgramSettings.Default.UpdateServiceData);
+            m_autoUpdater = new AutoUpdater("Data Log Viewer", new Version(Application.ProductVersion), AssemblyConfiguration(), Application.UserAppDataPath, ProgramSettings.Default.UpdateService, ProgramSettings.Default.UpdateServiceData);
 
             m_autoUpdater.UpdateServiceDataChanged += new EventHandler(m_autoUpdater_UpdateServiceDataChanged);
             m_autoUpdater.Icon = Branding.Icon;

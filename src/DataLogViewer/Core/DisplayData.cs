@@ -169,8 +169,7 @@ namespace com.Lorvabex.DataLogViewer.Core
                 if ((MaximumPoint == null) || (MinimumPoint == null))
 					return 0;
 
-				ChannelInformation info = this.ChannelInformation;
-				if (info.HasDisplayBounds)
+				if (m_channelInfo.HasDisplayBounds)
 				{
 					float range = (m_channelInfo.DisplayMaximum - m_channelInfo.DisplayMinimum)/7;
                     if (range > (MaximumPoint.Value - MinimumPoint.Value))

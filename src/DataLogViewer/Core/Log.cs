@@ -407,10 +407,6 @@ namespace com.Lorvabex.DataLogViewer.Core
             m_logCollection = collection;
         }
 
-        private void CreateFromDataModel(DataModel model)
-        {
-        }
-
         // Creates the raw data from a csv file
         private bool CreateFromFile(IFile csvFile, double filter)
         {

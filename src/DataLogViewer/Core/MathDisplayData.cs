@@ -619,8 +619,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 
                 if (outputValue.Length - 1 >= 0)
                 {
-                    DisplayDataSection ddSection = new DisplayDataSection(0, outputValue.Length - 1);
-                    m_dataSections.Add(ddSection);
+                    m_dataSections.Add(new DisplayDataSection(0, outputValue.Length - 1));
                 }
 
                 return outputValue;

@@ -137,8 +137,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 
                         if (j == start && i > 0)
                         {
-                            DisplayDataSection section = new DisplayDataSection(startIndex, endIndex);
-                            m_dataSections.Add(section);
+                            m_dataSections.Add(new DisplayDataSection(startIndex, endIndex));
                             startIndex = dspData.Count - 1;
                         }
 
@@ -164,8 +163,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 
             if (endIndex >= 0)
             {
-                DisplayDataSection section = new DisplayDataSection(startIndex, endIndex);
-                m_dataSections.Add(section);
+                m_dataSections.Add(new DisplayDataSection(startIndex, endIndex));
             }
 
             return dspData.ToArray();

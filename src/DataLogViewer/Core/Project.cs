@@ -842,10 +842,8 @@ namespace com.Lorvabex.DataLogViewer.Core
                 {
                     // Empty entries are dropped, so a trailing comma or a missing order adds no
                     // blank names.
-                    string[] tempOrder =
-                        orderSetting.Value.Split(",".ToCharArray(),
-                        StringSplitOptions.RemoveEmptyEntries);
-                    m_treeOrder.AddRange(tempOrder);
+                    m_treeOrder.AddRange(orderSetting.Value.Split(",".ToCharArray(),
+                        StringSplitOptions.RemoveEmptyEntries));
                 }
 
 
@@ -1141,12 +1139,6 @@ namespace com.Lorvabex.DataLogViewer.Core
             {
                 OnSubLogVisibilityChanged(sublog);
             }
-        }
-
-        private void subLog_Changed(object sender, EventArgs e)
-        {
-            m_hasChanged = true;
-            OnProjectChanged();
         }
 
         private void log_DataChanged(object sender, EventArgs e)

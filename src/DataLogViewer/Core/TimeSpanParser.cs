@@ -20,12 +20,10 @@ namespace com.Lorvabex.DataLogViewer.Core
             TimeSpan tsTime = TimeSpan.FromMilliseconds(endTimeVal);
             string format = string.Empty;
             string labelformat = string.Empty;
-            int units = 0;
             if (tsTimeSpan.TotalMinutes < 1)
             {
                 format = "{0:fff}";
                 labelformat = "ms";
-                units = 1;
             }
             // Fields are added from smallest to largest, each prefixed onto the format. Seconds
             // appear when the span is between 1 second and 1 hour, or when endTimeVal is at least
@@ -39,7 +37,6 @@ namespace com.Lorvabex.DataLogViewer.Core
                 }
                 format = "{0:ss}" + format;
                 labelformat = "sec" + labelformat;
-                units++;
             }
             if ((tsTimeSpan.TotalMinutes > 1 && tsTimeSpan.TotalDays < 1) || tsTime.TotalMinutes >= 1)
             {
@@ -50,7 +47,6 @@ namespace com.Lorvabex.DataLogViewer.Core
                 }
                 format = "{0:mm}" + format;
                 labelformat = "min" + labelformat;
-                units++;
             }
             if (tsTimeSpan.TotalHours > 1 || tsTime.TotalHours >= 1)
             {
@@ -61,12 +57,10 @@ namespace com.Lorvabex.DataLogViewer.Core
                 }
                 format = "{0:HH}" + format;
                 labelformat = "hour" + labelformat;
-                units++;
             }
-            TimeSpan spn = TimeSpan.FromMilliseconds(timeSpanVal);
             // The span is placed onto DateTime.MinValue so the custom format fields can display
             // it. Above 24 hours, whole days are dropped and "HH" shows the remaining hours.
-            DateTime dt = DateTime.MinValue.Add(spn);
+            DateTime dt = DateTime.MinValue.Add(TimeSpan.FromMilliseconds(timeSpanVal));
 
             if (neg)
             {
