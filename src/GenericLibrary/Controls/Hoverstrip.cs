@@ -21,26 +21,26 @@ namespace com.Lorvabex.GenericLibrary.Controls
 		SolidBrush m_textBrush = new SolidBrush(SystemColors.GrayText);
 		SolidBrush m_lightBrush = new SolidBrush(SystemColors.ControlLightLight);
 		int m_hoverIndex = -1;
-		EventClock sw = new EventClock(true);
-		int temp_index = -1;
-		int imageWith = 14;
+		EventClock m_hoverClock = new EventClock(true);
+		int m_pendingHoverIndex = -1;
+		int imageWidth = 14;
 		#endregion Variables
 
 		#region Constructors
 
 		public HoverStrip()
 		{
-			sw.Interval = 50;
-			sw.EnableTimeLimit = true;
-			sw.TimeLimit = 500;
-			sw.Stopping += new EventHandler(sw_Stopping);
+			m_hoverClock.Interval = 50;
+			m_hoverClock.EnableTimeLimit = true;
+			m_hoverClock.TimeLimit = 500;
+			m_hoverClock.Stopping += new EventHandler(m_hoverClock_Stopping);
 		}
 
-		void sw_Stopping(object sender, EventArgs e)
+		void m_hoverClock_Stopping(object sender, EventArgs e)
 		{
 			Invoker.BeginExecute(new TaskCallback((Task, args) =>
 				{
-					SetHoverTab(temp_index);
+					SetHoverTab(m_pendingHoverIndex);
 				}), new object[]{});
 		}
 		#endregion Constructors
@@ -83,9 +83,9 @@ namespace com.Lorvabex.GenericLibrary.Controls
 		{
 			int diff = 0;
 			if (m_images[i] == null && image != null)
-				diff = imageWith;
+				diff = imageWidth;
 			else if (m_images[i] != null && image == null)
-				diff = -imageWith;
+				diff = -imageWidth;
 
 			m_images[i] = image;
 			if (m_visibility[i] == false)
@@ -127,7 +127,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
 			Graphics g = CreateGraphics();
 			int width = (int)Math.Round (g.MeasureString(name, Font).Width) + 2 * tabPadding;
 			if (m_images[i] != null)
-				width += imageWith + 2;
+				width += imageWidth + 2;
 			g.Dispose();
 
 			int diff = width - newBounds.Width;
@@ -167,7 +167,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
 			{
 				width = (int)Math.Round(g.MeasureString(m_tabs[i], Font).Width) + 2 * tabPadding;
 				if (m_images[i] != null)
-					width += imageWith + 2;
+					width += imageWidth + 2;
 			}
 			g.Dispose();
 
@@ -206,7 +206,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
 			{
 				width = (int)Math.Round(g.MeasureString(name, Font).Width) + 2 * tabPadding;
 				if (image != null)
-					width += imageWith + 2;
+					width += imageWidth + 2;
 			}
 			g.Dispose();
 
@@ -254,26 +254,26 @@ namespace com.Lorvabex.GenericLibrary.Controls
 				Point p = this.PointToClient(System.Windows.Forms.Control.MousePosition);
 				if (bounds.Contains(p))
 				{
-					if (index != temp_index)
+					if (index != m_pendingHoverIndex)
 					{
-						temp_index = index;
-						if (!sw.IsRunning)
-							sw.Start();
+						m_pendingHoverIndex = index;
+						if (!m_hoverClock.IsRunning)
+							m_hoverClock.Start();
 					}
 					region = true;
 					break;
 				}
 			}
 
-			if (!region && sw.IsRunning)
-				sw.Stop();
+			if (!region && m_hoverClock.IsRunning)
+				m_hoverClock.Stop();
 		}
 
 		protected override void OnMouseLeave(EventArgs e)
 		{
-            if (sw.IsRunning)
-                sw.Stop();
-            temp_index = -1;
+            if (m_hoverClock.IsRunning)
+                m_hoverClock.Stop();
+            m_pendingHoverIndex = -1;
 			SetHoverTab(-1);
 		}
 
@@ -344,8 +344,8 @@ namespace com.Lorvabex.GenericLibrary.Controls
 					Rectangle textBounds = Rectangle.FromLTRB(bounds.Left, bounds.Top, bounds.Left + bounds.Width, bounds.Top + bounds.Height + 2);
 					if (m_images[index] != null)
 					{
-						textBounds.X += imageWith;
-						textBounds.Width -= imageWith;
+						textBounds.X += imageWidth;
+						textBounds.Width -= imageWidth;
 					}
 
 					if (Dock == DockStyle.Left || Dock == DockStyle.Right)
@@ -353,8 +353,8 @@ namespace com.Lorvabex.GenericLibrary.Controls
 						textBounds = Rectangle.FromLTRB(bounds.Left, bounds.Top, bounds.Left + bounds.Height, bounds.Top + bounds.Width);
 						if (m_images[index] != null)
 						{
-							textBounds.Y += imageWith;
-							textBounds.Width -= imageWith;
+							textBounds.Y += imageWidth;
+							textBounds.Width -= imageWidth;
 						}
 						if (Dock == DockStyle.Right)
 							textBounds.Height += 5;
@@ -368,9 +368,9 @@ namespace com.Lorvabex.GenericLibrary.Controls
 
 					if (m_images[index] != null)
 					{
-						Rectangle imageRect = Rectangle.FromLTRB(newBounds.Left + 5, newBounds.Top + (newBounds.Height - imageWith) / 2 - 1, newBounds.Left + 5 + imageWith, newBounds.Top + (newBounds.Height - imageWith) / 2 + imageWith - 1);
+						Rectangle imageRect = Rectangle.FromLTRB(newBounds.Left + 5, newBounds.Top + (newBounds.Height - imageWidth) / 2 - 1, newBounds.Left + 5 + imageWidth, newBounds.Top + (newBounds.Height - imageWidth) / 2 + imageWidth - 1);
 						if (Dock == DockStyle.Left || Dock == DockStyle.Right)
-							imageRect = Rectangle.FromLTRB(newBounds.Left + (newBounds.Width - imageWith) / 2, newBounds.Top + 5, newBounds.Left + (newBounds.Width - imageWith) / 2 + imageWith, newBounds.Top + 5 + imageWith);
+							imageRect = Rectangle.FromLTRB(newBounds.Left + (newBounds.Width - imageWidth) / 2, newBounds.Top + 5, newBounds.Left + (newBounds.Width - imageWidth) / 2 + imageWidth, newBounds.Top + 5 + imageWidth);
 						args.Graphics.DrawImage(m_images[index], imageRect);
 					}
 				}
@@ -381,7 +381,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
-            sw.Dispose();
+            m_hoverClock.Dispose();
             m_selectedTextBrush.Dispose();
             m_textBrush.Dispose();
             m_lightBrush.Dispose();

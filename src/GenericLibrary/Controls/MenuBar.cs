@@ -15,11 +15,9 @@ namespace com.Lorvabex.GenericLibrary.Controls
         private List<MenuBarItem> m_menus = new List<MenuBarItem>();
         private int m_selectedIndex = -1;
         private System.Windows.Forms.Timer m_timer;
-        private System.EventHandler m_mouseEnterHandler;
-        private System.EventHandler m_mouseClickHandler;
         private bool m_pinned;
         private bool m_remainExpanded;
-        private bool m_slidding;
+        private bool m_sliding;
         private int m_menuWidth;
         private System.ComponentModel.PropertyChangedEventHandler m_propertyChangedEventHandler;
         private int m_toolTipIndex = -1;
@@ -56,7 +54,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
             mainPanel.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
             m_pinned = false;
             m_remainExpanded = false;
-            m_slidding = false;
+            m_sliding = false;
             // Placeholder width, replaced by the first splitter drag or by MenuWidth.
             m_menuWidth = 50;
             // A contracted start collapses the menu along the docking axis only; every other dock
@@ -395,7 +393,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
                 if (menuPanel.Width > 0)
                 {
                     m_timer.Stop();
-                    m_slidding = true;
+                    m_sliding = true;
                     // Ten steps shrink the size to zero, and the explicit zero afterwards absorbs
                     // any float rounding. Stopping the timer first keeps a tick from starting a
                     // second slide.
@@ -406,7 +404,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
 
                     menuPanel.Width = 0;
                     splitter.Visible = false;
-                    m_slidding = false;
+                    m_sliding = false;
                     m_expanded = false;
                 }
             }
@@ -415,15 +413,15 @@ namespace com.Lorvabex.GenericLibrary.Controls
                 if (menuPanel.Height > 0)
                 {
                     m_timer.Stop();
-                    m_slidding = true;
-                    float w = menuPanel.Height;
-                    float i = w / 10.0f;
+                    m_sliding = true;
+                    float h = menuPanel.Height;
+                    float i = h / 10.0f;
                     for (int x = 1; x < 11; x++)
-                        menuPanel.Height = (int)(w - (x * i));
+                        menuPanel.Height = (int)(h - (x * i));
 
                     menuPanel.Height = 0;
                     splitter.Visible = false;
-                    m_slidding = false;
+                    m_sliding = false;
                     m_expanded = false;
                 }
             }
@@ -448,19 +446,19 @@ namespace com.Lorvabex.GenericLibrary.Controls
             menuPanel.Width = menuDockPanel.Width;
         }
 
-        private void AdjustHeight(float w, float i)
+        private void AdjustHeight(float h, float i)
         {
             if (Invoker.InvokeRequired)
             {
                 Invoker.Execute(delegate
                 {
-                    AdjustHeight(w, i);
+                    AdjustHeight(h, i);
                 });
                 return;
             }
 
             for (int x = 1; x < 11; x++)
-                menuPanel.Height = (int)(w + (x * i));
+                menuPanel.Height = (int)(h + (x * i));
 
             menuPanel.Height = menuDockPanel.Height;
         }
@@ -491,14 +489,14 @@ namespace com.Lorvabex.GenericLibrary.Controls
                 // open menu does not animate it again.
                 if (menuPanel.Width < m_menuWidth)
                 {
-                    m_slidding = true;
+                    m_sliding = true;
                     float w = menuPanel.Width;
                     // Each of the ten steps adds a tenth of the gap to the inner dock panel's
                     // size. From 0 to 100 the steps are 10, 20, and so on up to 100.
                     float i = (menuDockPanel.Width - w) / 10.0f;
                     AdjustWidth(w, i);
                     SplitterVisibility(true);
-                    m_slidding = false;
+                    m_sliding = false;
                     m_timer.Start();
                     m_expanded = true;
                 }
@@ -507,12 +505,12 @@ namespace com.Lorvabex.GenericLibrary.Controls
             {
                 if (menuPanel.Height < m_menuWidth)
                 {
-                    m_slidding = true;
-                    float w = menuPanel.Height;
-                    float i = (menuDockPanel.Height - w) / 10.0f;
-                    AdjustHeight(w, i);
+                    m_sliding = true;
+                    float h = menuPanel.Height;
+                    float i = (menuDockPanel.Height - h) / 10.0f;
+                    AdjustHeight(h, i);
                     SplitterVisibility(true);
-                    m_slidding = false;
+                    m_sliding = false;
                     m_timer.Start();
                     m_expanded = true;
                 }
@@ -646,9 +644,9 @@ namespace com.Lorvabex.GenericLibrary.Controls
             }
             // While unpinned, the hover strip sits outside the menu panel, so the stored width
             // adds the strip back in; OnPinnedChanged subtracts it again when unpinning. The
-            // m_slidding check keeps the intermediate animation sizes from being saved as the
+            // m_sliding check keeps the intermediate animation sizes from being saved as the
             // user's width.
-            if (!m_pinned && !m_slidding)
+            if (!m_pinned && !m_sliding)
             {
                 if (m_dock == System.Windows.Forms.DockStyle.Left || m_dock == System.Windows.Forms.DockStyle.Right)
                 {

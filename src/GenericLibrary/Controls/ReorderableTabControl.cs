@@ -13,7 +13,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
     {
         private bool m_isPageMoving = false;
         private bool m_mousedown = false;
-        private TabPage m_selectedTap;
+        private TabPage m_selectedTab;
 
         public event EventHandler TabOrderChanged;
 
@@ -40,7 +40,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
 
             if (theTabPage == null) return;
 
-            m_selectedTap = theTabPage;
+            m_selectedTab = theTabPage;
             SelectedTab = theTabPage;
             m_mousedown = true;
         }
@@ -66,16 +66,16 @@ namespace com.Lorvabex.GenericLibrary.Controls
                     // Left scan covers only tabs before the dragged one. Passing a tab's midpoint
                     // moves the dragged tab to that index: tab 0 spans X 0 to 80, and a cursor at
                     // X 30 < 40 makes the dragged tab index 0.
-                    if (m_selectedTap == TabPages[i]) break;
+                    if (m_selectedTab == TabPages[i]) break;
                     Rectangle temp = GetTabRect(i);
                     if (p.X < temp.X + temp.Width / 2)
                     {
                         // Selection is cleared before removal and restored after, so the moved
                         // page stays selected.
                         SelectedTab = null;
-                        TabPages.Remove(m_selectedTap);
-                        TabPages.Insert(i, m_selectedTap);
-                        SelectedTab = m_selectedTap;
+                        TabPages.Remove(m_selectedTab);
+                        TabPages.Insert(i, m_selectedTab);
+                        SelectedTab = m_selectedTab;
                         m_isPageMoving = true;
                         return;
                     }
@@ -84,14 +84,14 @@ namespace com.Lorvabex.GenericLibrary.Controls
                 // means no move.
                 for (int i = TabPages.Count - 1; i >= 0; i--)
                 {
-                    if (m_selectedTap == TabPages[i]) return;
+                    if (m_selectedTab == TabPages[i]) return;
                     Rectangle temp = GetTabRect(i);
                     if (p.X > temp.X + temp.Width / 2)
                     {
                         SelectedTab = null;
-                        TabPages.Remove(m_selectedTap);
-                        TabPages.Insert(i, m_selectedTap);
-                        SelectedTab = m_selectedTap;
+                        TabPages.Remove(m_selectedTab);
+                        TabPages.Insert(i, m_selectedTab);
+                        SelectedTab = m_selectedTab;
                         m_isPageMoving = true;
                         return;
                     }

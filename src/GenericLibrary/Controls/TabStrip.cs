@@ -173,9 +173,9 @@ namespace com.Lorvabex.GenericLibrary.Controls
             // leaves it at 0, so only a repaint happens. Adding an image shifts later tabs by 14.
             int gap = 0;
             if (m_images[i] == null && image != null)
-                gap = imageWith;
+                gap = imageWidth;
             else if (m_images[i] != null && image == null)
-                gap = -imageWith;
+                gap = -imageWidth;
             m_images[i] = image;
             // A hidden tab has zero length. The image is still stored, and ChangeVisibility
             // measures it when the tab is shown again.
@@ -227,11 +227,11 @@ namespace com.Lorvabex.GenericLibrary.Controls
 
             Graphics g = CreateGraphics();
             // This uses the same measure as GetBoundingRect: rounded text width + 2 * padding,
-            // plus imageWith + 2 with an image. A 40.4 px text gives 50, or 66 with an image.
+            // plus imageWidth + 2 with an image. A 40.4 px text gives 50, or 66 with an image.
             int fittingSize = (int)Math.Round(g.MeasureString(name, Font).Width) + 2 * tabPadding;
 
             if (m_images[i] != null)
-                fittingSize += imageWith + 2;
+                fittingSize += imageWidth + 2;
             g.Dispose();
 
             // The gap is the new length minus the current one along the strip axis. A negative gap
@@ -282,7 +282,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
                 fittingSize = (int)Math.Round(g.MeasureString(m_tabs[i], Font).Width) + 2 * tabPadding;
 
                 if (m_images[i] != null)
-                    fittingSize += imageWith + 2;
+                    fittingSize += imageWidth + 2;
             }
 
             g.Dispose();
@@ -328,7 +328,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
                 fittingSize = (int)Math.Round(g.MeasureString(name, Font).Width) + 2 * tabPadding;
 
                 if (image != null)
-                    fittingSize += imageWith + 2;
+                    fittingSize += imageWidth + 2;
             }
             
             g.Dispose();
@@ -546,10 +546,10 @@ namespace com.Lorvabex.GenericLibrary.Controls
         }
 
         /// <summary>
-        /// This is the side length of the square tab image. Layout reserves imageWith + 2 px for
+        /// This is the side length of the square tab image. Layout reserves imageWidth + 2 px for
         /// it.
         /// </summary>
-        private int imageWith = 14;
+        private int imageWidth = 14;
 
         private void PaintDockHorizontal(PaintEventArgs e)
         {
@@ -566,15 +566,15 @@ namespace com.Lorvabex.GenericLibrary.Controls
                     Rectangle layout = m_bounds[i];
 
                     Image image = m_images[i];
-                    Rectangle iamgeRect = Rectangle.Empty;
+                    Rectangle imageRect = Rectangle.Empty;
                     if (image != null)
                     {
                         // The image sits 5 px in from the tab's left edge and is centred by
                         // (height - 14) / 2, e.g. (19 - 14) / 2 = 2. The text rect moves right so
                         // centred text clears the image.
-                        iamgeRect = new Rectangle(layout.Left + 5, (layout.Height - imageWith) / 2, imageWith, imageWith);
-                        layout.X += imageWith;
-                        layout.Width -= imageWith;
+                        imageRect = new Rectangle(layout.Left + 5, (layout.Height - imageWidth) / 2, imageWidth, imageWidth);
+                        layout.X += imageWidth;
+                        layout.Width -= imageWidth;
                     }
 
                     if (i == SelectedIndex)
@@ -582,7 +582,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
                         // The text and image move up 2 px to match the highlight offset in
                         // DrawTabs.
                         layout.Offset(0, -2);
-                        iamgeRect.Offset(0, -2);
+                        imageRect.Offset(0, -2);
                         e.Graphics.DrawString(tabContent, Font, m_selectedTextBrush, layout, format);
                     }
                     else
@@ -592,7 +592,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
 
                     if (image != null)
                     {
-                        e.Graphics.DrawImage(image, iamgeRect);
+                        e.Graphics.DrawImage(image, imageRect);
                     }
                 }
             }
@@ -608,18 +608,18 @@ namespace com.Lorvabex.GenericLibrary.Controls
                     Rectangle layout = m_bounds[i];
 
                     Image image = m_images[i];
-                    Rectangle iamgeRect = Rectangle.Empty;
+                    Rectangle imageRect = Rectangle.Empty;
                     if (image != null)
                     {
-                        iamgeRect = new Rectangle(layout.Left + (layout.Width - imageWith) / 2, layout.Top + 5, imageWith, imageWith);
-                        layout.Y += imageWith;
-                        layout.Height -= imageWith;
+                        imageRect = new Rectangle(layout.Left + (layout.Width - imageWidth) / 2, layout.Top + 5, imageWidth, imageWidth);
+                        layout.Y += imageWidth;
+                        layout.Height -= imageWidth;
                     }
 
                     if (i == SelectedIndex)
                     {
                         layout.Offset(2, 0);
-                        iamgeRect.Offset(2, 0);
+                        imageRect.Offset(2, 0);
                         Utilities.DrawString(e.Graphics, tabContent, Font, (float)(layout.Left + layout.Width / 2), (float)(layout.Top + layout.Height / 2), m_selectedTextBrush, 90, ContentAlignment.MiddleCenter, true);
                     }
                     else
@@ -629,7 +629,7 @@ namespace com.Lorvabex.GenericLibrary.Controls
 
                     if (image != null)
                     {
-                        e.Graphics.DrawImage(image, iamgeRect);
+                        e.Graphics.DrawImage(image, imageRect);
                     }
                 }
             }

@@ -205,37 +205,37 @@ namespace com.Lorvabex.GenericLibrary.Controls
         /// </summary>
         private void SetPoint(Control control, Point point)
         {
-            Rectangle parentDimentions = control.ClientRectangle;
-            Point parentCentre = new Point((parentDimentions.Right - parentDimentions.Left) / 2, (parentDimentions.Bottom - parentDimentions.Top) / 2);
-            Rectangle m_desiredLocation = Rectangle.Empty;
+            Rectangle parentDimensions = control.ClientRectangle;
+            Point parentCentre = new Point((parentDimensions.Right - parentDimensions.Left) / 2, (parentDimensions.Bottom - parentDimensions.Top) / 2);
+            Rectangle desiredLocation = Rectangle.Empty;
 
             if (point.X >= parentCentre.X && point.Y >= parentCentre.Y)
             {
-                m_desiredLocation = new Rectangle(point, DesiredSize);
+                desiredLocation = new Rectangle(point, DesiredSize);
                 m_arrowOnTop = true;
                 m_arrowPos = 0;
             }
             else if (point.X < parentCentre.X && point.Y >= parentCentre.Y)
             {
-                m_desiredLocation = new Rectangle(point.X - DesiredSize.Width, point.Y, DesiredSize.Width, DesiredSize.Height);
+                desiredLocation = new Rectangle(point.X - DesiredSize.Width, point.Y, DesiredSize.Width, DesiredSize.Height);
                 m_arrowOnTop = true;
                 m_arrowPos = DesiredSize.Width;
             }
             else if (point.X < parentCentre.X && point.Y < parentCentre.Y)
             {
-                m_desiredLocation = new Rectangle(point.X - DesiredSize.Width, point.Y - DesiredSize.Height, DesiredSize.Width, DesiredSize.Height);
+                desiredLocation = new Rectangle(point.X - DesiredSize.Width, point.Y - DesiredSize.Height, DesiredSize.Width, DesiredSize.Height);
                 m_arrowOnTop = false;
                 m_arrowPos = DesiredSize.Width;
             }
             else if (point.X >= parentCentre.X && point.Y < parentCentre.Y)
             {
-                m_desiredLocation = new Rectangle(point.X, point.Y - DesiredSize.Height, DesiredSize.Width, DesiredSize.Height);
+                desiredLocation = new Rectangle(point.X, point.Y - DesiredSize.Height, DesiredSize.Width, DesiredSize.Height);
                 m_arrowOnTop = false;
                 m_arrowPos = 0;
             }
 
             Rectangle screen = Screen.FromControl(control).WorkingArea;
-            Rectangle rect = control.RectangleToScreen(m_desiredLocation);
+            Rectangle rect = control.RectangleToScreen(desiredLocation);
 
             // Vertical overflow only flips the arrow side; the rectangle is not recomputed.
             // Horizontal overflow shifts the arrow by the overflow: Left -30 against a screen Left

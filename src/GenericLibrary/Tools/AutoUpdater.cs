@@ -25,7 +25,7 @@ namespace com.Lorvabex.GenericLibrary.Tools
         Update m_update;
 
         ContextMenu m_contextMenu;
-        MenuItem m_disableMenu;
+        MenuItem m_cancelMenu;
 
         ServiceData m_currentServiceData;
 
@@ -409,10 +409,10 @@ namespace com.Lorvabex.GenericLibrary.Tools
             {
                 m_contextMenu = new ContextMenu();
 
-                m_disableMenu = new MenuItem(Resources.Strings.CancelUpdate);
-                m_disableMenu.Click += new EventHandler(m_cancelMenu_Click);
+                m_cancelMenu = new MenuItem(Resources.Strings.CancelUpdate);
+                m_cancelMenu.Click += new EventHandler(m_cancelMenu_Click);
                 
-                m_contextMenu.MenuItems.Add(m_disableMenu);
+                m_contextMenu.MenuItems.Add(m_cancelMenu);
                 m_notifyIcon.ContextMenu = m_contextMenu;
             }
         }

@@ -92,11 +92,11 @@ namespace com.Lorvabex.GenericLibrary.Tools
 			String[] pathNodes = path.Split(".".ToCharArray());
 			int i = 0;
 			
-			Branch<Fruit> go = this[pathNodes[i++]];
-			while (go != null && i < pathNodes.Length)
-				go = go[pathNodes[i++]];
+			Branch<Fruit> growth = this[pathNodes[i++]];
+			while (growth != null && i < pathNodes.Length)
+				growth = growth[pathNodes[i++]];
 			
-			return go;
+			return growth;
 		}
 		
 		public Object ChoiceGrowth
@@ -270,9 +270,9 @@ namespace com.Lorvabex.GenericLibrary.Tools
 			if (IsFruit)
 				return;
 			
-			foreach (Branch<Fruit> go in m_children.Values)
+			foreach (Branch<Fruit> child in m_children.Values)
 			{
-				go.Shake();
+				child.Shake();
 			}
 			
 			if (m_selected != null && m_default != null && !(m_selected as Branch<Fruit>).Stable)

@@ -191,11 +191,11 @@ namespace com.Lorvabex.GenericLibrary.Tools
             OnExceptionAdd(EventArgs.Empty);
             if (critical)
             {
-                OnCritialExceptionAdd(EventArgs.Empty);
+                OnCriticalExceptionAdd(EventArgs.Empty);
             }
         }
 
-        static void OnCritialExceptionAdd(EventArgs args)
+        static void OnCriticalExceptionAdd(EventArgs args)
         {
             if (CriticalExceptionAdd != null)
             {

@@ -104,8 +104,8 @@ namespace com.Lorvabex.GenericLibrary.Tools
             hashedDataBytes = md5Hasher.ComputeHash(hashedDataBytes);
 
             string hashCheck = String.Empty;
-            foreach (byte flob in hashedDataBytes)
-                hashCheck += String.Format("{0:x2}", flob);
+            foreach (byte b in hashedDataBytes)
+                hashCheck += String.Format("{0:x2}", b);
             return hashCheck;
         }
 
@@ -285,10 +285,10 @@ namespace com.Lorvabex.GenericLibrary.Tools
                 for (int i = 4; i < lines.Length; i++)
                 {
                     string[] fields = lines[i].Split("\t".ToCharArray());
-                    Uri compareUpUri;
-                    if (fields.Length == 3 && Uri.TryCreate(fields[0], UriKind.Absolute, out compareUpUri))
+                    Uri fileUri;
+                    if (fields.Length == 3 && Uri.TryCreate(fields[0], UriKind.Absolute, out fileUri))
                     {
-                        downloads.Add(new Download(compareUpUri, Application.UserAppDataPath + Path.DirectorySeparatorChar + fields[2], fields[1]));
+                        downloads.Add(new Download(fileUri, Application.UserAppDataPath + Path.DirectorySeparatorChar + fields[2], fields[1]));
                     }
                 }
 

@@ -178,7 +178,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
                      // Due time 0 gives the first tick immediately. The forms timer waits one full
                      // interval.
                      m_threadedTimer = new System.Threading.Timer(
-                        new System.Threading.TimerCallback(timer_Tick_2), null, 0, m_interval);
+                        new System.Threading.TimerCallback(threadedTimer_Tick), null, 0, m_interval);
                   }
                   else
                   {
@@ -227,7 +227,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
          m_stopWatch.Reset();
       }
 
-      private void timer_Tick_2(object sender)
+      private void threadedTimer_Tick(object sender)
       {
          // Thread-pool callbacks can overlap when a Tick handler runs longer than the interval.
          // The lock serialises them and keeps them from interleaving with Start.

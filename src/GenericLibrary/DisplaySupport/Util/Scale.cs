@@ -196,7 +196,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
             if (BeforeScaleValidated != null) BeforeScaleValidated(this, new EventArgs());
             // Sections are built first, then merged into the flat Values/Positions/RawValues
             // arrays.
-            CreatSubScales();
+            CreateSubScales();
             OrderScale();
             m_initialised = true;
             if (ScaleValidated != null) ScaleValidated(this, new EventArgs());
@@ -232,17 +232,17 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
 
         #endregion
 
-        #region CreatSubScales
-        private void CreatSubScales()
+        #region CreateSubScales
+        private void CreateSubScales()
         {
-            float startValue, endValue, converteStartValue, convertedEndValue, startPos, endPos, temp;
+            float startValue, endValue, convertedStartValue, convertedEndValue, startPos, endPos, temp;
             bool isReversed = false;
 
             lock (m_subScaleLock)
             {
                 startValue = m_rawStartValue;
                 endValue = m_rawEndValue;
-                converteStartValue = m_displayStartValue;
+                convertedStartValue = m_displayStartValue;
                 convertedEndValue = m_displayEndValue;
                 startPos = m_startPosition;
                 endPos = m_endPosition;
@@ -260,8 +260,8 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
                     startPos = endPos;
                     endPos = temp;
 
-                    temp = converteStartValue;
-                    converteStartValue = convertedEndValue;
+                    temp = convertedStartValue;
+                    convertedStartValue = convertedEndValue;
                     convertedEndValue = temp;
                     isReversed = true;
 
@@ -272,7 +272,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
                 {
                     float previousPosition = startPos;
                     float previousValue = startValue;
-                    float previousConvertedValue = converteStartValue;
+                    float previousConvertedValue = convertedStartValue;
                     string firstUnits = String.Empty;
                     int nodeStart = 0;
                     // nodeStart is the first node past the start value; the units in force there

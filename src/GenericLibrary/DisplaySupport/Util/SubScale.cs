@@ -65,29 +65,28 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util {
         {
             // divide the scale length by the number of intervals specified
             float interval = 1000000000;
-            float IncPer;
+            float stepCount;
             if (incPer == 0)
             {
-                IncPer = 0;
+                stepCount = 0;
             }
             else
             {
                 // incPer is the minimum screen size per step, so this is how many steps fit the
                 // position span, e.g. 300 px / 15 = 20 steps.
-                IncPer = (m_endPosition - m_startPosition) / incPer;
+                stepCount = (m_endPosition - m_startPosition) / incPer;
             }
             // Zero or tiny spans still ask for at least one step, which keeps the loop finite.
-            if (Math.Abs(IncPer) < 1)
+            if (Math.Abs(stepCount) < 1)
             {
-                IncPer = 1;
+                stepCount = 1;
             }
-            float ItemCountToDraw = Math.Abs(IncPer);
+            float ItemCountToDraw = Math.Abs(stepCount);
 
             if (m_convertedEndValue != m_convertedStartValue)
             {
                 //calculate the interval between adjacent axis points
                 float value = m_convertedEndValue - m_convertedStartValue;
-                float ItemCountToDrawF = (float)ItemCountToDraw;
                 int multiplier = 2;
                 float workingValue = 0;
 

@@ -27,8 +27,8 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
             // Writes a new package straight to disk from the given files. Existing content at this
             // path is overwritten.
             FileStream writer = new FileStream(packageFilename, FileMode.Create, FileAccess.Write);
-            Byte[] lengthOfString = CreateBytes(validityString);
-            writer.Write(lengthOfString, 0, lengthOfString.Length);
+            Byte[] validityBytes = CreateBytes(validityString);
+            writer.Write(validityBytes, 0, validityBytes.Length);
             foreach (IFile file in files)
             {
                 // Rewinds first so the full Length bytes are copied, whatever position the caller
@@ -316,8 +316,8 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
 
             string tempPath = Path.GetTempFileName();
             FileStream newProject = new FileStream(tempPath, FileMode.Create, FileAccess.Write);
-            byte[] lengthOfString = CreateBytes(m_validityString);
-            newProject.Write(lengthOfString, 0, lengthOfString.Length);
+            byte[] validityBytes = CreateBytes(m_validityString);
+            newProject.Write(validityBytes, 0, validityBytes.Length);
 
 
             //save our new or modified files
@@ -518,31 +518,31 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
             ManifestAddReport added = ManifestAddReport.OK;
             if (file.Name != newName)
             {
-                StickyFile isStickyFile = file as StickyFile;
-                VirtualStickyFile isVFile = file as VirtualStickyFile;
+                StickyFile stickyFile = file as StickyFile;
+                VirtualStickyFile virtualFile = file as VirtualStickyFile;
                 if (m_virtualFileManifest.Contains(newName))
                 {
                     return ManifestAddReport.FilenameAlreadyExists;
                 }
 
-                if (isStickyFile != null)
+                if (stickyFile != null)
                 {
-                    isVFile = VirtualStickyFile.FromIFile(isStickyFile);
+                    virtualFile = VirtualStickyFile.FromIFile(stickyFile);
 
-                    isVFile.SetName(newName);
+                    virtualFile.SetName(newName);
                     m_deleted.Add(file.Name);
-                    added = m_virtualFileManifest.Add(isVFile);
+                    added = m_virtualFileManifest.Add(virtualFile);
                 }
-                else if (isVFile != null)
+                else if (virtualFile != null)
                 {
                     if (m_fileManifest.Contains(file.Name))
                     {
                         m_deleted.Add(file.Name);
                     }
-                    isVFile.SetName(newName);
+                    virtualFile.SetName(newName);
                     if (FileRenamed != null)
                     {
-                        FileRenamed(this, new IFileEventArgs(isVFile));
+                        FileRenamed(this, new IFileEventArgs(virtualFile));
                     }
                 }
                 // This un-marks a previously deleted name that is now taken again.

@@ -32,7 +32,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
         private MethodInvoker m_renderInvoker;
         private Rectangle m_quickInvalidRect = Rectangle.Empty;
         private Bitmap m_backGround;
-        private BorderStyle m_orderStyle = BorderStyle.FixedSingle;
+        private BorderStyle m_borderStyle = BorderStyle.FixedSingle;
         protected bool m_useBackBuffer = true;
         private Rectangle m_rendercalledRectangle = Rectangle.Empty;
         private object m_graphicsLock = new object();
@@ -96,13 +96,13 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
         {
             set
             {                
-                if (m_orderStyle != value)
+                if (m_borderStyle != value)
                 {                                       
                     // if we're currently rendering in our back-buffer, trying to dispose of the
                     // buffer will fail because it's currently in use, so enter our lock...                                        
                     lock (m_graphicsLock)
                     {
-                        m_orderStyle = value;
+                        m_borderStyle = value;
                         if (m_graphics != null)
                         {
                             m_graphics.Dispose();
@@ -117,7 +117,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
             }
             get
             {
-                return m_orderStyle;
+                return m_borderStyle;
 
             }
 
@@ -324,10 +324,10 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
                         ThemeManager.DrawTextBox(e.Graphics, clientRect, LeftBounds, state);
                     }
 
-                    Rectangle BottomLeftBounds = new Rectangle(0, 0, Width, SystemInformation.Border3DSize.Height);
-                    if (BottomLeftBounds.IntersectsWith(e.ClipRectangle))
+                    Rectangle TopBounds = new Rectangle(0, 0, Width, SystemInformation.Border3DSize.Height);
+                    if (TopBounds.IntersectsWith(e.ClipRectangle))
                     {
-                        ThemeManager.DrawTextBox(e.Graphics, clientRect, BottomLeftBounds, state);
+                        ThemeManager.DrawTextBox(e.Graphics, clientRect, TopBounds, state);
                     }
 
                     Rectangle RightBounds = new Rectangle(Width - SystemInformation.Border3DSize.Width, 0, Width, Height);
@@ -336,10 +336,10 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Control2D.Canvas
                         ThemeManager.DrawTextBox(e.Graphics, clientRect, RightBounds, state);
                     }
 
-                    Rectangle BottomRightBounds = new Rectangle(0, Height - SystemInformation.Border3DSize.Height, Width, SystemInformation.Border3DSize.Height);
-                    if (BottomRightBounds.IntersectsWith(e.ClipRectangle))
+                    Rectangle BottomBounds = new Rectangle(0, Height - SystemInformation.Border3DSize.Height, Width, SystemInformation.Border3DSize.Height);
+                    if (BottomBounds.IntersectsWith(e.ClipRectangle))
                     {
-                        ThemeManager.DrawTextBox(e.Graphics, clientRect, BottomRightBounds, state);
+                        ThemeManager.DrawTextBox(e.Graphics, clientRect, BottomBounds, state);
                     }
 
                 }
