@@ -76,9 +76,7 @@ namespace com.Lorvabex.GenericLibrary
 		{
 			get 
 			{
-				bool ret = false;
-				ret = m_hasExecuted;
-				return ret;
+				return m_hasExecuted;
 			}
 		}
 		#endregion Properties

@@ -76,8 +76,6 @@ namespace com.Lorvabex.GenericLibrary.Controls
             splitter.Move += new EventHandler(splitter_Move);
             panel1.BringToFront();
             mainPanel.SendToBack();
-            m_mouseEnterHandler = new EventHandler(button_MouseEnter);
-            m_mouseClickHandler = new EventHandler(label_Click);
             // The timer polls the pointer once per second to decide whether the unpinned menu
             // should slide back in.
             m_timer = new System.Windows.Forms.Timer();
@@ -705,30 +703,6 @@ namespace com.Lorvabex.GenericLibrary.Controls
             SlideMenuBar item = sender as SlideMenuBar;
             if (item != null)
                 Pinned = item.Pinned;
-        }
-
-        void label_Click(object sender, EventArgs e)
-        {
-            System.Windows.Forms.ToolStripButton lbl = sender as System.Windows.Forms.ToolStripButton;
-            SlideMenuBar mnu = lbl.Tag as SlideMenuBar;
-
-            if (m_pinned)
-            {
-                mnu.Focus();
-            }
-        }
-
-        void button_MouseEnter(object sender, EventArgs e)
-        {
-            System.Windows.Forms.ToolStripButton lbl = sender as System.Windows.Forms.ToolStripButton;
-            SlideMenuBar mnu = lbl.Tag as SlideMenuBar;
-
-            if (!m_pinned)
-            {
-                SlideOut();
-                mnu.SendToBack();
-                mnu.Focus();
-            }
         }
 
         private void InitializeComponent()

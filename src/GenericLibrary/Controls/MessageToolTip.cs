@@ -39,9 +39,5 @@ namespace com.Lorvabex.GenericLibrary.Controls
                 msgLabel.Top = 30;
             }
         }
-
-        private void defaultLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
-        {
-        }
     }
 }

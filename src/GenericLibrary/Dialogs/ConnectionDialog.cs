@@ -15,7 +15,6 @@ namespace com.Lorvabex.GenericLibrary.Dialogs
     public partial class ConnectionDialog : Form
     {
         private Thread m_conThread = null;
-        private AutoResetEvent m_finishedFlag = new AutoResetEvent(false);
         /// <summary>
         /// This gate is set when the handle is created, when the form is closing, or by close(). A
         /// worker waits on it before setting DialogResult.

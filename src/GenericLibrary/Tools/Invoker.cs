@@ -19,7 +19,6 @@ namespace com.Lorvabex.GenericLibrary.Tools
 
         static volatile Form m_form = null;
         static object m_listLock = new object();
-        static volatile ReaderWriterLock m_lock;
         static Dictionary<string, TaskProcessor.Thread<Task>> m_beginInvokeProcessors;
 
         public static Form UISynchronizationContextObject

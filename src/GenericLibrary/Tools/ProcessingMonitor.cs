@@ -338,7 +338,6 @@ namespace com.Lorvabex.GenericLibrary.Tools
 			}
 			lockCount--;
 		}
-		private object m_lockObj = new object();
 		private volatile int lockCount;
 
 

@@ -269,8 +269,7 @@ namespace com.Lorvabex.GenericLibrary.Tools
 
             StringWriter sw = new StringWriter();
             xml.Save(sw);
-            string returnValue = sw.ToString();
-            return returnValue;
+            return sw.ToString();
         }
 
         #region IEnumerable<Download> Members

@@ -114,7 +114,6 @@ namespace com.Lorvabex.GenericLibrary.Tools
             private int m_threadDestructionDelay = 30;
             private ThreadPriority m_threadPriority = ThreadPriority.Normal;
             private object m_lock = new object();
-            private object m_createThreadLock = new object();
             private string m_name = string.Empty;
 
             public event EventHandler<T> TaskFinished;
@@ -122,11 +121,6 @@ namespace com.Lorvabex.GenericLibrary.Tools
             public event EventHandler<T> TaskAdded;
             public event EventHandler TasksCleared;
             public event EventHandler ProcessingThreadEnded;
-
-            private Thread(string name, int threadDestructionDelay)
-                : this(name, threadDestructionDelay, ThreadPriority.Normal)
-            {
-            }
 
             internal Thread(string name, int threadDestructionDelay, ThreadPriority priority)
             {

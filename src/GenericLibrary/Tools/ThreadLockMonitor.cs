@@ -12,7 +12,6 @@ namespace com.Lorvabex.GenericLibrary.Tools
         static ThreadLockMonitor m_monitor;
         Thread m_monitorThread;
 
-        bool m_threadLockDetected = false;
         bool m_monitoring = false;
         int m_maxThreadWait = 2000;
 

@@ -13,7 +13,6 @@ namespace com.Lorvabex.GenericLibrary.Tools
     {
         private Popup m_popup;
         private bool m_locked;
-        private static ToolTipMonitor m_focusDefault;
         private static ToolTipMonitor m_default;
 
         private ToolTipMonitor()

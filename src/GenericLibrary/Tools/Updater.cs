@@ -136,11 +136,6 @@ namespace com.Lorvabex.GenericLibrary.Tools
             return null;
         }
 
-        private static bool RemoteCertValidate(object sender, X509Certificate cert, X509Chain chain, System.Net.Security.SslPolicyErrors error)
-        {
-            return error == SslPolicyErrors.None;
-        }
-
         public static Version LaterVersion(Version version1, Version version2)
         {
             if (version1.Major > version2.Major)

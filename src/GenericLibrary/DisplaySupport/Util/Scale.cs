@@ -324,11 +324,11 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
                                 float convertedTempVal = m_nodes[latterNode].Y;
                                 if (isReversed)
                                 {
-                                    m_subScales.Add(new SubScale(convertedTempVal, previousConvertedValue, (float)tempVal, previousValue, tempPos, previousPosition, m_sizePerIncrements, m_skipEverySecondThreshold, m_units[latterNode], m_decimalPlaces));
+                                    m_subScales.Add(new SubScale(convertedTempVal, previousConvertedValue, tempVal, previousValue, tempPos, previousPosition, m_sizePerIncrements, m_skipEverySecondThreshold, m_units[latterNode], m_decimalPlaces));
                                 }
                                 else
                                 {
-                                    m_subScales.Add(new SubScale(previousConvertedValue, convertedTempVal, (float)previousValue, tempVal, previousPosition, tempPos, m_sizePerIncrements, m_skipEverySecondThreshold, m_units[latterNode], m_decimalPlaces));
+                                    m_subScales.Add(new SubScale(previousConvertedValue, convertedTempVal, previousValue, tempVal, previousPosition, tempPos, m_sizePerIncrements, m_skipEverySecondThreshold, m_units[latterNode], m_decimalPlaces));
                                 }
 
                                 previousPosition = tempPos;
@@ -344,11 +344,11 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
                             float convertedTempVal = convertedEndValue;
                             if (isReversed)
                             {
-                                m_subScales.Add(new SubScale(convertedTempVal, previousConvertedValue, (float)tempVal, previousValue, tempPos, previousPosition, m_sizePerIncrements, m_skipEverySecondThreshold, firstUnits, m_decimalPlaces));
+                                m_subScales.Add(new SubScale(convertedTempVal, previousConvertedValue, tempVal, previousValue, tempPos, previousPosition, m_sizePerIncrements, m_skipEverySecondThreshold, firstUnits, m_decimalPlaces));
                             }
                             else
                             {
-                                m_subScales.Add(new SubScale(previousConvertedValue, convertedTempVal, (float)previousValue, tempVal, previousPosition, tempPos, m_sizePerIncrements, m_skipEverySecondThreshold, firstUnits, m_decimalPlaces));
+                                m_subScales.Add(new SubScale(previousConvertedValue, convertedTempVal, previousValue, tempVal, previousPosition, tempPos, m_sizePerIncrements, m_skipEverySecondThreshold, firstUnits, m_decimalPlaces));
                             }
                             previousPosition = tempPos;
                             previousValue = tempVal;
@@ -490,15 +490,13 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
             // divides by zero.
             float m = (node2.Y - node1.Y) / (node2.X - node1.X);
             float c = node1.Y - m * node1.X;
-            float ret = (m*x)+c;
-            return ret;
+            return (m*x)+c;
         }
         private float toRawValue(float y,PointF node1,PointF node2)
         {
             float m = (node2.Y - node1.Y) / (node2.X - node1.X);
             float c = node1.Y - m * node1.X;
-            float ret = (y-c)/m;
-            return ret;
+            return (y-c)/m;
         }
 	}
 }

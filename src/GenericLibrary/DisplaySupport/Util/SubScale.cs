@@ -94,14 +94,14 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util {
                 while (true)
                 {
                     workingValue = Math.Abs(value / interval);
-                    if (workingValue >= ItemCountToDrawF)
+                    if (workingValue >= ItemCountToDraw)
                     {
                         break;
                     }
                     interval = interval / 2;
                     multiplier = 2;
                     workingValue = Math.Abs(value / interval);
-                    if (workingValue >= ItemCountToDrawF)
+                    if (workingValue >= ItemCountToDraw)
                         break;
                     interval /= 5;
                     multiplier = 5;
@@ -109,8 +109,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util {
 
                 //round the interval
 
-                float convertInterval = (float)Math.Round((float)(interval * multiplier), decimalPlaces);
-                interval = convertInterval;
+                interval = (float)Math.Round((float)(interval * multiplier), decimalPlaces);
                 // Never smaller than one unit of the last shown decimal, e.g. 0.01 for two
                 // decimals, or rounded labels would repeat.
                 float smallestValue = (float)Math.Round((float)(1 / Math.Pow(10, decimalPlaces)), decimalPlaces);

@@ -378,7 +378,6 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
                 random = new Random(i);
             }
 
-            Color retColor;
             int next = random.Next();
             // The remainder of 255 gives 0 to 254, so a channel never reaches 255. Alpha is always
             // opaque.
@@ -388,8 +387,7 @@ namespace com.Lorvabex.GenericLibrary.DisplaySupport.Util
             next = random.Next();
             float blue = next % 255f;
 
-            retColor = Color.FromArgb(255, (int)red, (int)green, (int)blue);
-            return retColor;
+            return Color.FromArgb(255, (int)red, (int)green, (int)blue);
         }
 
         /// <summary>

@@ -87,8 +87,6 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
         bool m_isTemporary = false;
         bool m_isClosed = false;
 
-        ManualResetEvent m_streamLock = new ManualResetEvent(true);
-
         private StickyPackage(string validityString)
         {
             m_validityString = validityString;

@@ -79,9 +79,7 @@ namespace com.Lorvabex.GenericLibrary.Tools.Util
 			if( hex.Length > 2 || hex.Length <= 0 )
 				throw new ArgumentException("hex must be 1 or 2 characters in length");
 			
-			byte newByte = byte.Parse(hex, System.Globalization.NumberStyles.HexNumber);
-
-			return newByte;
+			return byte.Parse(hex, System.Globalization.NumberStyles.HexNumber);
 		}
 
 		/// <summary>
