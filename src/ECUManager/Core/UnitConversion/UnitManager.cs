@@ -1076,16 +1076,16 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, litres, litersHourUnitConverter, true);
 
             //Gallons/Hour
-            UnitConverter pintsHourUnitConverter = new UnitConverter("gal / hr");
-            pintsHourUnitConverter.ChannelType = (int)UnitType.FuelRate;
-            pintsHourUnitConverter.LargeIncrement = 100;
-            pintsHourUnitConverter.NormalIncrement = 10;
-            pintsHourUnitConverter.SmallIncrement = 2;
-            pintsHourUnitConverter.AddNode(0, 0, "gal/hr");
-            pintsHourUnitConverter.AddNode(1000, (2.642F), "gal/hr");
-            pintsHourUnitConverter.DecimalPlaces = 2;
+            UnitConverter fuelRateGallonsHourUnitConverter = new UnitConverter("gal / hr");
+            fuelRateGallonsHourUnitConverter.ChannelType = (int)UnitType.FuelRate;
+            fuelRateGallonsHourUnitConverter.LargeIncrement = 100;
+            fuelRateGallonsHourUnitConverter.NormalIncrement = 10;
+            fuelRateGallonsHourUnitConverter.SmallIncrement = 2;
+            fuelRateGallonsHourUnitConverter.AddNode(0, 0, "gal/hr");
+            fuelRateGallonsHourUnitConverter.AddNode(1000, (2.642F), "gal/hr");
+            fuelRateGallonsHourUnitConverter.DecimalPlaces = 2;
 
-            Add(name, usGallons, pintsHourUnitConverter, true);
+            Add(name, usGallons, fuelRateGallonsHourUnitConverter, true);
 
             //Injector lb/h
             UnitConverter injLbsUnitConverter = new UnitConverter("Inj lb/hr");
@@ -1542,30 +1542,30 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "AFR - Gasoline/Petrol", afrUnitConverter, true);
 
             //Methanol Air Fuel Ratio
-            UnitConverter geUnitConverter = new UnitConverter("Methanol AFR");
-            geUnitConverter.ChannelType = (int)UnitType.AFR;
-            geUnitConverter.LargeIncrement = 77;
-            geUnitConverter.NormalIncrement = 39;
-            geUnitConverter.SmallIncrement = 19;
+            UnitConverter methanolAfrUnitConverter = new UnitConverter("Methanol AFR");
+            methanolAfrUnitConverter.ChannelType = (int)UnitType.AFR;
+            methanolAfrUnitConverter.LargeIncrement = 77;
+            methanolAfrUnitConverter.NormalIncrement = 39;
+            methanolAfrUnitConverter.SmallIncrement = 19;
             // Methanol scale: raw 1000 reads about 6.47 AFR on the line through these nodes.
-            geUnitConverter.AddNode(680, 4.4F, "AFR");
-            geUnitConverter.AddNode(1360, (8.8F), "AFR");
-            geUnitConverter.DecimalPlaces = 2;
+            methanolAfrUnitConverter.AddNode(680, 4.4F, "AFR");
+            methanolAfrUnitConverter.AddNode(1360, (8.8F), "AFR");
+            methanolAfrUnitConverter.DecimalPlaces = 2;
 
-            Add(name, "AFR - Methanol", geUnitConverter, true);
+            Add(name, "AFR - Methanol", methanolAfrUnitConverter, true);
 
             //Ethanol Air Fuel Ratio
-            UnitConverter maUnitConverter = new UnitConverter("Ethanol AFR");
-            maUnitConverter.ChannelType = (int)UnitType.AFR;
-            maUnitConverter.LargeIncrement = 77;
-            maUnitConverter.NormalIncrement = 39;
-            maUnitConverter.SmallIncrement = 19;
+            UnitConverter ethanolAfrUnitConverter = new UnitConverter("Ethanol AFR");
+            ethanolAfrUnitConverter.ChannelType = (int)UnitType.AFR;
+            ethanolAfrUnitConverter.LargeIncrement = 77;
+            ethanolAfrUnitConverter.NormalIncrement = 39;
+            ethanolAfrUnitConverter.SmallIncrement = 19;
             // Ethanol scale: raw 1000 reads 9.0 AFR on the line through these nodes.
-            maUnitConverter.AddNode(680, (6.12F), "AFR");
-            maUnitConverter.AddNode(1360, (12.24F), "AFR");
-            maUnitConverter.DecimalPlaces = 2;
+            ethanolAfrUnitConverter.AddNode(680, (6.12F), "AFR");
+            ethanolAfrUnitConverter.AddNode(1360, (12.24F), "AFR");
+            ethanolAfrUnitConverter.DecimalPlaces = 2;
 
-            Add(name, "AFR - Ethanol", maUnitConverter, true);
+            Add(name, "AFR - Ethanol", ethanolAfrUnitConverter, true);
         }
 
         private void CreateTemperatureGroup(string name)
@@ -1905,16 +1905,16 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, "g/s", gramsPerSecUnitConverter, true);
 
             //kgs per hour
-            UnitConverter kgHrUnitConverter1 = new UnitConverter("kg/hr ");
-            kgHrUnitConverter1.ChannelType = (int)UnitType.MassFlow;
-            kgHrUnitConverter1.LargeIncrement = 100;
-            kgHrUnitConverter1.NormalIncrement = 10;
-            kgHrUnitConverter1.SmallIncrement = 1;
-            kgHrUnitConverter1.AddNode(0, 0, "kg/hr");
-            kgHrUnitConverter1.AddNode(1000, 1, "kg/hr");
-            kgHrUnitConverter1.DecimalPlaces = 2;
+            UnitConverter massFlowKgHrUnitConverter = new UnitConverter("kg/hr ");
+            massFlowKgHrUnitConverter.ChannelType = (int)UnitType.MassFlow;
+            massFlowKgHrUnitConverter.LargeIncrement = 100;
+            massFlowKgHrUnitConverter.NormalIncrement = 10;
+            massFlowKgHrUnitConverter.SmallIncrement = 1;
+            massFlowKgHrUnitConverter.AddNode(0, 0, "kg/hr");
+            massFlowKgHrUnitConverter.AddNode(1000, 1, "kg/hr");
+            massFlowKgHrUnitConverter.DecimalPlaces = 2;
 
-            Add(name, "kg/hr", kgHrUnitConverter1, true);
+            Add(name, "kg/hr", massFlowKgHrUnitConverter, true);
 
             UnitConverter lbHrUnitConverter = new UnitConverter("lb/hr ");
             lbHrUnitConverter.ChannelType = (int)UnitType.MassFlow;
