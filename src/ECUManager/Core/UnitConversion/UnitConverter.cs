@@ -265,7 +265,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
       string suffix;
 
       // Goes through the string overload so the result is formatted with DecimalPlaces.
-      Convert((float)value, 0, out converted, out suffix);
+      Convert(value, 0, out converted, out suffix);
     }
 
     /// <summary>

@@ -2119,8 +2119,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             // The value is taken out to display units through the source converter, then back to
             // raw through the target. For example, with display value = raw / 20 for one type and
             // raw / 100 for the other, raw 40 becomes 2.0 and then 200.
-            float temp = fromConverter.Convert(raw);
-            newRaw = toConverter.ConvertToBase(temp);
+            newRaw = toConverter.ConvertToBase(fromConverter.Convert(raw));
             return true;
         }
 
@@ -2143,8 +2142,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             UnitConverter fromConverter = GetSelectedConverter(from);
             UnitConverter toConverter = GetSelectedConverter(to);
 
-            float temp = fromConverter.Convert(raw);
-            return toConverter.ConvertToBase(temp);
+            return toConverter.ConvertToBase(fromConverter.Convert(raw));
         }
 
         /// <summary>

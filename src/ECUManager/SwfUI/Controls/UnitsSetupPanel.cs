@@ -69,8 +69,6 @@ namespace com.Lorvabex.ECUManager.SwfUI.Controls
     /// </summary>
     public void Apply()
     {
-      int i = 0;
-
       //The location of a group is strictly important at any time for saving.
       foreach (DataGridViewRow row in dataGridView.Rows)
       {
@@ -79,8 +77,6 @@ namespace com.Lorvabex.ECUManager.SwfUI.Controls
 
         Branch<UnitConverter> converter = m_unitConverters.GetItem(m_unitConverters.GetGroup(group), unit);
         m_unitConverters.SetSelectedGroupItem(converter);
-
-        ++i;
       }
       m_unitConverters.Save();
     }
