@@ -77,10 +77,10 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
                         ThemeManager.DrawTextBox(e.Graphics, clientRect, LeftBounds, state);
                     }
 
-                    Rectangle BottomLeftBounds = new Rectangle(clientRect.X, clientRect.Y, clientRect.Width, SystemInformation.Border3DSize.Height);
-                    if (BottomLeftBounds.IntersectsWith(e.ClipRectangle))
+                    Rectangle TopBounds = new Rectangle(clientRect.X, clientRect.Y, clientRect.Width, SystemInformation.Border3DSize.Height);
+                    if (TopBounds.IntersectsWith(e.ClipRectangle))
                     {
-                        ThemeManager.DrawTextBox(e.Graphics, clientRect, BottomLeftBounds, state);
+                        ThemeManager.DrawTextBox(e.Graphics, clientRect, TopBounds, state);
                     }
 
                     Rectangle RightBounds = new Rectangle(clientRect.Right - SystemInformation.Border3DSize.Width, clientRect.Y, SystemInformation.Border3DSize.Width, clientRect.Height);
@@ -89,10 +89,10 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
                         ThemeManager.DrawTextBox(e.Graphics, clientRect, RightBounds, state);
                     }
 
-                    Rectangle BottomRightBounds = new Rectangle(clientRect.X, clientRect.Bottom - SystemInformation.Border3DSize.Height, clientRect.Width, SystemInformation.Border3DSize.Height);
-                    if (BottomRightBounds.IntersectsWith(e.ClipRectangle))
+                    Rectangle BottomBounds = new Rectangle(clientRect.X, clientRect.Bottom - SystemInformation.Border3DSize.Height, clientRect.Width, SystemInformation.Border3DSize.Height);
+                    if (BottomBounds.IntersectsWith(e.ClipRectangle))
                     {
-                        ThemeManager.DrawTextBox(e.Graphics, clientRect, BottomRightBounds, state);
+                        ThemeManager.DrawTextBox(e.Graphics, clientRect, BottomBounds, state);
                     }
 
                 }

@@ -190,24 +190,24 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 
                     foreach (TreeNode node in this.Nodes)
                     {
-                        SubLogNode logNode = node as SubLogNode;
+                        SubLogNode subLogNode = node as SubLogNode;
                                                 
-                        if (logNode != null && logNode.SubLog == dataview)
+                        if (subLogNode != null && subLogNode.SubLog == dataview)
                         {
                             flag = true;
 
                             // Hidden sublogs stay listed only while the owning log's ViewHidden is
                             // set.
-                            if (logNode.SubLog.Visible || logNode.SubLog.Log.ViewHidden)
+                            if (subLogNode.SubLog.Visible || subLogNode.SubLog.Log.ViewHidden)
                             {
-                                logNode.Update();
+                                subLogNode.Update();
                             }
                             else
                             {
-                                removeNodes.Add(logNode);
+                                removeNodes.Add(subLogNode);
                             }
                         }
-                        else if (logNode == null)
+                        else if (subLogNode == null)
                         {
                             // Other disposable children are left over from the single-sublog
                             // layout and are dropped.
@@ -311,11 +311,11 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
             }
             foreach (TreeNode node in this.Nodes)
             {
-                IDLVTreeNode logNode = node as IDLVTreeNode;
+                IDLVTreeNode disposableNode = node as IDLVTreeNode;
 
-                if (logNode != null)
+                if (disposableNode != null)
                 {
-                    logNode.Dispose();
+                    disposableNode.Dispose();
                 }
                 else
                 {

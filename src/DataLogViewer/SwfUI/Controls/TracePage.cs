@@ -51,7 +51,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			m_hasBeenNamed = false;
 			Margin = new Padding(0, 0, 0, 4);
 
-			Resize += new EventHandler(ChannelDataTraceStrip_Resize);
+			Resize += new EventHandler(TracePage_Resize);
 
 			TraceBackColor = m_traceBackColor;
 
@@ -289,10 +289,10 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			if (end > m_range.End - timeOffset)
 			{
 				double offset = end - (m_range.End - timeOffset);
-				double newStart = end + timeOffset;
+				double newEnd = end + timeOffset;
 
-				if (newStart > m_range.EndBoundary)
-					offset -= (newStart - m_range.EndBoundary);
+				if (newEnd > m_range.EndBoundary)
+					offset -= (newEnd - m_range.EndBoundary);
 
 				if ((offset != 0))
 					m_tracePreview.ViewSelection.Value += offset;
@@ -387,8 +387,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 
 
 		/// <summary>
-		/// Values are written with the current culture's ToString, and SetSettings reads them back
-		/// with the same culture.
+		/// Values are written with the invariant culture, and SetSettings reads them back through
+		/// ProjectSetting.TryParseDouble.
 		/// </summary>
 		public ProjectSettingsObject Settings
 		{
@@ -551,7 +551,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			UpdateMaximumTimeSpan();
 		}
 
-		void ChannelDataTraceStrip_Resize(object sender, EventArgs e)
+		void TracePage_Resize(object sender, EventArgs e)
 		{
 			AdjustSizes();
 		}

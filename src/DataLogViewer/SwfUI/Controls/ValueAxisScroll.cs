@@ -161,16 +161,16 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
             base.OnMouseDown(e);
             
             double value = ScreenToValue(e.Y);
-            float screenTop = ValueToScreen(m_selection.Start);
-            float screenBottom = ValueToScreen(m_selection.End);
+            float startY = ValueToScreen(m_selection.Start);
+            float endY = ValueToScreen(m_selection.End);
 
             // Screen positions grow downward, so the start value maps to the lower edge; a hit
             // within 3 pixels of it grabs the bottom handle.
-            if (e.Y <= screenTop + 3 && e.Y >= screenTop - 3)
+            if (e.Y <= startY + 3 && e.Y >= startY - 3)
             {
                 mouseOnBarBottom = true;
             }
-            else if (e.Y <= screenBottom + 3 && e.Y >= screenBottom - 3)
+            else if (e.Y <= endY + 3 && e.Y >= endY - 3)
             {
                 mouseOnBarTop = true;
             }
@@ -200,14 +200,14 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
         {
             base.OnMouseMove(e);
             
-            float screenTop = ValueToScreen(m_selection.Start);
-            float screenBottom = ValueToScreen(m_selection.End);
+            float startY = ValueToScreen(m_selection.Start);
+            float endY = ValueToScreen(m_selection.End);
 
-            if (e.Y <= screenTop + 3 && e.Y >= screenTop - 3)
+            if (e.Y <= startY + 3 && e.Y >= startY - 3)
             {
                 Cursor = Cursors.HSplit;
             }
-            else if (e.Y <= screenBottom + 3 && e.Y >= screenBottom - 3)
+            else if (e.Y <= endY + 3 && e.Y >= endY - 3)
             {
                 Cursor = Cursors.HSplit;
             }

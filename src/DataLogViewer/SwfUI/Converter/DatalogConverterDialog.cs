@@ -143,10 +143,10 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Converter
                 int value;
 
                 channel.ChannelName = Convert.ToString(row.Cells[m_nameColumn.Index].Value).Trim();
-                int unitType = Array.IndexOf(m_unitTypeTexts, Convert.ToString(row.Cells[m_unitTypeColumn.Index].Value));
-                if (unitType >= 0)
+                int unitTypeIndex = Array.IndexOf(m_unitTypeTexts, Convert.ToString(row.Cells[m_unitTypeColumn.Index].Value));
+                if (unitTypeIndex >= 0)
                 {
-                    channel.UnitType = m_unitTypes[unitType];
+                    channel.UnitType = m_unitTypes[unitTypeIndex];
                 }
                 if (int.TryParse(Convert.ToString(row.Cells[m_maximumColumn.Index].Value), out value))
                 {

@@ -13,7 +13,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Dialogs
         private System.ComponentModel.IContainer components = null;
         private TextBox textBox1;
         private Label label1;
-        private Button cButton;
+        private Button cancelButton;
         private Button okButton;
         private Label label2;
         private Label label3;
@@ -40,7 +40,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Dialogs
             set 
             { 
                 m_startTime = value;
-                // The raw seconds are kept for the caller; only the label shows the formatted
+                // The raw time in ms is kept for the caller; only the label shows the formatted
                 // time, and it is refreshed on every set.
                 timePosLabel.Text = TimeSpanParser.GetTimeFormatString(m_startTime);
             }
@@ -73,7 +73,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Dialogs
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TraceNoteDialog));
             this.textBox1 = new TextBox();
             this.label1 = new Label();
-            this.cButton = new Button();
+            this.cancelButton = new Button();
             this.okButton = new Button();
             this.label2 = new Label();
             this.label3 = new Label();
@@ -91,12 +91,12 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Dialogs
             resources.ApplyResources(this.label1, "label1");
             this.label1.Name = "label1";
             // 
-            // cButton
+            // cancelButton
             // 
-            this.cButton.DialogResult = DialogResult.Cancel;
-            resources.ApplyResources(this.cButton, "cButton");
-            this.cButton.Name = "cButton";
-            this.cButton.UseVisualStyleBackColor = true;
+            this.cancelButton.DialogResult = DialogResult.Cancel;
+            resources.ApplyResources(this.cancelButton, "cancelButton");
+            this.cancelButton.Name = "cancelButton";
+            this.cancelButton.UseVisualStyleBackColor = true;
             // 
             // okButton
             // 
@@ -130,13 +130,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Dialogs
             this.AcceptButton = this.okButton;
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.CancelButton = this.cButton;
+            this.CancelButton = this.cancelButton;
             this.Controls.Add(this.timeLengthLabel);
             this.Controls.Add(this.timePosLabel);
             this.Controls.Add(this.label3);
             this.Controls.Add(this.label2);
             this.Controls.Add(this.okButton);
-            this.Controls.Add(this.cButton);
+            this.Controls.Add(this.cancelButton);
             this.Controls.Add(this.label1);
             this.Controls.Add(this.textBox1);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;

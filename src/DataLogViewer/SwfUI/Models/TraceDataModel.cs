@@ -37,12 +37,12 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 					SubLog subLog = dd.SubLog;
 					Log log = subLog.Log;
 					int chnlPos = subLog.IndexOf(dd.ChannelInformation);
-					// logPos is the sub log's index within its log, and it is written under the
-					// "SubLog" key that SetSettings reads back.
-					int logPos = log.IndexOf(subLog);
+					// The sub log's index within its log is written under the "SubLog" key that
+					// SetSettings reads back.
+					int subLogPos = log.IndexOf(subLog);
 					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psLog = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("Log", new string[] { log.Name });
 					psoSetting.Settings.Add(psLog);
-					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psSubLog = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("SubLog", new string[] { logPos.ToString() });
+					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psSubLog = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("SubLog", new string[] { subLogPos.ToString() });
 					psoSetting.Settings.Add(psSubLog);
 					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psData = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("Data", new string[] { chnlPos.ToString() });
 					psoSetting.Settings.Add(psData);

@@ -93,25 +93,25 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 
 				// The columns are laid out right to left from the buffer's right edge: current,
 				// maximum, minimum, average.
-				int left = m_prevPaintRect.Width - m_selectionOffset - keyControl.ValueColumnWidth - keyControl.MaximumValueColumnWidth - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
+				int valueLeft = m_prevPaintRect.Width - m_selectionOffset - keyControl.ValueColumnWidth - keyControl.MaximumValueColumnWidth - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
 
-				int valueLeft = m_prevPaintRect.Width - m_selectionOffset - keyControl.MaximumValueColumnWidth - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
-				int maxLeft = m_prevPaintRect.Width - m_selectionOffset - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
-				int minLeft = m_prevPaintRect.Width - m_selectionOffset - keyControl.AverageValueColumnWidth;
+				int maxLeft = m_prevPaintRect.Width - m_selectionOffset - keyControl.MaximumValueColumnWidth - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
+				int minLeft = m_prevPaintRect.Width - m_selectionOffset - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
+				int avgLeft = m_prevPaintRect.Width - m_selectionOffset - keyControl.AverageValueColumnWidth;
 
 				int j = 0;
 
-				int currentLeft = left;
-				int currentValueLeft = valueLeft, currentMaxLeft = maxLeft, currentMinLeft = minLeft;
+				int currentValueLeft = valueLeft;
+				int currentMaxLeft = maxLeft, currentMinLeft = minLeft, currentAvgLeft = avgLeft;
 
 				foreach (DisplayData dd in model)
 				{
 					// Each row starts from the default columns again, so one long name pushes out
 					// only its own row.
-					left = currentLeft;
 					valueLeft = currentValueLeft;
 					maxLeft = currentMaxLeft;
 					minLeft = currentMinLeft;
+					avgLeft = currentAvgLeft;
 					int itemHeight = m_infoLabelFont.Height;
 					// Row j sits (j+1)*(height+3) above the bottom, so the first channel is the
 					// lowest row.
@@ -152,13 +152,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 					// When the name plus a 50 pixel margin reaches the value column, all columns
 					// move right of the name; e.g. a 120 pixel label at left 5 puts the value
 					// column at 175.
-					if (left <= lrect.Left + 50 + labelSize.Width - leftOffset)
+					if (valueLeft <= lrect.Left + 50 + labelSize.Width - leftOffset)
 					{
-						left = (int)Math.Round(lrect.Left) + 50 + (int)Math.Round(labelSize.Width) - leftOffset;
+						valueLeft = (int)Math.Round(lrect.Left) + 50 + (int)Math.Round(labelSize.Width) - leftOffset;
 
-						valueLeft = left + keyControl.ValueColumnWidth;
-						maxLeft = valueLeft + keyControl.MaximumValueColumnWidth;
-						minLeft = maxLeft + keyControl.MinimumValueColumnWidth;
+						maxLeft = valueLeft + keyControl.ValueColumnWidth;
+						minLeft = maxLeft + keyControl.MaximumValueColumnWidth;
+						avgLeft = minLeft + keyControl.MinimumValueColumnWidth;
 					}
 
 					if (dd == model.SelectedData && model.Count > 1)
@@ -166,12 +166,12 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 						// The selected row is drawn in bold, matching the bold font used to
 						// measure it.
 						DrawItem(bg, lrect, dd == model.SelectedData, model.GetVisibility(dd),
-							name, m_labelFont, left + leftOffset, valueLeft + leftOffset, maxLeft + leftOffset, minLeft + leftOffset);
+							name, m_labelFont, valueLeft + leftOffset, maxLeft + leftOffset, minLeft + leftOffset, avgLeft + leftOffset);
 					}
 					else
 					{
 						DrawItem(bg, lrect, dd == model.SelectedData, model.GetVisibility(dd),
-							name, m_infoLabelFont, left + leftOffset, valueLeft + leftOffset, maxLeft + leftOffset, minLeft + leftOffset);
+							name, m_infoLabelFont, valueLeft + leftOffset, maxLeft + leftOffset, minLeft + leftOffset, avgLeft + leftOffset);
 					}
 					j++;
 				}
@@ -206,18 +206,18 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 
 			// This uses the real rectangle's Right with no selection shift, so the column
 			// positions match the icons drawn into the shifted buffer.
-			int left = m_prevPaintRect.Right - keyControl.ValueColumnWidth - keyControl.MaximumValueColumnWidth - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
-			int valueLeft = m_prevPaintRect.Right - keyControl.MaximumValueColumnWidth - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
-			int maxLeft = m_prevPaintRect.Right - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
-			int minLeft = m_prevPaintRect.Right - keyControl.AverageValueColumnWidth;
-			int currentLeft = left;
-			int currentValueLeft = valueLeft, currentMaxLeft = maxLeft, currentMinLeft = minLeft;
+			int valueLeft = m_prevPaintRect.Right - keyControl.ValueColumnWidth - keyControl.MaximumValueColumnWidth - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
+			int maxLeft = m_prevPaintRect.Right - keyControl.MaximumValueColumnWidth - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
+			int minLeft = m_prevPaintRect.Right - keyControl.MinimumValueColumnWidth - keyControl.AverageValueColumnWidth;
+			int avgLeft = m_prevPaintRect.Right - keyControl.AverageValueColumnWidth;
+			int currentValueLeft = valueLeft;
+			int currentMaxLeft = maxLeft, currentMinLeft = minLeft, currentAvgLeft = avgLeft;
 			foreach (DisplayData dd in model)
 			{
-				left = currentLeft;
 				valueLeft = currentValueLeft;
 				maxLeft = currentMaxLeft;
 				minLeft = currentMinLeft;
+				avgLeft = currentAvgLeft;
 
 				string name = Core.ChannelInformation.DisplayName(dd.ChannelInformation, dd.SubLog);
 
@@ -231,13 +231,13 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 					labelSize = g.MeasureString(name, m_infoLabelFont);
 				}
 
-				if (left <= lrect.Left + 50 + labelSize.Width)
+				if (valueLeft <= lrect.Left + 50 + labelSize.Width)
 				{
-					left = lrect.Left + 50 + (int)Math.Round(labelSize.Width);
+					valueLeft = lrect.Left + 50 + (int)Math.Round(labelSize.Width);
 
-					valueLeft = left + keyControl.ValueColumnWidth;
-					maxLeft = valueLeft + keyControl.MaximumValueColumnWidth;
-					minLeft = maxLeft + keyControl.MinimumValueColumnWidth;
+					maxLeft = valueLeft + keyControl.ValueColumnWidth;
+					minLeft = maxLeft + keyControl.MaximumValueColumnWidth;
+					avgLeft = minLeft + keyControl.MinimumValueColumnWidth;
 				}
 
 				ChannelInformation ci = dd.ChannelInformation;
@@ -277,7 +277,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 
 				DrawItemText(g, lItemRect, dd == model.SelectedData && model.Count > 1,
 					currentSelectionValue, max, min, avg,
-					left, valueLeft, maxLeft, minLeft);
+					valueLeft, maxLeft, minLeft, avgLeft);
 				j++;
 			}
 		}
@@ -345,7 +345,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 			gb.Dispose();
 		}
 
-		void DrawItemText(Graphics g, RectangleF lrect, bool selected, string text1, string text2, string text3, string text4,
+		void DrawItemText(Graphics g, RectangleF lrect, bool selected, string valueText, string maxText, string minText, string avgText,
 			int valueLeft, int maxLeft, int minLeft, int avgLeft)
 		{
 			int offset = 0;
@@ -359,10 +359,10 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 			g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SystemDefault;
 
 			
-			g.DrawString(text1, m_infoLabelFont, m_textBrush, valueLeft - offset, lrect.Top + 1);
-			g.DrawString(text2, m_infoLabelFont, m_textBrush, maxLeft - offset, lrect.Top + 1);
-			g.DrawString(text3, m_infoLabelFont, m_textBrush, minLeft - offset, lrect.Top + 1);
-			g.DrawString(text4, m_infoLabelFont, m_textBrush, avgLeft - offset, lrect.Top + 1);
+			g.DrawString(valueText, m_infoLabelFont, m_textBrush, valueLeft - offset, lrect.Top + 1);
+			g.DrawString(maxText, m_infoLabelFont, m_textBrush, maxLeft - offset, lrect.Top + 1);
+			g.DrawString(minText, m_infoLabelFont, m_textBrush, minLeft - offset, lrect.Top + 1);
+			g.DrawString(avgText, m_infoLabelFont, m_textBrush, avgLeft - offset, lrect.Top + 1);
 		}
 
 		public void Paint(Object sender, PaintEventArgs e)

@@ -61,50 +61,50 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 				Paint(e.Graphics, RenderStyle.Screen, dataControl, dataControl.DataRectangle);
 		}
 
-		public void Paint(Graphics g, RenderStyle renderStyle, IDataDisplayControl m_display, Rectangle dataRectangle)
+		public void Paint(Graphics g, RenderStyle renderStyle, IDataDisplayControl display, Rectangle dataRectangle)
 		{
 			g.SetClip(new Rectangle(dataRectangle.X, dataRectangle.Y, dataRectangle.Width + 1, dataRectangle.Height + 1));
 			m_renderStyle = renderStyle;
 			
-			if (m_display.Data != null)
+			if (display.Data != null)
 			{
 				if (m_allInvalid || m_prevRect != dataRectangle)
 				{
-					UpdateAllData(m_display, dataRectangle);
+					UpdateAllData(display, dataRectangle);
 					m_prevRect = dataRectangle;
 				}
 				else if (m_invalidList.Count > 0)
 				{
-					UpdateInvalidData(m_display, dataRectangle);
+					UpdateInvalidData(display, dataRectangle);
 				}
 
 				g.IntersectClip(new Rectangle(dataRectangle.X - 1, dataRectangle.Y - 1, dataRectangle.Width + 2, dataRectangle.Height + 2));
 				foreach (KeyValuePair<DisplayData, IList<DisplayPoints>> points in m_points)
 				{
 					// The selected channel is skipped here and drawn last so that it lies on top.
-					if (points.Key != m_display.Data.SelectedData) DrawData(g, m_display, points.Key, points.Value, dataRectangle);
+					if (points.Key != display.Data.SelectedData) DrawData(g, display, points.Key, points.Value, dataRectangle);
 				}
 
-				if (m_display.Data.SelectedData != null && m_points.ContainsKey(m_display.Data.SelectedData))
+				if (display.Data.SelectedData != null && m_points.ContainsKey(display.Data.SelectedData))
 				{
-					DrawData(g, m_display, m_display.Data.SelectedData, m_points[m_display.Data.SelectedData], dataRectangle);
+					DrawData(g, display, display.Data.SelectedData, m_points[display.Data.SelectedData], dataRectangle);
 				}
 			}
 		}
 
-		void UpdateAllData(IDataDisplayControl m_display, Rectangle rect)
+		void UpdateAllData(IDataDisplayControl display, Rectangle rect)
 		{
 			m_points.Clear();
 			// A zero span would make the time scale in CullPoints infinite, so no points are
 			// built.
-			if (m_display.Data != null && m_display.Range.Span != 0)
+			if (display.Data != null && display.Range.Span != 0)
 			{
 				IList<DisplayPoints> list;
-				foreach (DisplayData dd in m_display.Data)
+				foreach (DisplayData dd in display.Data)
 				{
-					if (m_display.Data.GetVisibility(dd))
+					if (display.Data.GetVisibility(dd))
 					{
-						list = CullPoints(m_display, dd, rect);
+						list = CullPoints(display, dd, rect);
 						m_points.Add(dd, list);
 					}
 				}
@@ -114,14 +114,14 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 			m_invalidList.Clear();
 		}
 
-		void UpdateInvalidData(IDataDisplayControl m_display, Rectangle rect)
+		void UpdateInvalidData(IDataDisplayControl display, Rectangle rect)
 		{
 			IList<DisplayPoints> list;
 			foreach (DisplayData dd in m_invalidList)
 			{
-				if (m_display.Data.GetVisibility(dd) && m_display.Range.Span != 0)
+				if (display.Data.GetVisibility(dd) && display.Range.Span != 0)
 				{
-					list = CullPoints(m_display, dd, rect);
+					list = CullPoints(display, dd, rect);
 					m_points[dd] = list;
 				}
 				else
@@ -132,7 +132,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 			m_invalidList.Clear();
 		}
 
-		void DrawData(Graphics g, IDataControl m_display, DisplayData displayData, IList<DisplayPoints> pointsList, Rectangle rect)
+		void DrawData(Graphics g, IDataControl display, DisplayData displayData, IList<DisplayPoints> pointsList, Rectangle rect)
 		{
 			m_pen.Width = m_lineWidth;
 			m_pen.LineJoin = LineJoin.Round;
@@ -154,7 +154,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 					if (m_renderStyle == RenderStyle.Hardcopy) m_pen.Color = ColorModifier.Invert(m_pen.Color.A, m_pen.Color);
 
 					g.SmoothingMode = SmoothingMode.None;
-					if (displayData == m_display.Data.SelectedData && m_emphisisSelected)
+					if (displayData == display.Data.SelectedData && m_emphisisSelected)
 					{
                         m_pen.Width = m_lineWidth * 3;
 						m_pen.LineJoin = LineJoin.Round;
@@ -202,10 +202,10 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 		/// pixel column keeps two points taken from the values that fell in it, so the vertical
 		/// extent is kept.
 		/// </summary>
-		IList<DisplayPoints> CullPoints(IDataDisplayControl m_display, DisplayData displayData, Rectangle displayRect)
+		IList<DisplayPoints> CullPoints(IDataDisplayControl display, DisplayData displayData, Rectangle displayRect)
 		{
-			double timeScale = (Math.Max(displayRect.Width, 1) / m_display.Range.Span);
-			SwfUI.Models.TraceDataModel.ValueMaxMin scale = m_display.Data.GetMaxMins(displayData.ChannelInformation.ScaleGroup);
+			double timeScale = (Math.Max(displayRect.Width, 1) / display.Range.Span);
+			SwfUI.Models.TraceDataModel.ValueMaxMin scale = display.Data.GetMaxMins(displayData.ChannelInformation.ScaleGroup);
 			float scaleMax = scale.max;
 			float scaleMin = scale.min;
 
@@ -217,16 +217,16 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 			}
 			float valueScale = displayRect.Height / (float)(scaleMax - scaleMin);
 
-			// No. of pixels to the left of the display
+			// The sub-log's time offset in ms
 			double offset = 0;
-			if (m_display.EnableOffset)
+			if (display.EnableOffset)
 			{
 				offset = displayData.SubLog.Offset;
 			}
 
-			int valueIndexBefore = displayData.GetIndexBefore(m_display.Range.Start - offset);
+			int valueIndexBefore = displayData.GetIndexBefore(display.Range.Start - offset);
 			if (valueIndexBefore == -1) valueIndexBefore = 0;
-			int valueIndexAfter = displayData.GetIndexAfter(m_display.Range.End - offset);
+			int valueIndexAfter = displayData.GetIndexAfter(display.Range.End - offset);
 			if (valueIndexAfter == -1) valueIndexAfter = displayData.Count - 1;
 
 			int effectiveIndexBefore = valueIndexBefore;
@@ -261,18 +261,18 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 					int valueCount = valueIndexAfter - valueIndexBefore + 1;
 					// Time to pixels: (t - start + offset) * scale; e.g. over a 10 s span 500
 					// pixels wide, t = 2 s gives x = 100.
-					float left = (float)Math.Round((displayData[valueIndexBefore].Time - m_display.Range.Start + offset) * timeScale);
+					float left = (float)Math.Round((displayData[valueIndexBefore].Time - display.Range.Start + offset) * timeScale);
 					float displayLeft = displayRect.Left;
-					float right = (float)Math.Round((displayData[valueIndexAfter].Time - m_display.Range.Start + offset) * timeScale);
-					float displayRight = displayRect.Left + left;
-					float displayRight2 = displayRect.Left + right;
+					float right = (float)Math.Round((displayData[valueIndexAfter].Time - display.Range.Start + offset) * timeScale);
+					float sectionLeft = displayRect.Left + left;
+					float sectionRight = displayRect.Left + right;
 					
 					//Maximum size of the output buffer
-					PointF[] output = new PointF[(int)Math.Min(valueCount, 2 * Math.Max(Math.Min(displayRect.Width + 1, displayRight2 - displayRight + 1), 2))];
+					PointF[] output = new PointF[(int)Math.Min(valueCount, 2 * Math.Max(Math.Min(displayRect.Width + 1, sectionRight - sectionLeft + 1), 2))];
 					
 					DisplayPoints displayPoints = new DisplayPoints(output);
 
-					if (m_display.Range.Span / 50 < displayData.TimeSpan / displayData.Count)
+					if (display.Range.Span / 50 < displayData.TimeSpan / displayData.Count)
 						displayPoints.LineCap = LineCap.RoundAnchor;
 
 					displayPoints.Color = displayData.Color;
@@ -290,7 +290,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 						for (int j = valueIndexBefore; j <= valueIndexAfter; j++)
 						{
 							double itemTime = displayData[j].Time;
-							double offsetDb = ((itemTime - m_display.Range.Start + offset) * timeScale);
+							double offsetDb = ((itemTime - display.Range.Start + offset) * timeScale);
 							if (displayData[j].IsReal)
 							{
 								// If every sample fits, the samples are copied as they are with no

@@ -237,12 +237,12 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
         {
 
             PixelFormat pixel = bitmap.PixelFormat;
-            // Bytes, not bits, per pixel: 3 for 24 bpp RGB and 4 for 32 bpp ARGB.
-            int bitsPerPixel = 3;
+            // Bytes per pixel: 3 for 24 bpp RGB and 4 for 32 bpp ARGB.
+            int bytesPerPixel = 3;
 
             if (pixel == PixelFormat.Format32bppArgb)
             {
-                bitsPerPixel = 4;
+                bytesPerPixel = 4;
             }
 
             int dotRadius = 2;
@@ -258,23 +258,23 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
             }
 
 
-            BitmapData t = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, pixel);
+            BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, pixel);
 
             int k = 0;
 
-            for (int y = 0; y < t.Height; y++)
+            for (int y = 0; y < bitmapData.Height; y++)
             {
-                byte* row = (byte*)(void*)t.Scan0 + (y * t.Stride);
+                byte* row = (byte*)(void*)bitmapData.Scan0 + (y * bitmapData.Stride);
 
-                for (int x = 0; x < t.Width; x++)
+                for (int x = 0; x < bitmapData.Width; x++)
                 {
                     // Bitmap memory stores each pixel as B, G, R, then alpha.
-                    row[x * bitsPerPixel + 0] = color.B;
-                    row[x * bitsPerPixel + 1] = color.G;
-                    row[x * bitsPerPixel + 2] = color.R;
+                    row[x * bytesPerPixel + 0] = color.B;
+                    row[x * bytesPerPixel + 1] = color.G;
+                    row[x * bytesPerPixel + 2] = color.R;
                     if (pixel == PixelFormat.Format32bppArgb)
                     {
-                        row[x * bitsPerPixel + 3] = 0xFF;
+                        row[x * bytesPerPixel + 3] = 0xFF;
                     }
                 }
             }
@@ -314,12 +314,11 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                 {
                     for (int i = -dotRadius; i <= dotRadius; i++)
                     {
-                        // The names are swapped: xOffset is the row and yOffset is the column.
-                        int xOffset = y + i;
+                        int pixelRow = y + i;
 
-                        if (xOffset < 0 || xOffset >= t.Height) continue;
+                        if (pixelRow < 0 || pixelRow >= bitmapData.Height) continue;
 
-                        byte* row = (byte*)(void*)t.Scan0 + (xOffset * t.Stride);
+                        byte* row = (byte*)(void*)bitmapData.Scan0 + (pixelRow * bitmapData.Stride);
 
                         // Z is normalised to 0..1: the low half raises green from 0 to 255 with
                         // blue at 255, the high half lowers blue from 255 to 0. Those values go
@@ -340,20 +339,20 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 
                         for (int j = -dotRadius; j <= dotRadius; j++)
                         {
-                            int yOffset = x + j;
+                            int pixelColumn = x + j;
 
-                            if (yOffset < 0 || yOffset >= t.Width) continue;
+                            if (pixelColumn < 0 || pixelColumn >= bitmapData.Width) continue;
 
                             float a = 1.0f - (float)(Math.Sqrt(Math.Pow(i, 2) + Math.Pow(j, 2)) / maxLength);
 
-                            row[yOffset * bitsPerPixel + 0] = 0;
+                            row[pixelColumn * bytesPerPixel + 0] = 0;
                             // Blends with the pixel already there by alpha a, so overlapping dots
                             // mix at their edges.
-                            row[yOffset * bitsPerPixel + 1] = (byte)(row[yOffset * bitsPerPixel + 1] * (1.0f - a) + blue * a);
-                            row[yOffset * bitsPerPixel + 2] = (byte)(row[yOffset * bitsPerPixel + 2] * (1.0f - a) + green * a);
+                            row[pixelColumn * bytesPerPixel + 1] = (byte)(row[pixelColumn * bytesPerPixel + 1] * (1.0f - a) + blue * a);
+                            row[pixelColumn * bytesPerPixel + 2] = (byte)(row[pixelColumn * bytesPerPixel + 2] * (1.0f - a) + green * a);
                             if (pixel == PixelFormat.Format32bppArgb)
                             {
-                                row[yOffset * bitsPerPixel + 3] = 0xFF;
+                                row[pixelColumn * bytesPerPixel + 3] = 0xFF;
                             }
                         }
                     }
@@ -364,7 +363,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 
 
 
-            bitmap.UnlockBits(t);
+            bitmap.UnlockBits(bitmapData);
         }
 
         private void UpdateScales(Rectangle dataRect)
@@ -505,12 +504,12 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
             ColorBlend colors = new ColorBlend();
             colors.Positions = new float[3];
 
-            int i2 = 0;
+            int stopIndex = 0;
 
             // Fills the three blend stops 0, 0.5 and 1 for green, yellow and red.
             for (float i = 0.0f; i <= 1.0; i += 0.5f)
             {
-                colors.Positions[i2++] = i;
+                colors.Positions[stopIndex++] = i;
             }
 
             colors.Colors = new Color[] { Color.Green, Color.Yellow, Color.Red };

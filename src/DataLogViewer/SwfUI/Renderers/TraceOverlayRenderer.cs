@@ -57,7 +57,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
         /// <summary>
         /// Turns the control's range and selection (milliseconds) into pixel positions inside
         /// dataRect and builds the time format used by the readout. Does nothing when there is no
-        /// data or the range span is zero, which also keeps pixelsPerS from dividing by zero.
+        /// data or the range span is zero, which also keeps pixelsPerMs from dividing by zero.
         /// </summary>
         private void ValidateCursor(IDataDisplayControl dspControl, Rectangle dataRect)
         {
@@ -113,12 +113,11 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                     }
                     m_timeScaleFormat = "{0:HH}" + m_timeScaleFormat;
                     m_timeString = "hour" + m_timeString;
-                    sections++;
                 }
 
                 DisplayData selectedData = dataModel.SelectedData;
                 // Pixels per millisecond. For example 600 px over a 3000 ms span gives 0.2.
-                float pixelsPerS = ((float)dataRect.Width) / (float)dspControl.Range.Span;
+                float pixelsPerMs = ((float)dataRect.Width) / (float)dspControl.Range.Span;
                 TraceDataModel.ValueMaxMin maxMins;
                 float max;
                 float min;
@@ -141,7 +140,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 
                     // The X position is kept even when no sample is found, so the cursor line is
                     // still drawn.
-                    m_cursorPoint.X = dataRect.Left + (float)(dspControl.Selection.Value - dspControl.Range.Start) * pixelsPerS;
+                    m_cursorPoint.X = dataRect.Left + (float)(dspControl.Selection.Value - dspControl.Range.Start) * pixelsPerMs;
                     if (selectedData != null)
                     {
 
@@ -173,8 +172,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                     m_cursorPoint = new PointF();
                 }
 
-                float selectionStart = (float)(dspControl.Selection.Value - dspControl.Range.Start) * pixelsPerS;
-                float selectionEnd = (float)(dspControl.Selection.Value + dspControl.Selection.Span - dspControl.Range.Start) * pixelsPerS;
+                float selectionStart = (float)(dspControl.Selection.Value - dspControl.Range.Start) * pixelsPerMs;
+                float selectionEnd = (float)(dspControl.Selection.Value + dspControl.Selection.Span - dspControl.Range.Start) * pixelsPerMs;
                 // Selection span may be negative when dragged leftward; ordering the edges keeps
                 // the rectangle width positive. It is padded one pixel above and below the data
                 // area.

@@ -179,7 +179,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                     g.SetClip(m_bitmapDataRectangle);
 
                     // Pixels per millisecond; with a zero range span this would be infinite.
-                    float pixelsPerS = ((float)m_bitmapDataRectangle.Width) / (float)dspControl.Range.Span;
+                    float pixelsPerMs = ((float)m_bitmapDataRectangle.Width) / (float)dspControl.Range.Span;
 
                     Color noteShade = ColorModifier.Invert(40, dspControl.BackColor);
                     if (m_renderStyle == RenderStyle.Print)
@@ -190,9 +190,9 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
 
                     foreach (InfomationNote note in infoControl.Notes)
                     {
-                        float noteStart = m_bitmapDataRectangle.Left + (float)(note.Time - dspControl.Range.Start) * pixelsPerS;
+                        float noteStart = m_bitmapDataRectangle.Left + (float)(note.Time - dspControl.Range.Start) * pixelsPerMs;
 
-                        float noteEnd = m_bitmapDataRectangle.Left + (float)(note.Time + note.Length - dspControl.Range.Start) * pixelsPerS;
+                        float noteEnd = m_bitmapDataRectangle.Left + (float)(note.Time + note.Length - dspControl.Range.Start) * pixelsPerMs;
 
                         float start = Math.Min(noteStart, noteEnd);
                         // Notes with negative length are handled by taking the smaller edge as the
