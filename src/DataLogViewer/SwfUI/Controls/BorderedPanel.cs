@@ -17,7 +17,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
     /// </summary>
     class BorderedPanel : System.Windows.Forms.ContainerControl
     {
-        List<Trace> m_traces = new List<Trace>();
         BorderStyle m_borderstyle = BorderStyle.Fixed3D;
 
         public BorderedPanel()

@@ -66,8 +66,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 		/// </summary>
 		private bool m_logOrderChanged = true;
 
-		private System.Windows.Forms.TreeNode m_selectedNode;
-
 		public Core.DisplayPage SelectedDisplayPage
 		{
 			get{ return m_selectedPage; }
@@ -326,7 +324,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			m_selectedLog = null;
 			m_selectedSubLog = null;
 			m_selectedChannel = null;
-			m_selectedNode = node;
 
 			if( dataNode != null && dataNode.DisplayData.SubLog.Visible )
 			{
@@ -386,8 +383,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 
 				foreach( Trace trace in tracePage )
 				{
-					trace.Data.Contains( displayData );
-
 					// The label is one-based and the Tag is zero-based. For example, the label
 					// "Trace 3" carries Tag 2.
 					ToolStripMenuItem menuItem = new ToolStripMenuItem( Resources.Strings.Trace +" "+ traceNumber, null, m_displayClickHandle )

@@ -287,8 +287,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 				}
 
 
-				ProjectSetting text = new ProjectSetting("Text", new string[] { this.Text });
-				produced.Settings.Add(text);
+				produced.Settings.Add(new ProjectSetting("Text", new string[] { this.Text }));
 
 				produced.Settings.Add(new ProjectSetting("XAxisInfo", new string[] { xIndex.ToString() }));
 				produced.Settings.Add(new ProjectSetting("YAxisInfo", new string[] { yIndex.ToString() }));

@@ -145,8 +145,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			menuItem.Click += new EventHandler(addSplitMenuItem_Click);
 			menu.Items.Add(menuItem);
 
-			ToolStripSeparator seperator = new ToolStripSeparator();
-			menu.Items.Add(seperator);
+			menu.Items.Add(new ToolStripSeparator());
 			menuItem = new ToolStripMenuItem(Strings.ClearSplits);
 			menuItem.Click += new EventHandler(clearSplitMenuItem_Click);
 			menu.Items.Add(menuItem);

@@ -1184,13 +1184,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
             return (float)(time - m_range.Start) * scale;
         }
 
-        private float LengthFromTime(double time)
-        {
-            Rectangle dataRectangle = DataRectangle;
-            float scale = (float)dataRectangle.Width / (float)m_range.Span;
-            return (float)time * scale;
-        }
-
         private void EditNote(InfomationNote note)
         {
             TraceNoteDialog editNote = new TraceNoteDialog();

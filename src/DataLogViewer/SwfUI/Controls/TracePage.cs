@@ -35,9 +35,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 		private Panel m_space = new Panel();
 		private TracePreview m_tracePreview = new TracePreview();
 
-		private ContextMenuStrip m_menu = new ContextMenuStrip();
-		private ToolStripSeparator m_menuItemSeperator = new ToolStripSeparator();
-
 		private double m_minSelectionPerc = 0.01;
 		private string m_printDescription = string.Empty;
 
@@ -728,8 +725,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 
 				int bHeight = m_tracePanel.ClientRectangle.Height;
 				int traceHeight = (int)Math.Round((bHeight - totalKeyRecHeight) / (float)m_traceList.Count);
-								
-				int top = 0;
 
 				int space = 50 / m_traceList.Count;
 				
@@ -742,7 +737,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 					if (index != m_traceList.Count - 1)
 					{
 						trace.Height = traceHeight + keyRect.Height - space;
-						top += trace.Height;
 					}
 					else
 					{

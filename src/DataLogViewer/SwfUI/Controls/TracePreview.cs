@@ -455,7 +455,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
             // Pixels per time unit over the data rectangle. Example: 500 px wide over a span of
             // 100 gives 5, so position 250 maps to time 50. A zero maximum span gives an infinite
             // or undefined time.
-            double widthPerTime = (double)dataRect.Width / (double)m_traceDataModel.MaximumTimeSpan;
+            double widthPerTime = (double)dataRect.Width / m_traceDataModel.MaximumTimeSpan;
 
             return position / widthPerTime;
         }

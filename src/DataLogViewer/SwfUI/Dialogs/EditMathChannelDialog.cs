@@ -18,7 +18,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Dialogs
     {
         private static readonly Regex variablePattern = new Regex(@"\{\s*(\d+)\s*\}");
 
-        private Log m_log;
         private MathChannelInformation m_editedChannel;
         private List<ChannelInformation> m_channels = new List<ChannelInformation>();
         private List<ChannelInformation> m_variables = new List<ChannelInformation>();
@@ -47,7 +46,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Dialogs
         /// </summary>
         public void SetValues(string equation, ChannelInformation[] variables, bool locked, Log log)
         {
-            m_log = log;
             m_variables = new List<ChannelInformation>();
             if (variables != null)
             {

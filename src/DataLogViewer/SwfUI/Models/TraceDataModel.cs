@@ -53,7 +53,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 				foreach (KeyValuePair<string, ValueMaxMin> kvp in m_dspMinMax)
 				{
 					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSettingsObject psoZoom = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSettingsObject("AxisZoom");
-					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psGroupName = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("GroupName", new string[] { kvp.Key.ToString() });
+					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psGroupName = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("GroupName", new string[] { kvp.Key });
 					psoZoom.Settings.Add(psGroupName);
 					com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting psMin = new com.Lorvabex.DataLogViewer.Core.ProjectSettings.ProjectSetting("Minimum", new string[] { kvp.Value.min.ToString(CultureInfo.InvariantCulture) });
 					psoZoom.Settings.Add(psMin);
@@ -364,8 +364,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Models
 			float dmin = item.MinRange;
 			float dmax = item.MaxRange;
 			//register the scale group if needed
-			float vmin = item.ChannelInformation.HasDisplayBounds ? (float)Math.Max(dmin, item.ChannelInformation.DisplayMinimum) : dmin;
-			float vmax = item.ChannelInformation.HasDisplayBounds ? (float)Math.Min(dmax, item.ChannelInformation.DisplayMaximum) : dmax;
+			float vmin = item.ChannelInformation.HasDisplayBounds ? Math.Max(dmin, item.ChannelInformation.DisplayMinimum) : dmin;
+			float vmax = item.ChannelInformation.HasDisplayBounds ? Math.Min(dmax, item.ChannelInformation.DisplayMaximum) : dmax;
 
 			if ((m_minMax.ContainsKey(scaleGroup)) && (m_dspMinMax.ContainsKey(scaleGroup)))
 			{

@@ -69,7 +69,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                 TimeSpan end = TimeSpan.FromMilliseconds(dspControl.Range.End);
                 m_timeScaleFormat = string.Empty;
                 m_timeString = string.Empty;
-                int sections = 0;
 
                 // The format is built from the smallest unit upward, each larger unit being
                 // prefixed. For example a 90 s span ending at 90 s gives "{0:mm}:{0:ss}" with
@@ -78,7 +77,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                 {
                     m_timeScaleFormat = "{0:fff}";
                     m_timeString = "ms";
-                    sections++;
                 }
                 // The end test adds seconds even for a short span that sits late in the log, so
                 // the readout shows where it lies.
@@ -91,7 +89,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                     }
                     m_timeScaleFormat = "{0:ss}" + m_timeScaleFormat;
                     m_timeString = "sec" + m_timeString;
-                    sections++;
                 }
                 if (timeSpan.TotalMinutes > 1 && timeSpan.TotalDays < 1 || end.TotalMinutes > 1)
                 {
@@ -102,7 +99,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
                     }
                     m_timeScaleFormat = "{0:mm}" + m_timeScaleFormat;
                     m_timeString = "min" + m_timeString;
-                    sections++;
                 }
                 if (timeSpan.TotalHours > 1 || end.TotalHours > 1)
                 {
@@ -188,19 +184,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Renderers
             }
         }
         #endregion Validates
-        private void DrawItemText(Graphics g, RectangleF lrect, bool selected, string text1, string text2, string text3, string text4, Brush textBrush, int valueLeft, int maxLeft, int minLeft, int avgLeft)
-        {
-            int offset = 0;
-            // The selected row's text is shifted five pixels left.
-            if (selected)
-            {
-                offset = 5;
-            }
-            g.DrawString(text1, SystemFonts.DefaultFont, textBrush, valueLeft - offset, lrect.Top + 1);
-            g.DrawString(text2, SystemFonts.DefaultFont, textBrush, maxLeft - offset, lrect.Top + 1);
-            g.DrawString(text3, SystemFonts.DefaultFont, textBrush, minLeft - offset, lrect.Top + 1);
-            g.DrawString(text4, SystemFonts.DefaultFont, textBrush, avgLeft - offset, lrect.Top + 1);
-        }
         
         #region Render Functions
         SolidBrush m_backTextBrush = new SolidBrush(Color.White);
