@@ -108,7 +108,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //Raw
             UnitConverter rawUnitConverter = new UnitConverter(string.Empty);
-            // Channel type 0 is the fallback for every unknown channel type in
+            // UnitType.Raw is the fallback for every unknown channel type in
             // GetSelectedConverter, so this converter must always be registered.
             rawUnitConverter.ChannelType = (int)UnitType.Raw;
             // The two nodes map raw onto itself, so raw 250 reads 250.
@@ -238,7 +238,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             stepsRateUnitConverter.DecimalPlaces = 0;
 
             // Registered under the same group and item names as the steps converter above, but
-            // with a different ChannelType (75 rather than 22).
+            // with a different ChannelType (StepRate rather than SM_Steps).
             Add("steps", "steps", stepsRateUnitConverter, true);
 
             //Milliseconds per engine cycle
@@ -251,8 +251,8 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             millisecondsPerEngCycleUnitConverter.AddNode(1000, 1, "ms/ECyc");
             millisecondsPerEngCycleUnitConverter.DecimalPlaces = 3;
 
-            // Shares the "Milliseconds"/"ms" names used for channel type 10, but this converter is
-            // channel type 23.
+            // Shares the "Milliseconds"/"ms" names used for UnitType.Time_ms, but this converter is
+            // UnitType.msPerEngCyl.
             Add("Milliseconds", "ms", millisecondsPerEngCycleUnitConverter, true);
 
             //Metres 
@@ -815,7 +815,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
             //MPH
             UnitConverter MPHUnitConverter = new UnitConverter("mph");
-            // Shares channel type 4 with km/h. Because km/h was added first, km/h is the default
+            // Shares UnitType.Speed with km/h. Because km/h was added first, km/h is the default
             // until the user picks mph.
             MPHUnitConverter.ChannelType = (int)UnitType.Speed;
             MPHUnitConverter.LargeIncrement = 100;
@@ -912,7 +912,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             cmUnitConverter.NormalIncrement = 10;
             cmUnitConverter.SmallIncrement = 1;
             cmUnitConverter.AddNode(0, 0, "cm");
-            // Shares channel type 85 with mm. Raw 10000 reads 1 cm, so the raw value is
+            // Shares UnitType.ShorterDistance with mm. Raw 10000 reads 1 cm, so the raw value is
             // micrometres in all three converters here.
             cmUnitConverter.AddNode(10000, 1, "cm");
             cmUnitConverter.DecimalPlaces = 2;
@@ -1048,7 +1048,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             gallonsHourUnitConverter.ChannelType = (int)UnitType.Flow;
             gallonsHourUnitConverter.DecimalPlaces = 2;
             gallonsHourUnitConverter.AddNode(0, 0, "gal/hr");
-            // Raw 1000 reads 15.850323 gal/hr, the ratio used for channel type 18, whose metric
+            // Raw 1000 reads 15.850323 gal/hr, the ratio used for UnitType.Flow, whose metric
             // converter shows the raw value as cc/min.
             gallonsHourUnitConverter.AddNode(1000, (15.850323F), "gal/hr");
 
@@ -1109,7 +1109,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             injLbsPer10UnitConverter.SmallIncrement = 1;
             injLbsPer10UnitConverter.DecimalPlaces = 2;
             injLbsPer10UnitConverter.AddNode(0, 0, "Inj lb/hr");
-            // Ten times the ratio above, for the ×10 channel type 92.
+            // Ten times the ratio above, for the ×10 UnitType.Flowx10.
             injLbsPer10UnitConverter.AddNode(1000, (952.381F), "Inj lb/hr");
 
             Add(name, injLbs, injLbsPer10UnitConverter, true);
@@ -1459,7 +1459,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             Add(name, UnitStrings.Item_psi, PSiUnitConverter, true);
 
             // Also listed under the combined psi/inHg item, so that choosing that item still has a
-            // converter for channel type 27.
+            // converter for UnitType.AbsPressure.
             Add(name, "psi / inHg", PSiUnitConverter, true);
 
 
@@ -1489,7 +1489,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             //Pound-force Per Square Inch
             UnitConverter PSiInhgXUnitConverter = new UnitConverter("mega psi");
             PSiInhgXUnitConverter.ChannelType = (int)UnitType.MegaPressure;
-            // The same split scale at the coarser 56 scale, with the change of unit at raw 101.
+            // The same split scale at the coarser MegaPressure scale, with the change of unit at raw 101.
             PSiInhgXUnitConverter.AddNode(0, -29.53F, "inHg");
             PSiInhgXUnitConverter.AddNode(101, 0, "inHg");
             PSiInhgXUnitConverter.AddNode(101, 0, "psi");
@@ -1709,7 +1709,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
             gForceUnitConverter.SmallIncrement = 1;
             gForceUnitConverter.AddNode(0, 0, "g");
             // Raw 1000 reads 100 / 9.81 in this converter, while the m/s² converter reads raw 1000
-            // as 100, on the same channel type 20.
+            // as 100, on the same UnitType.Acceleration.
             gForceUnitConverter.AddNode(1000, (100F / 9.81F), "g");
             gForceUnitConverter.DecimalPlaces = 2;
 
@@ -2156,7 +2156,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
 
         /// <summary>
         /// Returns the selected converter for a channel type. An unknown type falls back to the Raw
-        /// converter (channel type 0).
+        /// converter (UnitType.Raw).
         /// </summary>
         public UnitConverter GetSelectedConverter(int channelType)
         {
@@ -2177,7 +2177,7 @@ namespace com.Lorvabex.ECUManager.Core.UnitConversion
                 }
             }
 
-            // Falls back to the raw converter registered under channel type 0 in the constructor,
+            // Falls back to the raw converter registered under UnitType.Raw in the constructor,
             // so unmapped types display raw values.
             return GetSelectedConverter(UnitType.Raw);
         }
