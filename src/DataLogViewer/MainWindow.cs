@@ -104,8 +104,7 @@ namespace com.Lorvabex.DataLogViewer {
 
             Controls.Add(m_keyInterceptor);
 
-            string a = Application.ProductVersion;
-            m_autoUpdater = new AutoUpdater("Data Log Viewer", new Version(a), AssemblyConfiguration(), Application.UserAppDataPath, ProgramSettings.Default.UpdateService, ProgramSettings.Default.UpdateServiceData);
+            m_autoUpdater = new AutoUpdater("Data Log Viewer", new Version(Application.ProductVersion), AssemblyConfiguration(), Application.UserAppDataPath, ProgramSettings.Default.UpdateService, ProgramSettings.Default.UpdateServiceData);
 
             m_autoUpdater.UpdateServiceDataChanged += new EventHandler(m_autoUpdater_UpdateServiceDataChanged);
             m_autoUpdater.Icon = Branding.Icon;
@@ -130,9 +129,9 @@ namespace com.Lorvabex.DataLogViewer {
         }
 
         private void LoadProject(string path) {
-            bool b = true;
+            bool closed = true;
             if (!m_project.IsClosed) {
-                b = m_project.Close();
+                closed = m_project.Close();
             }
 
             ProcessingMonitor.Default.Show(this);
@@ -140,7 +139,7 @@ namespace com.Lorvabex.DataLogViewer {
             ProcessingMonitor.Default.Message = string.Format(Messages.Loading, Path.GetFileName(path));
 
             GenericLibrary.Tools.StoreFile.ProjectLoadReport report = GenericLibrary.Tools.StoreFile.ProjectLoadReport.OK;
-            if (b) {
+            if (closed) {
                 Unregister(m_project);
 
                 Project project = Project.OpenProject(path, out report);
@@ -453,8 +452,8 @@ namespace com.Lorvabex.DataLogViewer {
         }
 
         private void newProjectMenuItem_Click(object sender, EventArgs e) {
-            bool closed = !m_project.Close();
-            if (!closed) {
+            bool closeCancelled = !m_project.Close();
+            if (!closeCancelled) {
                 bool closeReport = true;
                 if (!m_project.IsClosed) {
                     closeReport = m_project.Close();

@@ -104,8 +104,8 @@ namespace com.Lorvabex.GenericLibrary.Tools
             hashedDataBytes = md5Hasher.ComputeHash(hashedDataBytes);
 
             string hashCheck = String.Empty;
-            foreach (byte flob in hashedDataBytes)
-                hashCheck += String.Format("{0:x2}", flob);
+            foreach (byte b in hashedDataBytes)
+                hashCheck += String.Format("{0:x2}", b);
             return hashCheck;
         }
 
@@ -134,11 +134,6 @@ namespace com.Lorvabex.GenericLibrary.Tools
                 catch { }
             }
             return null;
-        }
-
-        private static bool RemoteCertValidate(object sender, X509Certificate cert, X509Chain chain, System.Net.Security.SslPolicyErrors error)
-        {
-            return error == SslPolicyErrors.None;
         }
 
         public static Version LaterVersion(Version version1, Version version2)
@@ -285,10 +280,10 @@ namespace com.Lorvabex.GenericLibrary.Tools
                 for (int i = 4; i < lines.Length; i++)
                 {
                     string[] fields = lines[i].Split("\t".ToCharArray());
-                    Uri compareUpUri;
-                    if (fields.Length == 3 && Uri.TryCreate(fields[0], UriKind.Absolute, out compareUpUri))
+                    Uri fileUri;
+                    if (fields.Length == 3 && Uri.TryCreate(fields[0], UriKind.Absolute, out fileUri))
                     {
-                        downloads.Add(new Download(compareUpUri, Application.UserAppDataPath + Path.DirectorySeparatorChar + fields[2], fields[1]));
+                        downloads.Add(new Download(fileUri, Application.UserAppDataPath + Path.DirectorySeparatorChar + fields[2], fields[1]));
                     }
                 }
 

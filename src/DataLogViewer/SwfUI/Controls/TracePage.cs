@@ -35,9 +35,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 		private Panel m_space = new Panel();
 		private TracePreview m_tracePreview = new TracePreview();
 
-		private ContextMenuStrip m_menu = new ContextMenuStrip();
-		private ToolStripSeparator m_menuItemSeperator = new ToolStripSeparator();
-
 		private double m_minSelectionPerc = 0.01;
 		private string m_printDescription = string.Empty;
 
@@ -51,7 +48,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			m_hasBeenNamed = false;
 			Margin = new Padding(0, 0, 0, 4);
 
-			Resize += new EventHandler(ChannelDataTraceStrip_Resize);
+			Resize += new EventHandler(TracePage_Resize);
 
 			TraceBackColor = m_traceBackColor;
 
@@ -289,10 +286,10 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			if (end > m_range.End - timeOffset)
 			{
 				double offset = end - (m_range.End - timeOffset);
-				double newStart = end + timeOffset;
+				double newEnd = end + timeOffset;
 
-				if (newStart > m_range.EndBoundary)
-					offset -= (newStart - m_range.EndBoundary);
+				if (newEnd > m_range.EndBoundary)
+					offset -= (newEnd - m_range.EndBoundary);
 
 				if ((offset != 0))
 					m_tracePreview.ViewSelection.Value += offset;
@@ -387,8 +384,8 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 
 
 		/// <summary>
-		/// Values are written with the current culture's ToString, and SetSettings reads them back
-		/// with the same culture.
+		/// Values are written with the invariant culture, and SetSettings reads them back through
+		/// ProjectSetting.TryParseDouble.
 		/// </summary>
 		public ProjectSettingsObject Settings
 		{
@@ -551,7 +548,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			UpdateMaximumTimeSpan();
 		}
 
-		void ChannelDataTraceStrip_Resize(object sender, EventArgs e)
+		void TracePage_Resize(object sender, EventArgs e)
 		{
 			AdjustSizes();
 		}
@@ -728,8 +725,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 
 				int bHeight = m_tracePanel.ClientRectangle.Height;
 				int traceHeight = (int)Math.Round((bHeight - totalKeyRecHeight) / (float)m_traceList.Count);
-								
-				int top = 0;
 
 				int space = 50 / m_traceList.Count;
 				
@@ -742,7 +737,6 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 					if (index != m_traceList.Count - 1)
 					{
 						trace.Height = traceHeight + keyRect.Height - space;
-						top += trace.Height;
 					}
 					else
 					{
