@@ -288,22 +288,14 @@ namespace com.Lorvabex.DataLogViewer.Core
             {
                 // Duplicate times produce a zero-length section, and an empty array produces a
                 // single section covering the whole recording.
-                SubLog subLog = new SubLog(this, lastTime, times[j]);
-                foreach (MathChannelInformation mathInfo in m_mathChannels)
-                {
-                    subLog.Add(mathInfo);
-                }
+                SubLog subLog = NewSubLog(lastTime, times[j]);
                 m_sublogs.Add(subLog);
                 OnSubLogAdded(subLog);
                 lastTime = times[j];
             }
 
             // Be sure to add the last section
-            SubLog lastLog = new SubLog(this, lastTime, m_data.TimeSpan);
-            foreach (MathChannelInformation mathInfo in m_mathChannels)
-            {
-                lastLog.Add(mathInfo);
-            }
+            SubLog lastLog = NewSubLog(lastTime, m_data.TimeSpan);
             m_sublogs.Add(lastLog);
             OnSubLogAdded(lastLog);
         }
@@ -516,13 +508,9 @@ namespace com.Lorvabex.DataLogViewer.Core
                     if (time != null) ProjectSetting.TryParseDouble(time.Value, out endTime);
 
                     // Construct a new sublog
-                    SubLog subLog = new SubLog(this,startTime, endTime);
                     // Math channels loaded so far are added to the new sublog so its channel
                     // indices match those of sublogs created later.
-                    foreach (MathChannelInformation mathInfo in m_mathChannels)
-                    {
-                        subLog.Add(mathInfo);
-                    }
+                    SubLog subLog = NewSubLog(startTime, endTime);
 
                     // Apply the name
                     ProjectSetting name = sObj.Settings["Name"];
@@ -828,14 +816,21 @@ namespace com.Lorvabex.DataLogViewer.Core
             }
 
             // Apply the default settings
-            SubLog defaultSubLog = new SubLog(this, 0, m_data.TimeSpan);
-
-            foreach (MathChannelInformation mathInfo in m_mathChannels)
-            {
-                defaultSubLog.Add(mathInfo);
-            }
+            SubLog defaultSubLog = NewSubLog(0, m_data.TimeSpan);
             m_sublogs.Add(defaultSubLog);
             OnSubLogAdded(defaultSubLog);
+        }
+
+        // A new sublog over start to end that already holds every math channel, so its channel
+        // indices match those of the other sublogs.
+        private SubLog NewSubLog(double start, double end)
+        {
+            SubLog subLog = new SubLog(this, start, end);
+            foreach (MathChannelInformation mathInfo in m_mathChannels)
+            {
+                subLog.Add(mathInfo);
+            }
+            return subLog;
         }
 
         protected void OnBeforeNameChanged(BeforeStringChangedEventArgs args)

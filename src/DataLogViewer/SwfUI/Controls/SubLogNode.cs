@@ -66,17 +66,7 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			}
 
 			List<DisplayData> mathChannels = new List<DisplayData>();
-			// Channel nodes, also those under the computed-channel group node, are disposed
-			// before the children are cleared.
-			foreach(TreeNode displayDataNode in Nodes)
-			{
-				DisplayDataNode node = displayDataNode as DisplayDataNode;
-				if(node != null)
-					node.Dispose();
-				else
-					foreach(DisplayDataNode mathNode in displayDataNode.Nodes)
-						mathNode.Dispose();
-			}
+			DisposeChannelNodes();
 			Nodes.Clear();
 
 			if(m_showChannels)
@@ -135,6 +125,12 @@ namespace com.Lorvabex.DataLogViewer.SwfUI.Controls
 			m_sublog.NameChanged -= nameChangeHandle;
 			m_sublog.VisibiltyChanged -= m_visibilityChanged;
 
+			DisposeChannelNodes();
+		}
+
+		// Disposes the channel nodes, also those under the computed-channel group node.
+		void DisposeChannelNodes()
+		{
 			foreach(TreeNode displayDataNode in Nodes)
 			{
 				DisplayDataNode node = displayDataNode as DisplayDataNode;
