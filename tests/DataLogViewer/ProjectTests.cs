@@ -98,6 +98,20 @@ namespace com.Lorvabex.Tests
             // The second section follows the first after the log rate (100 ms), then runs on real time.
             Assert.Equal("850@0 900@100 2000@300 2500@800", Values(log[0][0]));
             Assert.Equal("80.5@0 80.6@100 80.7@200 90@300 91@800", Values(log[0][1]));
+
+            // On a machine whose decimal separator is not a dot, a later section on the next day
+            // that runs across the first log's start hour keeps its rows and their real gaps.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                log = Import(Write("days.csv", Csv + "Log : 20240116 08:59:59\r\n08:59:59.500,3000,92.5\r\n09:00:00.500,3100,93\r\n")).Logs["days.csv"];
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal("80.5@0 80.6@100 80.7@200 90@300 91@800 92.5@900 93@1900", Values(log[0][1]));
         }
     
 

@@ -83,7 +83,7 @@ namespace com.Lorvabex.DataLogViewer.Core
 
                             // An empty field is allowed and simply yields no sample for that
                             // channel. A single unparsable field discards the whole row.
-                            if (data[i] != string.Empty && !float.TryParse(data[i], out val))
+                            if (data[i] != string.Empty && !float.TryParse(data[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val))
                             {
                                 badData = true;
                                 break;
@@ -93,18 +93,18 @@ namespace com.Lorvabex.DataLogViewer.Core
                         {
                             Thread thread = Thread.CurrentThread;
                             CultureInfo temp = thread.CurrentCulture;
-                            // The row timestamp is built from the first log's short date formatted
+                            // The row timestamp is built from its section's short date formatted
                             // in this culture, then parsed back with the same culture's pattern.
                             // Both steps must use the same culture or the round trip fails. The
                             // previous culture is restored afterwards.
                             thread.CurrentCulture = new CultureInfo("en-AU");
                             DateTime date;
-                            if (DateTime.TryParseExact(m_firstLogStartDate.ToShortDateString() + " " + data[0].Trim(), thread.CurrentCulture.DateTimeFormat.ShortDatePattern + " HH:mm:ss.fff",null, DateTimeStyles.None, out date))
+                            if (DateTime.TryParseExact(logDate.ToShortDateString() + " " + data[0].Trim(), thread.CurrentCulture.DateTimeFormat.ShortDatePattern + " HH:mm:ss.fff",null, DateTimeStyles.None, out date))
                             {
-                                // Rows carry only a time of day. An hour earlier than the first
-                                // log's start hour is treated as the next day. For example, with a
-                                // 23:00 start, a row at 00:15 moves forward one day.
-                                if (date.Hour < m_firstLogStartDate.Hour)
+                                // Rows carry only a time of day. An hour earlier than the
+                                // section's start hour is treated as the next day. For example,
+                                // with a 23:00 start, a row at 00:15 moves forward one day.
+                                if (date.Hour < logDate.Hour)
                                     date = date.AddDays(1);
                                 if (!firstLogLine)
                                 {
