@@ -294,6 +294,36 @@ namespace com.Lorvabex.Tests
         }
 
         [Fact]
+        public void MathChannelEndsWithItsShortestChannel()
+        {
+            Log log = Import(Write("math.csv", "%DataLog%\r\nChannel : A\r\nChannel : C\r\nLog : 20240115 09:00:00\r\n" +
+                "09:00:00.000,10,5\r\n09:00:00.100,30,\r\n")).Logs["math.csv"];
+            MathChannelInformation sum = new MathChannelInformation("Sum", UnitType.Raw);
+            sum.SetEquation("{0}+{1}", TimeOperation.None, log.Data.GetThreadInformation("A"), log.Data.GetThreadInformation("C"));
+            log.AddMathThread(sum);
+            Assert.Equal("15@0", Values(log[0][sum]));
+        }
+
+        [Fact]
+        public void MathChannelStatisticsAreThoseOfItsSamples()
+        {
+            Log log = Import(Write("math.csv", "%DataLog%\r\nChannel : A\r\nChannel : P\r\nType : Pressure\r\nLog : 20240115 09:00:00\r\n" +
+                "09:00:00.000,10,2013\r\n09:00:00.100,30,1513\r\n09:00:00.200,40,1813\r\n09:00:00.300,45,1813\r\n")).Logs["math.csv"];
+            // Worked out in kPa (raw 2013 reads 100 kPa) and stored raw again, once.
+            MathChannelInformation pressure = new MathChannelInformation("Pressure", UnitType.Pressure);
+            pressure.SetEquation("{0}", TimeOperation.None, log.Data.GetThreadInformation("P"));
+            log.AddMathThread(pressure);
+            DisplayData data = log[0][pressure];
+            Assert.Equal("2013@0 1513@100 1813@200 1813@300", Values(data));
+            Assert.Equal(new[] { 2013f, 1513f }, new[] { data.MaximumPoint.Value, data.MinimumPoint.Value });
+            MathChannelInformation rate = new MathChannelInformation("Rate", UnitType.Raw);
+            rate.SetEquation("{0}", TimeOperation.Differentiate, log.Data.GetThreadInformation("A"));
+            log.AddMathThread(rate);
+            data = log[0][rate];
+            Assert.Equal(Enumerable.Range(0, data.Count).Average(i => data[i].Value), data.Average, 3);
+        }
+
+        [Fact]
         public void NewProjectLeavesTheLogPanelNoOldPage()
         {
             using (DataLogViewer.MainWindow window = new DataLogViewer.MainWindow())

@@ -439,12 +439,13 @@ namespace com.Lorvabex.DataLogViewer.Core
             {
                 foreach (DisplayData dd in m_dspDataList)
                 {
-                    // Channels whose first sample is at the starting time have that sample
-                    // consumed; the others keep their cursor on their first sample.
-                    if (dd.StartTime == smallestTime) { cursors[dd]++; }
+                    // Every sample up to the starting time is consumed, so the walk never goes
+                    // back before the first point; a channel with none left ends it there.
+                    while (cursors[dd] < dd.Count && dd[cursors[dd]].Time <= smallestTime) { cursors[dd]++; }
+                    if (cursors[dd] == dd.Count) { reachEnd = true; }
                 }
 
-                while (!reachEnd)
+                do
                 {
                     if (dspData.Count > 0)
                     {
@@ -574,8 +575,8 @@ namespace com.Lorvabex.DataLogViewer.Core
                     if ((i == 0 && m_mathChannelInformation.TimeOperation == TimeOperation.None)
                         || (i == 1 && m_mathChannelInformation.TimeOperation != TimeOperation.None))
                     {
-                        m_min = dspData[0];
-                        m_max = dspData[0];
+                        m_min = dspData[0].Clone();
+                        m_max = dspData[0].Clone();
                     }
                     else if ((i > 0 && m_mathChannelInformation.TimeOperation == TimeOperation.None)
                         || (i > 1 && m_mathChannelInformation.TimeOperation != TimeOperation.None))
@@ -596,11 +597,12 @@ namespace com.Lorvabex.DataLogViewer.Core
                             }
                         }
                     }
-
-                    m_avgValue += dspData[i].Value;
-                }
+                } while (!reachEnd);
 
                 DataValue[] outputValue = dspData.ToArray();
+                // The average is taken over the final samples, after rates or integrals and step
+                // points are in place.
+                foreach (DataValue value in dspData) { m_avgValue += value.Value; }
                 if (dspData.Count > 0) { m_avgValue /= dspData.Count; }
 
                 UnitConverter converter2 = m_mathChannelInformation.GetUnitConverter();
