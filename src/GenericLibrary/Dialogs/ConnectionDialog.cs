@@ -99,7 +99,8 @@ namespace com.Lorvabex.GenericLibrary.Dialogs
             m_uri = uri;
 
             // The dialog runs modally on its own thread while this thread posts. Setting
-            // DialogResult ends that modal loop, and Join waits for it.
+            // DialogResult ends that modal loop, and Join waits for it. ShowDialog clears
+            // DialogResult as it starts, so it is set only once the handle is created.
             Thread connectionThread = new Thread(()=>ShowDialog());
             connectionThread.Name = "ShowingConnectionDialog";
             connectionThread.Start();
@@ -108,6 +109,7 @@ namespace com.Lorvabex.GenericLibrary.Dialogs
             string response = Connect();
             m_threads.Remove(Thread.CurrentThread);
             
+            m_flag.WaitOne();
             DialogResult = DialogResult.Yes;
             connectionThread.Join();
 
