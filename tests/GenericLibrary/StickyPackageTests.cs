@@ -48,6 +48,7 @@ namespace com.Lorvabex.Tests
             byte[] other = Encoding.ASCII.GetBytes("%DataLog%\r\nTime,RPM\r\n0,900\r\n");
 
             StickyPackage package = StickyPackage.NewPackage(Validity);
+            Assert.True(package.IsReadOnly); // it has no file yet
             Assert.Equal(ManifestAddReport.OK, package.Import(new VirtualStickyFile("Log", "CSV File", log, Encoding.ASCII, false), false));
             Assert.Equal(ManifestAddReport.OK, package.Import(new VirtualStickyFile("Other", "CSV File", other, Encoding.ASCII, false), false));
             Assert.Equal(ManifestAddReport.FilenameAlreadyExists,

@@ -262,7 +262,7 @@ namespace com.Lorvabex.GenericLibrary.Tools.StoreFile
         }
         public bool IsReadOnly
         {
-            get { return !m_projectFile.CanWrite; }
+            get { return m_projectFile == null || !m_projectFile.CanWrite; }
         }
         public bool IsTemporary
         {
