@@ -98,6 +98,20 @@ namespace com.Lorvabex.Tests
             // The second section follows the first after the log rate (100 ms), then runs on real time.
             Assert.Equal("850@0 900@100 2000@300 2500@800", Values(log[0][0]));
             Assert.Equal("80.5@0 80.6@100 80.7@200 90@300 91@800", Values(log[0][1]));
+
+            // On a machine whose decimal separator is not a dot, a later section on the next day
+            // that runs across the first log's start hour keeps its rows and their real gaps.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                log = Import(Write("days.csv", Csv + "Log : 20240116 08:59:59\r\n08:59:59.500,3000,92.5\r\n09:00:00.500,3100,93\r\n")).Logs["days.csv"];
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal("80.5@0 80.6@100 80.7@200 90@300 91@800 92.5@900 93@1900", Values(log[0][1]));
         }
     
 
@@ -277,6 +291,36 @@ namespace com.Lorvabex.Tests
             info.SetEquation("{0}*x", TimeOperation.None, log.Data.GetThreadInformation(0));
             log.AddMathThread(info);
             Assert.Equal("0@0 0@100 0@300 0@800", Values(log[0][info]));
+        }
+
+        [Fact]
+        public void MathChannelEndsWithItsShortestChannel()
+        {
+            Log log = Import(Write("math.csv", "%DataLog%\r\nChannel : A\r\nChannel : C\r\nLog : 20240115 09:00:00\r\n" +
+                "09:00:00.000,10,5\r\n09:00:00.100,30,\r\n")).Logs["math.csv"];
+            MathChannelInformation sum = new MathChannelInformation("Sum", UnitType.Raw);
+            sum.SetEquation("{0}+{1}", TimeOperation.None, log.Data.GetThreadInformation("A"), log.Data.GetThreadInformation("C"));
+            log.AddMathThread(sum);
+            Assert.Equal("15@0", Values(log[0][sum]));
+        }
+
+        [Fact]
+        public void MathChannelStatisticsAreThoseOfItsSamples()
+        {
+            Log log = Import(Write("math.csv", "%DataLog%\r\nChannel : A\r\nChannel : P\r\nType : Pressure\r\nLog : 20240115 09:00:00\r\n" +
+                "09:00:00.000,10,2013\r\n09:00:00.100,30,1513\r\n09:00:00.200,40,1813\r\n09:00:00.300,45,1813\r\n")).Logs["math.csv"];
+            // Worked out in kPa (raw 2013 reads 100 kPa) and stored raw again, once.
+            MathChannelInformation pressure = new MathChannelInformation("Pressure", UnitType.Pressure);
+            pressure.SetEquation("{0}", TimeOperation.None, log.Data.GetThreadInformation("P"));
+            log.AddMathThread(pressure);
+            DisplayData data = log[0][pressure];
+            Assert.Equal("2013@0 1513@100 1813@200 1813@300", Values(data));
+            Assert.Equal(new[] { 2013f, 1513f }, new[] { data.MaximumPoint.Value, data.MinimumPoint.Value });
+            MathChannelInformation rate = new MathChannelInformation("Rate", UnitType.Raw);
+            rate.SetEquation("{0}", TimeOperation.Differentiate, log.Data.GetThreadInformation("A"));
+            log.AddMathThread(rate);
+            data = log[0][rate];
+            Assert.Equal(Enumerable.Range(0, data.Count).Average(i => data[i].Value), data.Average, 3);
         }
 
         [Fact]
